@@ -1,0 +1,77 @@
+namespace com.quavanex.catjsystem {
+
+    using System;
+
+    public partial class CATChunkedInputStream : java.io.InputStream {
+        private java.io.InputStream @in;
+        private bool eos;
+        private System.Int64 chunkSize;
+
+        private System.SByte[] temp;
+
+        public CATChunkedInputStream(java.io.InputStream @in) {
+            this.temp = new System.SByte[1];
+            this.@in = @in;
+        }
+
+        public override int read() {
+            int res = read(temp, 0, 1);
+            return res <= 0 ? res : temp[0] & 255;
+        }
+
+        public override int available() {
+            if (eos) return 0;
+            int chunk = (int) System.Math.Min(chunkSize, 2147483647L);
+            return System.Math.Min(chunk, @in.available());
+        }
+
+        public override int read(System.SByte[] b, int off, int len) {
+            if (eos) return -1;
+            int count = 0;
+            int read = 0;
+            do 
+            {
+                if (chunkSize < 1L) {
+                    chunkSize = getChunkSize();
+                    if (chunkSize == 0L) {
+                        if (count == 0) return -1;
+                        return count;
+                    }
+                }
+ 
+                read = @in.read(b, off + count, System.Math.Min(len - count, (int) System.Math.Min(chunkSize, 2147483647L)));
+
+                if (read > 0) {
+                    count += read;
+                    chunkSize -= read;
+                    if (chunkSize == 0L) skipCrLf();
+                }
+            } while (len - count > 0 && read > -1);
+            return count;
+        }
+
+        public override int read(System.SByte[] b) {
+            return read(b, 0, b.Length);
+        }
+
+        public override System.Int64 skip(System.Int64 n) {
+            if (eos) return 0L;
+            System.Int64 skipped = 0L;
+            System.SByte[] b;
+            int aux;
+            b = new System.SByte[1024];
+            aux = -1;
+            do 
+            {
+                aux = read(b, 0, b.Length);
+                if (aux > 0) skipped += aux;
+            } while (aux != -1 && skipped < n);
+            return skipped;
+        }
+
+        private void skipCrLf() {
+            if (@in.read() != 13) throw new java.io.IOException("Invalid chunk encoding");
+            if (@in.read() != 10) throw new java.io.IOException("Invalid chunk encoding");
+        }
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using com.ms.vjsharp.cor;
+namespace com.quavanex.catjsystem.catjsyeventlog
+{
+	using CATIMonitor = com.quavanex.catjsystem.catjsymonitor.CATIMonitor;
+	
+	public class CATEventManagerImpl:CATServer
+	{
+		private static CATIMonitor _trace;
+		private bool _active; // The global monitoring activation. 
+		private bool _defaultThematicsActivity; // Tells if we monitor the thematics by default if they are not specified.
+		private int _defaultThematicsFilter; // Tells for which event type by default a thematics is monitored.
+		private bool _valid; // Is the manager valid ?
+		private System.String _connectionName;
+		private CATSetting _setting;
+		private System.String[] _dbConnection;
+		private java.util.Hashtable _thematics; // The list of monitored thematics
+		
+		public CATEventManagerImpl()
+		{
+			// _trace is static and never assigned here, so it must be set before the first
+			// instance is built.
+			_trace.traceText("Initilializing CATEventManagerImpl...");
+			_active = false;
+			_valid = false;
+			_thematics = new java.util.Hashtable();
+		}
+		
+		public override void  destroy()
+		{
+			_trace.traceText("destroy");
+			_setting = null;
+			_dbConnection = null;
+			_valid = false;
+		}
+		
+		public virtual System.String[] getConnectionDriver()
+		{
+			return _dbConnection;
+		}
+		
+		public virtual System.String getConnectionName()
+		{
+			return _connectionName;
+		}
+		
+		public virtual void  setActive(bool iFlag)
+		{
+			_active = iFlag;
+		}
+		
+		public virtual bool isActive()
+		{
+			return _active;
+		}
+		
+		public virtual bool getDefaultThematicsGlobalActivity()
+		{
+			return _defaultThematicsActivity;
+		}
+		
+		public virtual void  setDefaultThematicsGlobalActivity(bool iActivity)
+		{
+			_defaultThematicsActivity = iActivity;
+		}
+		
+		public virtual void  setDefaultThematicsActivity(int iType, bool iActivity)
+		{
+			// Setting a type that is already on, or clearing one already off, returns early, so
+			// the subtraction below only removes bits known to be set. With a multi-bit mask that
+			// only partly overlaps the filter, the subtraction can change other bits.
+			if (iActivity == getDefaultThematicsActivity(iType))
+			    return ;
+			if (iActivity)
+			    _defaultThematicsFilter |= iType;
+			else
+			    _defaultThematicsFilter -= iType;
+		}
+		
+		public virtual bool getDefaultThematicsActivity(int iType)
+		{
+            bool result;
+            // A mask matches if any of its bits is in the filter, so a multi-bit mask counts as
+            // active when only one of its types is enabled.
+            if ((iType & _defaultThematicsFilter) == 0)
+			result=false;
+        else
+			result=true;
+            return result;
+		}
+		
+		public virtual bool isValid()
+		{
+			return _valid;
+		}
+		
+		public virtual CATIEventThematics getThematics(System.String iName)
+		{
+			// Thematics are created on first lookup and cached by name, so two lookups of one name
+			// share the same object and its flags.
+			CATEventThematics t = (CATEventThematics) _thematics.get(iName);
+			if (t == null)
+			{
+				// The new thematics gets the current _setting; after destroy() that is null.
+				t = new CATEventThematics(this, iName, _setting);
+				_thematics.put(iName, t);
+			}
+			return t;
+		}
+		
+		public virtual java.util.Enumeration getThematics()
+		{
+			return _thematics.elements();
+		}
+		
+		[com.ms.vjsharp.cor.JavaFlags(4)]
+		public virtual int getDefaultThematicsFilter()
+		{
+			return _defaultThematicsFilter;
+		}
+		
+		[com.ms.vjsharp.cor.JavaFlags(4)]
+		public virtual System.String getSettingRepository()
+		{
+			return "EventLog";
+		}
+		
+		/// <summary>
+		/// Formats an array as "{a, b, c}"; an empty array gives "{}".
+		/// </summary>
+		private static System.String toString(object[] tab)
+		{
+			java.lang.StringBuffer buf = new java.lang.StringBuffer("{");
+			for (int i = 0; i < tab.Length; i++)
+			{
+				if (i > 0)
+					buf.append(", ");
+				buf.append(new java.lang.StringBuffer().append("").append(tab[i]).ToString());
+			}
+			
+			buf.append("}");
+			return buf.ToString();
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using com.quavanex.catjsystem.catjsytransaction;
+
+namespace com.quavanex.catjsystem.catjsypersistency.jdbc
+{
+  /// <summary>
+  /// Adds nothing; the Oracle behaviour comes from the URL-based flag set in the base class.
+  /// </summary>
+  public class CATJDBCConnectionOracle : CATJDBCConnection
+  {
+    private static CATTrace _trace;
+
+    public CATJDBCConnectionOracle(CATInstanceDefinition iInstance) : base(iInstance)
+    {
+    }
+  }
+}
