@@ -427,7 +427,7 @@ namespace PPRLoaderNameSpace
             int exitcode = 0;
             // Tools are resolved relative to this executable's directory, not the working
             // directory.
-            string pprLoader = installDir + '\\' + application;
+            string pprLoader = installDir + Path.DirectorySeparatorChar + application;
 
             Process process = new Process();
             process.StartInfo.UseShellExecute = false;

@@ -987,7 +987,7 @@ namespace COImportManager
                                 iep_ChangeObj = FindChangeOrder( changeOrderId );
                                 if( iep_ChangeObj != null )
                                 {
-                                    changeOrder.UpdateState = EPChangeOrder.UpdateStateType.UpdateExisting;
+                                    changeOrder.UpdateState = EPChangeOrder.UpdateStateType.Existing;
                                     changeOrder.setObject( iep_ChangeObj );
                                     changeOrder.loadAttributes();
                                     m_dbExportAt = changeOrder.dbExportedAt;
@@ -1410,7 +1410,7 @@ namespace COImportManager
                                 {
                                     changeOrder.link( childChangeOrder );
                                     // A child with no status of its own takes the parent's status.
-                                    if( childChangeOrder.Status == EPChangeOrder.StatusType.Undefined)
+                                    if( childChangeOrder.Status == EPChangeOrder.StatusType.Unknown)
                                     {
                                         childChangeOrder.Status = changeOrder.Status;
                                     }
@@ -1460,8 +1460,8 @@ namespace COImportManager
 			m_foundPRCEnvTable = false;
 
 			EPChangeOrder changeOrder = null;
-			EPChangeOrder.StatusType changeOrderStatus = EPChangeOrder.StatusType.Undefined;
-			EPPartInstanceLink.OperationType partInstanceLinkOperation = EPPartInstanceLink.OperationType.Undefined;
+			EPChangeOrder.StatusType changeOrderStatus = EPChangeOrder.StatusType.Unknown;
+			EPPartInstanceLink.OperationType partInstanceLinkOperation = EPPartInstanceLink.OperationType.Unknown;
 			EPPartInstanceLink partInstanceLink = null;
 			string xmlConfigurationId = "";
 			string xmlPRC = "";
@@ -1555,7 +1555,7 @@ namespace COImportManager
 								}
 								else if( attribute == "ChangeOrder" )
 								{
-									partInstanceLinkOperation = EPPartInstanceLink.OperationType.Undefined;
+									partInstanceLinkOperation = EPPartInstanceLink.OperationType.Unknown;
 								}
 							}
                             else if (xmlReader.GetInstance() == COXMLReader.COXMLReader.InstanceType.Package)
@@ -1566,7 +1566,7 @@ namespace COImportManager
 								}
 								else if( attribute == "In Work" )
 								{
-									changeOrderStatus = EPChangeOrder.StatusType.Work;
+									changeOrderStatus = EPChangeOrder.StatusType.InWork;
 								}
 								else if( attribute == "Incorporated" )
 								{
@@ -1574,7 +1574,7 @@ namespace COImportManager
 								}
 								else if( attribute == "Non-Incorporated" || attribute == "Not Incorporated" || attribute == "Non Incorporated" )
 								{
-									changeOrderStatus = EPChangeOrder.StatusType.UnIncorporated;
+									changeOrderStatus = EPChangeOrder.StatusType.NonIncorporated;
 								}
 								else if( attribute == "Obsolete" )
 								{
@@ -1586,7 +1586,7 @@ namespace COImportManager
 								}
 								else
 								{
-									changeOrderStatus = EPChangeOrder.StatusType.Undefined;
+									changeOrderStatus = EPChangeOrder.StatusType.Unknown;
 								}
 							}
 							break;
@@ -1675,7 +1675,7 @@ namespace COImportManager
                                                         // ExtII/ExtendII attribute has set the operation.
                                                         // Entries seen under a ChangeOrder attribute are
                                                         // recorded as unloaded ids only.
-                                                        if (partInstanceLinkOperation != EPPartInstanceLink.OperationType.Undefined)
+                                                        if (partInstanceLinkOperation != EPPartInstanceLink.OperationType.Unknown)
 														{
 															partInstanceLink = changeOrder.addPartInstance( el1_act, partInstanceLinkOperation );
 															partInstanceLink.Uuid = xmlPartInstanceLinkId;
@@ -1860,7 +1860,7 @@ namespace COImportManager
 							childChangeOrder = EPChangeOrderCache.Instance.findChangeOrder( childChangeOrderUuid );
 							if( childChangeOrder != null )
 							{
-								if( childChangeOrder.Status == EPChangeOrder.StatusType.Undefined)
+								if( childChangeOrder.Status == EPChangeOrder.StatusType.Unknown)
 								{
 									childChangeOrder.Status = changeOrder.Status;
 								}

@@ -1,0 +1,48 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace BackEnd.Tests
+{
+    // Starts the built programs as a user would: with mono, from the tools folder bin/.
+    static class Tools
+    {
+        public static readonly string Root = FindRoot();
+        public static readonly string BinDir = Path.Combine(Root, "bin");
+        public static readonly string Samples = Path.Combine(Root, "samples");
+
+        static string FindRoot()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "BackEnd.sln")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            return dir;
+        }
+
+        public static string TempFile(string name)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "backend-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, name);
+        }
+
+        public static int Run(string exe, string args, string hubDb, out string output)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", exe + " " + args);
+            info.WorkingDirectory = BinDir;
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.RedirectStandardError = true;
+            if (hubDb != null)
+                info.EnvironmentVariables["HUBDB_FILE"] = hubDb;
+            using (Process process = Process.Start(info))
+            {
+                var stdout = process.StandardOutput.ReadToEndAsync();
+                var stderr = process.StandardError.ReadToEndAsync();
+                process.WaitForExit();
+                output = stdout.Result + stderr.Result;
+                return process.ExitCode;
+            }
+        }
+    }
+}
