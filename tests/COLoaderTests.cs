@@ -84,5 +84,31 @@ namespace BackEnd.Tests
             Assert.Equal(5, Import(Export(otherOtd), Tools.TempFile("hubdb.xml"), out output));
             Assert.Contains("No matching calc models 'PRC1_*.OTD9' found in project 'P1'.", output);
         }
+    
+        [Fact]
+        public void WithImproveCOPerfoAnOlderExportIsSkippedUnlessForced()
+        {
+            string home = Path.GetDirectoryName(Tools.TempFile("home"));
+            string key = Path.Combine(home, ".mono/registry/CurrentUser/software/delmia/ergoplan/pprloader");
+            Directory.CreateDirectory(key);
+            File.WriteAllText(Path.Combine(key, "values.xml"), "<values><value name=\"improvecoperfo\" type=\"string\">1</value></values>");
+            string hubDb = Tools.TempFile("hubdb.xml");
+            string older = Export(Sample.Replace("2026-12-01-10.00.00", "2026-11-30-23.59.59"));
+            string output;
+
+            Assert.Equal(0, Tools.Run("COLoader.exe", "-co " + Export(Sample) + " -project P1", hubDb, home, out output));
+            Assert.Equal(0, Tools.Run("COLoader.exe", "-co " + Export(Sample) + " -project P1", hubDb, home, out output));
+            Assert.Contains("change order 'Wing rib change' (ECO-100) skipped, as the 'export.at' is the same.", output);
+
+            Assert.Equal(0, Tools.Run("COLoader.exe", "-co " + older + " -project P1 -force", hubDb, home, out output));
+            Assert.Contains("Creation of New change order 'Wing rib change' (ECO-100) is forced.", output);
+            Assert.Contains(">2026-11-30-23.59.59<", File.ReadAllText(hubDb));
+
+            Assert.Equal(0, Tools.Run("COLoader.exe", "-co " + Export(Sample) + " -project P1", hubDb, home, out output));
+            Assert.DoesNotContain("skipped", output);
+            Assert.Equal(0, Tools.Run("COLoader.exe", "-co " + older + " -project P1", hubDb, home, out output));
+            Assert.Contains("Creation of New change order 'Wing rib change' (ECO-100) skipped as it is older data. Use '-force' option.", output);
+            Assert.DoesNotContain(">2026-11-30-23.59.59<", File.ReadAllText(hubDb));
+        }
     }
 }

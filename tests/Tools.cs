@@ -28,6 +28,12 @@ namespace BackEnd.Tests
 
         public static int Run(string exe, string args, string hubDb, out string output)
         {
+            return Run(exe, args, hubDb, null, out output);
+        }
+
+        // home: the HOME of the program, whose Mono registry lives in home/.mono/registry.
+        public static int Run(string exe, string args, string hubDb, string home, out string output)
+        {
             ProcessStartInfo info = new ProcessStartInfo("mono", exe + " " + args);
             info.WorkingDirectory = BinDir;
             info.UseShellExecute = false;
@@ -35,6 +41,8 @@ namespace BackEnd.Tests
             info.RedirectStandardError = true;
             if (hubDb != null)
                 info.EnvironmentVariables["HUBDB_FILE"] = hubDb;
+            if (home != null)
+                info.EnvironmentVariables["HOME"] = home;
             using (Process process = Process.Start(info))
             {
                 var stdout = process.StandardOutput.ReadToEndAsync();

@@ -1089,10 +1089,10 @@ namespace COImportManager
 
                                     formatError = false;
                                     // This compares the two timestamps field by field, from year
-                                    // down to second. formatError ends up true when the database
-                                    // value is newer than the XML value, or when the database has
-                                    // no value at all. It ends up false when the XML value is
-                                    // newer, or when the two are equal after parsing. On equal
+                                    // down to second. formatError ends up true when the XML
+                                    // value is newer than the database value, or when the database
+                                    // has no value at all. It ends up false when the XML value is
+                                    // older, or when the two are equal after parsing. On equal
                                     // values, the part-instance links are skipped as well.
                                     if (m_xmlExportAt.Length != 0 || m_dbExportAt.Length != 0)
                                     {
@@ -1113,7 +1113,7 @@ namespace COImportManager
                                                             }
                                                             else
                                                             {
-                                                                if (dbSec > xmlSec)
+                                                                if (dbSec < xmlSec)
                                                                 {
                                                                     formatError = true;
                                                                 }
@@ -1121,7 +1121,7 @@ namespace COImportManager
                                                         }
                                                         else
                                                         {
-                                                            if (dbMin > xmlMin)
+                                                            if (dbMin < xmlMin)
                                                             {
                                                                 formatError = true;
                                                             }
@@ -1129,7 +1129,7 @@ namespace COImportManager
                                                     }
                                                     else
                                                     {
-                                                        if (dbHour > xmlHour)
+                                                        if (dbHour < xmlHour)
                                                         {
                                                             formatError = true;
                                                         }
@@ -1137,7 +1137,7 @@ namespace COImportManager
                                                 }
                                                 else
                                                 {
-                                                    if (dbDay > xmlDay)
+                                                    if (dbDay < xmlDay)
                                                     {
                                                         formatError = true;
                                                     }
@@ -1145,7 +1145,7 @@ namespace COImportManager
                                             }
                                             else
                                             {
-                                                if (dbMonth > xmlMonth)
+                                                if (dbMonth < xmlMonth)
                                                 {
                                                     formatError = true;
                                                 }
@@ -1153,7 +1153,7 @@ namespace COImportManager
                                         }
                                         else
                                         {
-                                            if (dbYear > xmlYear)
+                                            if (dbYear < xmlYear)
                                             {
                                                 formatError = true;
                                             }
@@ -1167,7 +1167,7 @@ namespace COImportManager
                                         formatError = true;
                                     }
 
-                                    // When formatError is false, the XML is newer or equal. Unless
+                                    // When formatError is false, the XML is older or equal. Unless
                                     // the run is forced, the order is skipped entirely: nothing is
                                     // stored, nothing is linked, and its children get no
                                     // processing in this pass.
