@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 namespace com.quavanex.catjsystem
 {
-	using CATTrace = com.quavanex.catjsystem.catjlm.CATTrace;
 
 	public class CATMessageQueue
 	{

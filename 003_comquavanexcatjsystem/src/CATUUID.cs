@@ -2,7 +2,6 @@ using System;
 using com.ms.vjsharp;
 using com.ms.vjsharp.lang;
 
-using com.quavanex.catjsystem.catjsynetwork;
 
 namespace com.quavanex.catjsystem {
 // $PackageUnique

@@ -1,7 +1,6 @@
 using System;
 using com.ms.vjsharp.lang;
 using java.net;
-using com.ms.vjsharp.adapters;
 		
 namespace com.quavanex.catjsystem
 {

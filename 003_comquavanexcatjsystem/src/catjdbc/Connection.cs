@@ -5,23 +5,25 @@ namespace com.quavanex.catjsystem.catjdbc
 //Interface
 public interface Connection
 {
+    public static class Constants {
 
     /// <summary>
     /// Values returned by getDatabaseBrand.
     /// </summary>
-    const int BRAND_DB2    = 1;
+    public const int BRAND_DB2    = 1;
 
 
-    const int BRAND_ORACLE = 2;
+    public const int BRAND_ORACLE = 2;
 
 
     /// <summary>
     /// Values for setTransactionIsolation.
     /// </summary>
-    const int TRANSACTION_READ_UNCOMMITTED = 1;
+    public const int TRANSACTION_READ_UNCOMMITTED = 1;
 
 
-    const int TRANSACTION_READ_COMMITTED = 2;
+    public const int TRANSACTION_READ_COMMITTED = 2;
+    }
 
 
     void close() /* throws java.sql.SQLException*/;

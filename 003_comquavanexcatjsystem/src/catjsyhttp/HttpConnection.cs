@@ -140,12 +140,12 @@ namespace com.quavanex.catjsystem.catjsyhttp
 	/// </summary>
     public HttpConnection()
     {
-      _cookieContainer = com.quavanex.catjsystem.catjsyhttp.CATClientCookies.getInstance();
+      _cookieContainer = com.quavanex.catjsystem.CATClientCookies.getInstance();
       _headerCollection = new WebHeaderCollection();
 
       //CATJWSPatchForPersonalization
       global::System.Globalization.CultureInfo cinfo = null;
-      CATSession session = com.quavanex.catjsystem.catjsyhttp.CATSession.getCurrentSession();
+      CATSession session = com.quavanex.catjsystem.CATSession.getCurrentSession();
       if(session != null)
       {
         string locale = StringImpl.toLowerCase(session.getLocale());

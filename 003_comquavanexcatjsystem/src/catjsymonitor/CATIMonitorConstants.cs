@@ -6,7 +6,7 @@ namespace com.quavanex.catjsystem.catjsymonitor
 	/// Shared values for trace output and for the monitor's message protocol.
 	/// </summary>
 	[com.ms.vjsharp.cor.JavaInterface]
-	public interface CATIMonitorConstants
+	public abstract class CATIMonitorConstants
 	{
 		
 		// Trace outputs

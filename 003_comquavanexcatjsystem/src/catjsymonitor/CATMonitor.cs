@@ -8,7 +8,7 @@ namespace com.quavanex.catjsystem.catjsymonitor
 	/// </summary>
 	/// <since>release 11.52 </since>
 
-	public class CATMonitor:CATIMonitor, CATIMonitorConstants
+	public class CATMonitor:CATIMonitorConstants, CATIMonitor
 	{
 
 		/// <summary>

@@ -4,7 +4,7 @@ namespace com.quavanex.catjsystem.catjsypo
 
 	[com.ms.vjsharp.cor.JavaInterface]
 	[com.ms.vjsharp.cor.JavaInterfaces("1;com/quavanex/catjsystem/catjsypo/CATIGroup;")]
-	public interface CATIUser : CATIGroup
+	public interface CATIUser : CATSecurityID
 	{
 		System.String getLogin();
 		System.String getName();

@@ -16,7 +16,7 @@ namespace com.quavanex.catjsystem.catjsypo
         
         private com.quavanex.catjsystem.catjsypo.CATPO _po;
         
-        private com.quavanex.catjsystem.catjsysetting.CATSetting _settings;
+        private com.quavanex.catjsystem.CATSetting _settings;
         
         private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace;
         
@@ -43,7 +43,7 @@ namespace com.quavanex.catjsystem.catjsypo
             {
                 try
                 {
-                    _settings = new com.quavanex.catjsystem.catjsysetting.CATSetting(iEnv, false);
+                    _settings = new com.quavanex.catjsystem.CATSetting(iEnv, false);
                     string key = "PO_File_" + iName;
                     // When the setting is absent the fixed default path is used.
                     path = _settings.getString(key, "Path", "E:\\po.xml");
@@ -58,12 +58,12 @@ namespace com.quavanex.catjsystem.catjsypo
                 com.quavanex.catjsystem.catjsypo.CATPODriverFile._trace.traceText("parsing file: " + path);
                 // Only FileNotFoundException is caught here, so any other failure while reading or
                 // parsing leaves the constructor.
-                com.quavanex.catjsystem.catjsypo.CATXMLNode xml = com.quavanex.catjsystem.catjsypo.CATXMLNode.createNode(new java.io.FileReader(path));
+                com.quavanex.catjsystem.CATXMLNode xml = com.quavanex.catjsystem.CATXMLNode.createNode(new java.io.FileReader(path));
                 // Groups are read in a first pass so that a groupref can name a group declared
                 // after the user in the file.
                 for (java.util.Enumeration e = xml.getChildren(); e.hasMoreElements(); )
                 {
-                    com.quavanex.catjsystem.catjsypo.CATXMLNode node = (com.quavanex.catjsystem.catjsypo.CATXMLNode) e.nextElement();
+                    com.quavanex.catjsystem.CATXMLNode node = (com.quavanex.catjsystem.CATXMLNode) e.nextElement();
                     if (node.tagIs("group"))
                     {
                         // Groups are keyed by their "id" attribute. A duplicate id replaces the
@@ -78,7 +78,7 @@ namespace com.quavanex.catjsystem.catjsypo
                 // Second pass: users, now that every group is in _groups.
                 for (java.util.Enumeration e = xml.getChildren(); e.hasMoreElements(); )
                 {
-                    com.quavanex.catjsystem.catjsypo.CATXMLNode node = (com.quavanex.catjsystem.catjsypo.CATXMLNode) e.nextElement();
+                    com.quavanex.catjsystem.CATXMLNode node = (com.quavanex.catjsystem.CATXMLNode) e.nextElement();
                     if (node.tagIs("user"))
                     {
                         // A missing "id" is not rejected; the login then becomes null and the key
@@ -97,7 +97,7 @@ namespace com.quavanex.catjsystem.catjsypo
                         // added after it, and a repeated groupref adds the group twice.
                         for (java.util.Enumeration f = node.getChildren(); f.hasMoreElements(); )
                         {
-                            com.quavanex.catjsystem.catjsypo.CATXMLNode n = (com.quavanex.catjsystem.catjsypo.CATXMLNode) f.nextElement();
+                            com.quavanex.catjsystem.CATXMLNode n = (com.quavanex.catjsystem.CATXMLNode) f.nextElement();
                             if (n.tagIs("groupref"))
                             {
                                 string gp = n.getAttr("ref", null);
@@ -204,7 +204,7 @@ namespace com.quavanex.catjsystem.catjsypo
         [com.ms.vjsharp.cor.JavaFlags(34)]
         [com.ms.vjsharp.cor.InnerAttribute]
         [com.ms.vjsharp.cor.JavaInterfaces("1;com/quavanex/catjsystem/catjsypo/CATIGroup;")]
-        private class Group : com.quavanex.catjsystem.catjsypo.CATIGroup
+        private class Group : com.quavanex.catjsystem.CATSecurityID
         {
             public string _name;
             

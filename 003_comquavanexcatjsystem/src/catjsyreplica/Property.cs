@@ -7,9 +7,9 @@ namespace com.quavanex.catjsystem.catjsyreplica
 	using ObjectOutputStream = com.quavanex.catjsystem.binarystream.ObjectOutputStream;
 	using Streamable = com.quavanex.catjsystem.binarystream.Streamable;
 	using Util = com.quavanex.catjsystem.catjsyxmlparser.Util;
-	using JavaFlags = com.ms.vjsharp.cor.JavaFlags;
-	using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfaces;
-	using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptions;
+	using JavaFlags = com.ms.vjsharp.cor.JavaFlagsAttribute;
+	using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfacesAttribute;
+	using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptionsAttribute;
 	using ObjectImpl = com.ms.vjsharp.lang.ObjectImpl;
 	using StringImpl = com.ms.vjsharp.lang.StringImpl;
 	using __n214b0f1c28eed475ce67c68b = com.ms.vjsharp.lang.__n214b0f1c28eed475ce67c68b;
@@ -151,7 +151,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
 					// sz.
 					int newLength = (fields.Length > sz / 2) ? sz : fields.Length * 2;
 					PropertyField[] grown = new PropertyField[newLength];
-					System.Array.Copy(fields, grown, fields.Length);
+					global::System.Array.Copy(fields, grown, fields.Length);
 					fields = grown;
 				}
 				fields[i] = (PropertyField)iStream.readObject();

@@ -6,7 +6,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
 	using Hashtable = java.util.Hashtable;
 	using StringTokenizer = java.util.StringTokenizer;
 
-	using CATUtilities = com.quavanex.catjsystem.catjsyenv.CATUtilities;
+	using CATUtilities = com.quavanex.catjsystem.CATUtilities;
 	using CATEnvironment = com.quavanex.catjsystem.catjsyenv.CATEnvironment;
 	using CATIMonitor = com.quavanex.catjsystem.catjsymonitor.CATIMonitor;
 	using HttpSoapXmlFormatter = com.quavanex.catjsystem.catjsyhttp.HttpSoapXmlFormatter;
@@ -14,11 +14,10 @@ namespace com.quavanex.catjsystem.catjsyreplica
 	using ObjectOutputStream = com.quavanex.catjsystem.binarystream.ObjectOutputStream;
 	using Streamable = com.quavanex.catjsystem.binarystream.Streamable;
 	using Util = com.quavanex.catjsystem.catjsyxmlparser.Util;
-	using JavaFlags = com.ms.vjsharp.cor.JavaFlags;
-	using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfaces;
-	using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptions;
+	using JavaFlags = com.ms.vjsharp.cor.JavaFlagsAttribute;
+	using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfacesAttribute;
+	using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptionsAttribute;
 	using StringImpl = com.ms.vjsharp.lang.StringImpl;
-	using systemHelper = com.ms.vjsharp.lang.systemHelper;
 	using __n214b0f1c28eed475ce67c68b = com.ms.vjsharp.lang.__n214b0f1c28eed475ce67c68b;
 	using System.Runtime.InteropServices;
 

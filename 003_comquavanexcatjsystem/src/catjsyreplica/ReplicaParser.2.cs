@@ -5,7 +5,6 @@ using com.quavanex.catjsystem.catjsytransaction;
 using com.quavanex.catjsystem.catjsyxmlparser;
 namespace com.quavanex.catjsystem.catjsyreplica
 {
-	[System.Runtime.InteropServices.ComVisible(true)]
 	[JavaInterfaces("1;com/quavanex/catjsystem/catjsyxmlparser/ISaxParser;")]
 	public partial class ReplicaParser : com.quavanex.catjsystem.catjsyxmlparser.ISaxParser
 	{
@@ -104,7 +103,9 @@ namespace com.quavanex.catjsystem.catjsyreplica
 					// still null at this point.
 					if (_multiValuated)
 					{
-						java.util.Vector vectorOfStrings = ((java.util.Vector) _value);
+						// With no value tags at all, the field is still converted, from an empty
+						// array rather than from null.
+						java.util.Vector vectorOfStrings = _value != null ? ((java.util.Vector) _value) : new java.util.Vector();
 						System.String[] listOfStrings = new System.String[vectorOfStrings.size()];
 						// copyInto is skipped when there are no elements, so an empty field turns
 						// into a zero-length array before conversion.
@@ -914,7 +915,14 @@ namespace com.quavanex.catjsystem.catjsyreplica
 			public override void setValue(System.String iValue)
 			{
 				if (_tagOpened)
-					_currentValue = iValue;
+				{
+					// Only String attributes have their text decoded. Other types keep the raw
+					// text for type conversion.
+					if (_hash != null && _hash.attributeDef.getAttributeType() == AttributeType.String)
+						_currentValue = Util.decodeValue(iValue);
+					else
+						_currentValue = iValue;
+				}
 			}
 			private void  setInstanceValue()
 			{

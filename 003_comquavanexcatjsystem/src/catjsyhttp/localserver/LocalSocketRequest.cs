@@ -163,25 +163,25 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 		{
 			return null;
 		}
-		public virtual com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie[] getCookies()
+		public virtual com.quavanex.catjsystem.CATCookie[] getCookies()
 		{
 			string cookieString = this.getHeader("Cookie");
 			java.util.StringTokenizer st;
-			com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie[] cookies;
+			com.quavanex.catjsystem.CATCookie[] cookies;
 			int i;
 			string token;
 			int pos;
 			if (cookieString == null)
 			{
-				return new com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie[0];
+				return new com.quavanex.catjsystem.CATCookie[0];
 			} //if (cookieString == null)
 			st = new java.util.StringTokenizer(cookieString, ";");
-			cookies = new com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie[st.countTokens()];
+			cookies = new com.quavanex.catjsystem.CATCookie[st.countTokens()];
 			for (i = 0; i < cookies.Length; i++)
 			{
 				token = vjcommon.StringImpl.trim(st.nextToken());
 				pos = vjcommon.StringImpl.indexOf(token, '=');
-				cookies[i] = new com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie();
+				cookies[i] = new com.quavanex.catjsystem.CATCookie();
 				cookies[i].setName(pos != - (1)?vjcommon.StringImpl.substring(token, 0, pos):token);
 				cookies[i].setValue(pos != - (1)?vjcommon.StringImpl.substring(token, pos + 1):"");
 			} //for (i = 0; i < cookies.Length; i++)

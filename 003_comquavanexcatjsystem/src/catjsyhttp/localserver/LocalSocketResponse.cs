@@ -63,17 +63,17 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 				throw new java.lang.RuntimeException("Too late to set header");
 			this.headers.put(iName, iValue);
 		}
-		public virtual void  addCookie(com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie cookieValue)
+		public virtual void  addCookie(com.quavanex.catjsystem.CATCookie cookieValue)
 		{
 			if (this.headerWritten)
 				throw new java.lang.RuntimeException("Too late to set header");
 			this.cookies.addElement(cookieValue);
 		}
-		public virtual com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie[] getCookies()
+		public virtual com.quavanex.catjsystem.CATCookie[] getCookies()
 		{
 			int nbCookies = this.cookies.size();
-			com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie[] cookiesArray;
-			cookiesArray = new com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie[nbCookies];
+			com.quavanex.catjsystem.CATCookie[] cookiesArray;
+			cookiesArray = new com.quavanex.catjsystem.CATCookie[nbCookies];
 			if (nbCookies > 0)
 				this.cookies.copyInto(cookiesArray);
 			return cookiesArray;
@@ -164,7 +164,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 			enumeration = this.cookies.elements();
 			while (enumeration.hasMoreElements())
 			{
-				com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie cookie = (com.quavanex.catjsystem.catjsyhttp.localserver.CATCookie) enumeration.nextElement();
+				com.quavanex.catjsystem.CATCookie cookie = (com.quavanex.catjsystem.CATCookie) enumeration.nextElement();
 				header.Append(cookie.generateServerHeader()).Append("\r\n");
 			}
 			chunked = this.headers.containsKey("Content-Length") ^ chunked;
@@ -193,7 +193,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 				if (!al.headerWritten)
 				{
 					this.secondarydest = !al.writeHeaders()?this.primarydest:
-						new com.quavanex.catjsystem.catjsyhttp.localserver.CATChunkedOutputStream(
+						new com.quavanex.catjsystem.CATChunkedOutputStream(
 						this.primarydest);
 					al.headerWritten = true;
 				} //if (!al.headerWritten)
@@ -204,7 +204,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 				if (!al.headerWritten)
 				{
 					this.secondarydest = !al.writeHeaders()?this.primarydest:
-						new com.quavanex.catjsystem.catjsyhttp.localserver.CATChunkedOutputStream(
+						new com.quavanex.catjsystem.CATChunkedOutputStream(
 						this.primarydest);
 					al.headerWritten = true;
 				} //if (!al.headerWritten)
@@ -215,7 +215,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 				if (!al.headerWritten)
 				{
 					this.secondarydest = !al.writeHeaders()?this.primarydest:
-						new com.quavanex.catjsystem.catjsyhttp.localserver.CATChunkedOutputStream(
+						new com.quavanex.catjsystem.CATChunkedOutputStream(
 						this.primarydest);
 					al.headerWritten = true;
 				} //if (!al.headerWritten)
@@ -248,11 +248,11 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 					al.outputStream.write(vjcommon.StringImpl.getBytes(header.ToString()));
 					this.secondarydest = this.primarydest;
 				} //if (!al.headerWritten)
-				if (this.secondarydest is com.quavanex.catjsystem.catjsyhttp.localserver.CATChunkedOutputStream)
+				if (this.secondarydest is com.quavanex.catjsystem.CATChunkedOutputStream)
 				{
 					try
 					{
-                        ((com.quavanex.catjsystem.catjsyhttp.localserver.CATChunkedOutputStream) this.secondarydest).endOfStream();
+                        ((com.quavanex.catjsystem.CATChunkedOutputStream) this.secondarydest).endOfStream();
 					}
 					catch (java.io.IOException e)
 					{

@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 
 namespace com.quavanex.catjsystem.catjsypersistency.file
 {
-    using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptions;
+    using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptionsAttribute;
 
     using RandomAccessFile = java.io.RandomAccessFile;
 

@@ -1,8 +1,8 @@
 namespace com.quavanex.catjsystem.catjsypersistency.file
 {
-    using JavaFlags = com.ms.vjsharp.cor.JavaFlags;
-    using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfaces;
-    using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptions;
+    using JavaFlags = com.ms.vjsharp.cor.JavaFlagsAttribute;
+    using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfacesAttribute;
+    using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptionsAttribute;
     using ObjectImpl = com.ms.vjsharp.lang.ObjectImpl;
 
     [JavaInterfaces("1;com/quavanex/catjsystem/catjsypersistency/CATResultSet;")]

@@ -2,9 +2,9 @@
 
 using System;
 using com.ms.vjsharp.lang;
-using JavaFlags = com.ms.vjsharp.cor.JavaFlags;
-using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfaces;
-using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptions;
+using JavaFlags = com.ms.vjsharp.cor.JavaFlagsAttribute;
+using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfacesAttribute;
+using JavaThrownExceptions = com.ms.vjsharp.cor.JavaThrownExceptionsAttribute;
 using SystemException = System.Exception;
 using StringBuffer = java.lang.StringBuffer;
 using SQLException = java.sql.SQLException;

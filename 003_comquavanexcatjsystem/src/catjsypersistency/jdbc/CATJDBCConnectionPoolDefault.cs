@@ -1,6 +1,5 @@
 using System;
 using com.quavanex.catjsystem.catjdbc;
-using com.quavanex.catjsystem.catjsytransaction;
 
 namespace com.quavanex.catjsystem.catjsypersistency.jdbc
 {

@@ -384,6 +384,7 @@ namespace com.quavanex.catjsystem.catjsypo
     using com.quavanex.catjsystem.catjsysetting;
     using com.quavanex.catjsystem.catjsyenv;
 	using com.ms.vjsharp.lang;
+	using CATIGroup = com.quavanex.catjsystem.CATSecurityID;
 	public sealed class CATPO:CATServer
 	{
 		private User _administrator;
