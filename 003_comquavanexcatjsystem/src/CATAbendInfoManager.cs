@@ -34,7 +34,7 @@ namespace com.quavanex.catjsystem {
     public partial class CATAbendInfoManager {
         /// <summary>
         /// Every storeAbendInfo overload and dumpAbendTrace return at once while this flag is
-        /// false; nothing shown here sets it.
+        /// false; activate sets it.
         /// </summary>
         private bool _activated;
         private string _abendTracePath;
@@ -78,6 +78,20 @@ namespace com.quavanex.catjsystem {
                 if (_instance == null) _instance = new CATAbendInfoManager();
                 return _instance;
             }
+        }
+
+        /// <summary>
+        /// Activates the manager: from now on information is stored, and abend trace files are
+        /// generated in iAbendTracePath with the variables of iEnv.
+        /// </summary>
+        /// <param name="iEnv">the environment of the application</param>
+        /// <param name="iAbendTracePath">the abend directory of the application</param>
+        [MethodImplAttribute(MethodImplOptions.Synchronized)]
+        public virtual void activate(com.quavanex.catjsystem.catjsyenv.CATEnvironment iEnv, string iAbendTracePath)
+        {
+            _env = iEnv;
+            _abendTracePath = iAbendTracePath;
+            _activated = true;
         }
 
         /// <summary>
@@ -325,6 +339,29 @@ namespace com.quavanex.catjsystem {
                     iWriter.println();
                 }
             }
+            iWriter.println("-----------------------------------------");
+            iWriter.println();
+        }
+
+        /// <summary>
+        /// Writes the WebSphere settings of the JVM (its "was." and "com.ibm.websphere."
+        /// properties), or says that the application does not run in WebSphere.
+        /// </summary>
+        private void dumpWebSphereConfig(PrintWriter iWriter) {
+            iWriter.println("-----------------------------------------");
+            iWriter.println("Dump WebSphere Config");
+            iWriter.println();
+            java.util.Properties props = java.lang.System.getProperties();
+            bool found = false;
+            Enumeration E = ((Hashtable) props).keys();
+            while (E.hasMoreElements()) {
+                string name = (string) E.nextElement();
+                if (name.StartsWith("was.") || name.StartsWith("com.ibm.websphere.")) {
+                    iWriter.println(name+" = "+props.getProperty(name));
+                    found = true;
+                }
+            }
+            if (!found) iWriter.println("Not running in WebSphere");
             iWriter.println("-----------------------------------------");
             iWriter.println();
         }

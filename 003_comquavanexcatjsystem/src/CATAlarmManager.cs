@@ -113,6 +113,30 @@ namespace com.quavanex.catjsystem {
             return _clientAlarmManager;
         }
 
+        /// <summary>
+        /// Calls iListener.alarm() once, on a worker thread, iDelay milliseconds from now.
+        /// </summary>
+        public virtual void create(long iDelay, CATIAlarmListener iListener) {
+            Alarm alarm = null;
+            // Alarms that went off are given back to alarmStack by the alarm thread, for reuse.
+            lock (alarmStack) {
+                if (!alarmStack.isEmpty()) alarm = (Alarm)alarmStack.pop();
+            }
+            if (alarm == null) alarm = new Alarm();
+            alarm.expirationTime = java.lang.System.currentTimeMillis()+iDelay;
+            alarm.client = iListener;
+            lock (waitingQueue) {
+                // Keeps the queue sorted with the latest expiration first: the new alarm goes
+                // before the first one due at the same time or earlier, so equal times fire in
+                // the order they were created.
+                int i = 0;
+                while (i < waitingQueue.size() && ((Alarm)waitingQueue.elementAt(i)).expirationTime > alarm.expirationTime) i++;
+                waitingQueue.insertElementAt(alarm, i);
+                // Wakes the alarm thread so that it waits for the new next alarm.
+                ObjectImpl.notifyAll(waitingQueue);
+            }
+        }
+
 		public class Alarm
 		{
             public long expirationTime;

@@ -69,6 +69,39 @@ namespace com.quavanex.catjsystem {
             return skipped;
         }
 
+        /// <summary>
+        /// Reads the next chunk-size line ("1a" or "1a;ext=x", hexadecimal) and returns the size.
+        /// The last chunk "0" is followed by optional trailer lines and an empty line; these are
+        /// read too and the stream is at its end.
+        /// </summary>
+        private System.Int64 getChunkSize() {
+            System.String line = readLine();
+            int i = line.IndexOf(';');
+            if (i != -1) line = line.Substring(0, i);
+            System.Int64 size;
+            try {
+                size = System.Convert.ToInt64(line.Trim(), 16);
+            } catch (System.SystemException) {
+                throw new java.io.IOException("Invalid chunk encoding");
+            }
+            if (size == 0L) {
+                while (readLine().Length > 0) ;
+                eos = true;
+            }
+            return size;
+        }
+
+        private System.String readLine() {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            int c = @in.read();
+            while (c != 10) {
+                if (c == -1) throw new java.io.IOException("Invalid chunk encoding");
+                if (c != 13) sb.Append((char) c);
+                c = @in.read();
+            }
+            return sb.ToString();
+        }
+
         private void skipCrLf() {
             if (@in.read() != 13) throw new java.io.IOException("Invalid chunk encoding");
             if (@in.read() != 10) throw new java.io.IOException("Invalid chunk encoding");

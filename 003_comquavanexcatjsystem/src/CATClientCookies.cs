@@ -25,6 +25,12 @@ namespace com.quavanex.catjsystem {
 
         private System.Collections.ArrayList _cookies;
 
+        static CATClientCookies() {
+            // The expires attribute in the Netscape cookie form: "Wed, 09-Jun-2021 10:18:14 GMT".
+            cookieDate = new java.text.SimpleDateFormat("EEE, dd-MMM-yyyy HH:mm:ss zzz", java.util.Locale.US);
+            cookieDate.setTimeZone(java.util.TimeZone.getTimeZone("GMT"));
+        }
+
         public static CATClientCookies getInstance() {
             if (CATUtilities.isInServer()) {
                 CATSession sess = CATSession.getCurrentSession();
@@ -53,6 +59,31 @@ namespace com.quavanex.catjsystem {
 
             if (_instance == null) _instance = new CATClientCookies();
             return _instance;
+        }
+
+        /// <summary>
+        /// Keeps the cookies of one response header line received from iHostURL. "Set-Cookie: a=1;
+        /// path=/" sets one cookie in the old format; a Set-Cookie2 line may carry several cookies
+        /// separated by commas, each in the new format. Other header lines are ignored.
+        /// </summary>
+        public virtual void readCookies(System.String iHeader, System.String iHostURL) {
+            int i = iHeader.IndexOf(':');
+            if (i == -1) return;
+            System.String name = iHeader.Substring(0, i).Trim();
+            System.String value = iHeader.Substring(i + 1).Trim();
+            if (name.ToLower().Equals(SET_COOKIE.ToLower())) {
+                createCookie(value, iHostURL, false);
+            } else if (name.ToLower().Equals(SET_COOKIE2.ToLower())) {
+                bool quoted = false;
+                int start = 0;
+                for (int k = 0; k <= value.Length; k++) {
+                    if (k < value.Length && value[k] == '"') quoted = !quoted;
+                    if (k == value.Length || (value[k] == ',' && !quoted)) {
+                        createCookie(value.Substring(start, k - start), iHostURL, true);
+                        start = k + 1;
+                    }
+                }
+            }
         }
 
         [System.Obsolete]

@@ -6,7 +6,20 @@ namespace com.quavanex.catjsystem
 {
 	public class CATCodePageV5Map
 	{
-		[JavaFlags(28)] public static readonly String[][] table;
+		/// <summary>
+		/// One row per language: the message catalog folder, the language code and the code page
+		/// that its catalog files are written in. Row 0, English, is the default.
+		/// </summary>
+		[JavaFlags(28)] public static readonly String[][] table = {
+			new String[] {"English", "en", "Cp1252"},
+			new String[] {"French", "fr", "Cp1252"},
+			new String[] {"German", "de", "Cp1252"},
+			new String[] {"Italian", "it", "Cp1252"},
+			new String[] {"Japanese", "ja", "SJIS"},
+			new String[] {"Korean", "ko", "Cp949"},
+			new String[] {"Simplified_Chinese", "zh_CN", "Cp936"},
+			new String[] {"Traditional_Chinese", "zh_TW", "Cp950"}
+		};
 		/// <summary>
 		/// Returns column 0 of the matched row; an unmatched or null locale falls back to row 0.
 		/// </summary>

@@ -14,7 +14,16 @@ namespace com.quavanex.catjsystem
         public abstract String toPattern();
         public abstract String format(CATDate iDate);
         public abstract CATDate parse(String iDateString);
-        private static string[][] _defaultFormats;
+        private static string[][] _defaultFormats = new string[][] {
+            new string[] { "English",             "en", "US", "MM/dd/yyyy" },
+            new string[] { "French",              "fr", "FR", "dd/MM/yyyy" },
+            new string[] { "German",              "de", "DE", "dd.MM.yyyy" },
+            new string[] { "Italian",             "it", "IT", "dd/MM/yyyy" },
+            new string[] { "Japanese",            "ja", "JP", "yyyy/MM/dd" },
+            new string[] { "Korean",              "ko", "KR", "yyyy/MM/dd" },
+            new string[] { "Simplified_Chinese",  "zh", "CN", "yyyy-MM-dd" },
+            new string[] { "Traditional_Chinese", "zh", "TW", "yyyy/MM/dd" }
+        };
         [com.ms.vjsharp.cor.JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
         [com.ms.vjsharp.cor.JavaFlags(4227077)]
         public virtual Object MemberwiseClone()

@@ -26,13 +26,13 @@ public class CATError : java.lang.Exception
 
   /// <summary>
   /// Escape character for parameter and cause texts written to the event log. Each pair in the
-  /// table below maps a letter after it to the control character it stands for.
+  /// table below maps a control character to the letter written after it.
   /// </summary>
   private static char   _stringSpecialChar = '/';
   private static char[][] _stringEncoderTab = {
-    new char[] {'r', (char)0x000d },
-    new char[] {'n', (char)0x000a },
-    new char[] {'t', (char)0x0009 },
+    new char[] {(char)0x000d, 'r' },
+    new char[] {(char)0x000a, 'n' },
+    new char[] {(char)0x0009, 't' },
     new char[] {'/', (char)0x002f },
   };
 

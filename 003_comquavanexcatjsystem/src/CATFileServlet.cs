@@ -8,7 +8,7 @@ namespace com.quavanex.catjsystem
 	public class CATFileServlet : CATServlet
 	{
 		
-		private static CATTrace _trace;
+		private static CATTrace _trace = new CATTrace("com.quavanex.catjsystem.CATFileServlet");
 
 		//------------------------------
 		// answers to a GET or HEAD request

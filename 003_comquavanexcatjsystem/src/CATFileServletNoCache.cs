@@ -5,7 +5,11 @@ namespace com.quavanex.catjsystem
 {
 	public class CATFileServletNoCache: CATFileServlet
 	{
-		private static readonly String _id;
+		/// <summary>
+		/// The leading segment of the URIs built by getURI: it changes with every start of the
+		/// server, so that browsers never reuse a copy cached by an earlier run.
+		/// </summary>
+		private static readonly String _id = "/" + java.lang.System.currentTimeMillis();
 		[JavaThrownExceptions("1;java/io/IOException;")]
 		public override void request(String iPath, CATSession iSession, CATServletRequest iRequest)
 		{

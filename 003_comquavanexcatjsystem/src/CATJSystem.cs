@@ -9,9 +9,11 @@ namespace com.quavanex.catjsystem {
 		private com.quavanex.catjsystem.catjsypo.CATPO _po;
 		private CATServerManager _serverManager;
 		private const string XMLServlet = @".XMLServlet";
-		public static string _servletSuffix;
+		// Servlet URIs are the servlet name itself: LocalSocketRequest's servlet path is the first
+		// URI segment, which must match the name of a servlet definition.
+		public static string _servletSuffix = "";
 		private static CATServletManager _instance;
-		private static java.util.Vector _hostaliases;
+		private static java.util.Vector _hostaliases = new java.util.Vector();
 		private static string localhost;
 		private const string RequestURIPropertyName = @"CATServletManagerRequestURIProperty";
 		public static IServletContext _ctx;
@@ -406,6 +408,61 @@ namespace com.quavanex.catjsystem {
 			servlet.request(pathInfo, s, r);
 		}
 		
+		/// <summary>serves one request: the servlet named iServlet handles it in a transaction,
+		/// or the manager answers with its errNoServlet page when no such servlet is
+		/// registered. The request of the session ends here.</summary>
+		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
+		public virtual void  service(CATSession iSession, string iServlet, string iPathInfo, CATServletRequest iRequest)
+		{
+			CATSession.setCurrentSession(iSession);
+			iSession.beginService();
+			try
+			{
+				if (iServlet != null)
+				{
+					// removing begining '/'
+					if (iServlet.StartsWith("/"))
+						iServlet = iServlet.Substring(1);
+					
+					// removing closing '/'
+					if (iServlet.EndsWith("/"))
+						iServlet = iServlet.Substring(0, iServlet.Length - 1);
+				}
+				
+				CATServlet globalServlet = (iServlet == null) ? null : getServlet(iServlet);
+				if (globalServlet == null)
+				{
+					errNoServlet(iServlet, iRequest);
+					return ;
+				}
+				
+				try
+				{
+					com.quavanex.catjsystem.catjsytransaction.CATTransactionManager.execute(this, new object[]{globalServlet, iPathInfo, iServlet, iSession, iRequest});
+				}
+				catch (System.Exception e)
+				{
+					// The failure is traced and dumped, and the client gets a 500 when the
+					// servlet has not started its answer yet.
+					java.lang.Throwable t = com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(e);
+					t.printStackTrace();
+					CATAbendInfoManager.getInstance().dumpAbendTrace(t, iSession);
+					try
+					{
+						iRequest.sendError(500);
+					}
+					catch (System.Exception)
+					{
+					}
+				}
+			}
+			finally
+			{
+				iSession.endService();
+				iSession.endRequest();
+			}
+		}
+		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
 		public static void  internalService(CATSession iSession, string iServlet, string iPathInfo, CATServletRequest iRequest)
 		{
@@ -599,6 +656,33 @@ namespace com.quavanex.catjsystem {
 				return _name;
 			}
 			
+			/// <summary>returns the servlet of this definition: its class is loaded, named,
+			/// given the manager and initialized with the manager's environment the first time
+			/// only. null when the definition is broken, destroyed or the servlet failed to
+			/// load.</summary>
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+			public virtual CATServlet getInstance()
+			{
+				if (!_loaded)
+				{
+					_loaded = true;
+					try
+					{
+						CATServlet servlet = (CATServlet) java.lang.Class.forName(_className).newInstance();
+						servlet._name = _name;
+						servlet.setManager(_manager);
+						servlet.init(_manager.getEnv());
+						_servletInstance = servlet;
+					}
+					catch (System.Exception e)
+					{
+						java.lang.System.@out.println(new java.lang.StringBuffer().append("Failed to load servlet ").append(_name).append(" (").append(_className).append(")").ToString());
+						com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(e).printStackTrace();
+					}
+				}
+				return _servletInstance;
+			}
+			
 			[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
 			[com.ms.vjsharp.cor.JavaFlags(4227077)]
 			public virtual object MemberwiseClone()
@@ -649,7 +733,22 @@ namespace com.quavanex.catjsystem {
 		/// </seealso>
 		public override string format(CATDate iDate)
 		{
-			return _sdf.format(iDate);
+			return _sdf.format(new java.util.Date(iDate.getTime()));
+		}
+		
+		/// <seealso cref="com.quavanex.catjsystem.CATDateFormat.parse(String)">
+		/// </seealso>
+		public override CATDate parse(string iDateString)
+		{
+			// Parsed with the same pattern as format; text it does not match gives null.
+			try
+			{
+				return new CATDate(_sdf.parse(iDateString));
+			}
+			catch (java.text.ParseException)
+			{
+				return null;
+			}
 		}
 	}
 	
@@ -801,6 +900,32 @@ namespace com.quavanex.catjsystem {
 					hi = k - 1;
 				}
 			}
+		}
+		
+		/// <summary>private utility method : partitions the range around its middle element and
+		/// returns the index where that pivot ends, every element before it sorting first.</summary>
+		private static int partition(object[] a, int lo, int hi, CATIComparator c, bool ascending)
+		{
+			int mid = (lo + hi) / 2;
+			object temp = a[mid];
+			a[mid] = a[hi];
+			a[hi] = temp;
+			object pivot = a[hi];
+			int store = lo;
+			for (int i = lo; i < hi; i++)
+			{
+				int res = c.compare(a[i], pivot);
+				if (ascending ? res < 0 : res > 0)
+				{
+					temp = a[i];
+					a[i] = a[store];
+					a[store] = temp;
+					store++;
+				}
+			}
+			a[hi] = a[store];
+			a[store] = pivot;
+			return store;
 		}
 		
 		[com.ms.vjsharp.cor.JavaFlags(4227077)]

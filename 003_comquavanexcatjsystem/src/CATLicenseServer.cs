@@ -20,7 +20,7 @@ namespace com.quavanex.catjsystem
 	{
 		[JavaFlags(32778)]
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		private static java.lang.Class classLock;
+		private static java.lang.Class classLock = java.lang.Class.FromType(typeof(CATLicenseServer));
 
 		public const string SETTING_REPOSITORY = "CATJsyLM";
 
@@ -34,7 +34,7 @@ namespace com.quavanex.catjsystem
 
 		private static com.quavanex.catjsystem.catjsylm.CATLM _lm;
 
-		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace;
+		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace = com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.get("com.quavanex.catjsystem.CATLicenseServer");
 
 		/// <summary>
 		/// Initialiate the CATServer.
@@ -97,6 +97,21 @@ namespace com.quavanex.catjsystem
 			if (_trace.isTracing(0))
 				_trace.traceExit("CATLicenseServer.getLM(CATSession)", result);
 			return result;
+		}
+
+		/// <summary>
+		/// The licence manager of this server, made at the first call on the product IC path that
+		/// init found.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public virtual com.quavanex.catjsystem.catjsylm.CATLM getLM()
+		{
+			if (!_isLMInitd)
+			{
+				_lm = new com.quavanex.catjsystem.catjsylm.CATLM(_icpath);
+				_isLMInitd = true;
+			}
+			return _lm;
 		}
 
 		/// <summary>

@@ -124,6 +124,15 @@ public partial class CATMessageCatalog
     return get(iName, iKey, false);
   }
 
+  /// <summary>
+  /// The text of iKey in catalog iName of this catalog's language, null when it has none; with
+  /// iDefaultEnglish, keys missing from the language's catalog are taken from the English one.
+  /// </summary>
+  public       string  get         (string iName, string iKey, bool iDefaultEnglish)
+  {
+    return getCatalog(iName, iDefaultEnglish).getProperty(iKey);
+  }
+
   public       Properties  getCatalog  (string iName)
   {
     // Public lookups fill missing keys from English.
@@ -381,9 +390,9 @@ public partial class CATMessageCatalog
           c=(char)curChar;
           for ( int i = 0 ; i < ENCODER_TAB.Length ; i++ )
           {
-            if ( curChar == ENCODER_TAB[i][1] )
+            if ( curChar == ENCODER_TAB[i][0] )
             {
-              c = ENCODER_TAB[i][0];
+              c = ENCODER_TAB[i][1];
               break;
             }
           }

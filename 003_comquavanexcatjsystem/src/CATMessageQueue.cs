@@ -5,11 +5,16 @@ namespace com.quavanex.catjsystem
 
 	public class CATMessageQueue
 	{
-		private static CATTrace _trace;
+		private static CATTrace _trace = CATTrace.getTrace("com.quavanex.catjsystem.CATMessageQueue");
 		private string _name;
 		private java.util.Vector _queue;
-		private static java.util.Hashtable _queues;
+		private static java.util.Hashtable _queues = new java.util.Hashtable();
 		public long lastPing;
+		static CATMessageQueue()
+		{
+			_queues = new java.util.Hashtable();
+			_trace = CATTrace.getTrace("CATJSystem.CATMessageQueue");
+		}
 		/// <summary>
 		/// Returns the shared queue registered under iName, creating and registering it on first
 		/// use. The lookup and the insert both run under the registry lock, so two threads asking

@@ -8,6 +8,56 @@ namespace com.quavanex.catjsystem
 		private string path;
 		private string query;
 		private string uri;
+		/// <summary>
+		/// Splits a URL into its parts. "http://host:8080/a/b?x=1" gives protocol "http", host
+		/// "host", port 8080, path "/a/b" and query "x=1". Without a port the protocol's default
+		/// is taken (80 for http, 443 for https, -1 otherwise); an empty path is "/" and a URL
+		/// without '?' has a null query. uri keeps the URL as it was given.
+		/// </summary>
+		public CATParsedURL(string iURL)
+		{
+			uri = iURL;
+			string rest = iURL;
+			int pos = com.ms.vjsharp.lang.StringImpl.indexOf(rest, "://");
+			if (pos != -1)
+			{
+				protocol = com.ms.vjsharp.lang.StringImpl.toLowerCase(com.ms.vjsharp.lang.StringImpl.substring(rest, 0, pos));
+				rest = com.ms.vjsharp.lang.StringImpl.substring(rest, pos + 3);
+			}
+			else
+				protocol = "";
+			pos = com.ms.vjsharp.lang.StringImpl.indexOf(rest, '#');
+			if (pos != -1)
+				rest = com.ms.vjsharp.lang.StringImpl.substring(rest, 0, pos);
+			pos = com.ms.vjsharp.lang.StringImpl.indexOf(rest, '?');
+			if (pos != -1)
+			{
+				query = com.ms.vjsharp.lang.StringImpl.substring(rest, pos + 1);
+				rest = com.ms.vjsharp.lang.StringImpl.substring(rest, 0, pos);
+			}
+			pos = com.ms.vjsharp.lang.StringImpl.indexOf(rest, '/');
+			string authority = rest;
+			path = "/";
+			if (pos != -1)
+			{
+				authority = com.ms.vjsharp.lang.StringImpl.substring(rest, 0, pos);
+				path = com.ms.vjsharp.lang.StringImpl.substring(rest, pos);
+			}
+			pos = com.ms.vjsharp.lang.StringImpl.indexOf(authority, '@');
+			if (pos != -1)
+				authority = com.ms.vjsharp.lang.StringImpl.substring(authority, pos + 1);
+			pos = com.ms.vjsharp.lang.StringImpl.lastIndexOf(authority, ":");
+			if (pos != -1 && pos > com.ms.vjsharp.lang.StringImpl.lastIndexOf(authority, "]"))
+			{
+				host = com.ms.vjsharp.lang.StringImpl.substring(authority, 0, pos);
+				port = java.lang.Integer.parseInt(com.ms.vjsharp.lang.StringImpl.substring(authority, pos + 1));
+			}
+			else
+			{
+				host = authority;
+				port = protocol.Equals("http") ? 80 : protocol.Equals("https") ? 443 : -1;
+			}
+		}
 		public virtual string getQuery()
 		{
 			return query;

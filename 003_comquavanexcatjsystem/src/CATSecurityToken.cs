@@ -4,7 +4,7 @@ namespace com.quavanex.catjsystem
 	public class CATSecurityToken
 	{
 		private string _name;
-		private static java.util.Hashtable _tokens;
+		private static java.util.Hashtable _tokens = new java.util.Hashtable();
 		/// <summary>
 		/// Tokens are interned by name, so the same name always yields the same instance and tokens
 		/// can be compared by reference. A null name returns null without touching the table.

@@ -6,8 +6,8 @@ namespace com.quavanex.catjsystem
 	/// </summary>
 	abstract public class CATServer
 	{
-		public static int CATSERVER_UP;
-		public static int CATSERVER_DOWN;
+		public static int CATSERVER_UP = 1;
+		public static int CATSERVER_DOWN = 0;
 		[com.ms.vjsharp.cor.JavaFlags(4)]
 		public int _serverStatus;
 		private CATServerManager _manager;

@@ -256,6 +256,34 @@ public partial class CATServerManager
     {
       return _name;
     }
+
+    /// <summary>
+    /// Returns the server of this definition: the first call loads its class, names it, hands it
+    /// the manager and initializes it with the manager's environment. null when the definition is
+    /// broken, destroyed, or the server failed to load.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.Synchronized)]
+    public virtual CATServer getInstance()
+    {
+      if ( ! _loaded )
+      {
+        _loaded = true ;
+        try
+        {
+          CATServer server = (CATServer) java.lang.Class.forName(_className).newInstance() ;
+          server._name = _name ;
+          server.setManager(_manager) ;
+          server.init(_manager._env) ;
+          _instance = server ;
+        }
+        catch (Exception e)
+        {
+          Console.WriteLine("Failed to load server " + _name + " (" + _className + ")") ;
+          com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(e).printStackTrace() ;
+        }
+      }
+      return _instance ;
+    }
     
     String            _name;
     String            _description;

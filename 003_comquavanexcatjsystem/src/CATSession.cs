@@ -30,6 +30,15 @@ namespace com.quavanex.catjsystem {
         com.quavanex.catjsystem.catjsyeventlog.CATILastingEvent _sessionEvent;
         bool _bInvalidateAtEndOfRequest;
 
+        static CATSession() {
+            av = java.lang.Class.FromType(typeof(CATSession));
+            _trace = new CATTrace("com.quavanex.catjsystem.CATSession");
+            nullObject = new object();
+            emptyEnum = new CATSession.EmptyEnum();
+            _serverThreadToSessionTable = new java.util.Hashtable();
+            _clientThreadToSessionTable = new java.util.Hashtable();
+        }
+
         public CATSession(com.quavanex.catjsystem.catjsypo.CATIUser iUser, string iLocale, string iEnv, com.quavanex.catjsystem.catjsypo.CATPO iPO) {
             CATUUID uUID=new CATUUID();
             this.initializeCATSession(uUID.ToString(),iUser,iLocale,iEnv,iPO);

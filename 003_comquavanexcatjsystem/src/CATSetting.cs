@@ -30,7 +30,7 @@ public class CATSetting
     #endregion
 
     #region private attributes
-    private static CATTrace _trace;
+    private static CATTrace _trace = CATTrace.getTrace("com.quavanex.catjsystem.CATSetting");
 
     /// <summary>
     /// Ordered level names; the last entry is the level that receives writes and saves.

@@ -13,15 +13,40 @@ public class CATTrace {
   private static CATEnvironment             _env;
   private CATIMonitor                       _monitor;
   private String                            _name;
+  private String                            _component;
 
   /// <include-doc type='class' name='com.quavanex.catjsystem.CATTrace' method='getTrace'/>
   public static CATTrace getTrace(String iName) {
-    // Returns null when no monitor is registered under this name, so callers must check before
-    // tracing.
+    // The monitor manager creates the monitor the first time a name is asked for.
     CATIMonitor lMonitor = CATMonitorManager.get(iName);
-    if (lMonitor == null)
-      return null;
     return new CATTrace(lMonitor, iName);
+  }
+
+  /// <summary>
+  /// A trace of component iComponent written to the monitor iName: it is switched with iName and
+  /// its lines start with "[iComponent] ".
+  /// </summary>
+  public static CATTrace getTrace(String iName, String iComponent) {
+    CATTrace lTrace = getTrace(iName);
+    lTrace._component = iComponent;
+    return lTrace;
+  }
+
+  /// <summary>
+  /// The trace of one of the system's parts, named by a SystemDefinition constant.
+  /// </summary>
+  public static CATTrace getInstance(String iSystem) {
+    return getTrace(iSystem);
+  }
+
+  /// <summary>
+  /// The general trace of CATJSystem.
+  /// </summary>
+  public static CATTrace Instance {
+    get { return getInstance(SystemDefinition.CATJSystem); }
+  }
+
+  public CATTrace(String iName) : this(CATMonitorManager.get(iName), iName) {
   }
 
   private CATTrace(CATIMonitor iMonitor, String iName) {
@@ -31,6 +56,8 @@ public class CATTrace {
 
   /// <include-doc type='class' name='com.quavanex.catjsystem.CATTrace' method='println'/>
   public void println(String iTrace) {
+    if (_component != null)
+      iTrace = "[" + _component + "] " + iTrace;
     _monitor.traceText(iTrace);
   }
 
@@ -81,14 +108,12 @@ public class CATTrace {
     // persist its flag.
     _env = iEnv;
     try {
-      String[]    lNames;
+      CATSetting.CATAttribute[] lNames;
       CATSetting  lSetting = new CATSetting(iEnv, false);
       lNames = lSetting.getAttributes("CATTrace");
       for (int i=0; i<lNames.Length; i++)
       {
-        String n = lNames[i];
-        // getTrace returns null for a name with no monitor; that surfaces as an exception caught
-        // below and stops the remaining names.
+        String n = lNames[i]._name;
         CATTrace  t = com.quavanex.catjsystem.CATTrace.getTrace(n);
         // Names absent from the saved settings default to inactive.
         t.activate(lSetting.getBoolean("CATTrace", n, false));

@@ -94,5 +94,23 @@ public sealed class CATUUID {
   }
 private static char[] hexValue;
 private static long DELAY;
+
+  /// <summary>
+  /// Class setup: the address is the host's network address, or the information string of
+  /// generateNoNetworkID when the host has none; the host unique is drawn at random once per
+  /// process, so two processes on one host differ; identifiers are at least one millisecond apart.
+  /// </summary>
+  static CATUUID() {
+    _trace = new CATTrace("com.quavanex.catjsystem.CATUUID");
+    mutex = new Object();
+    lastTime = 0;
+    DELAY = 1;
+    try {
+      address = java.net.InetAddress.getLocalHost().getHostAddress();
+    } catch (java.net.UnknownHostException e) {
+      address = generateNoNetworkID();
+    }
+    hostUnique = (int) (new java.util.Random().nextLong() & 0x7FFFFFFF);
+  }
 }
 }

@@ -8,9 +8,82 @@ namespace com.quavanex.catjsystem
   // $CATPackageVersion = $5.11.0
   public class CATUploadServlet : CATServlet
   {
-    private static CATTrace _trace;
-    private static java.util.Hashtable _uploaders;
+    private static CATTrace _trace = new CATTrace("com.quavanex.catjsystem.CATUploadServlet");
+    private static java.util.Hashtable _uploaders = new java.util.Hashtable();
     private const string FILENAME = "filename=";
+    /// <summary>
+    /// Handles an upload: the path names the registered uploader (/ID/&lt;id&gt;/...), the body is a
+    /// multipart form whose file part is written to the uploader's target; the path is the source
+    /// handed to the uploader, which reads its own parameters from it with getParameter. Then
+    /// requestRender answers.
+    /// </summary>
+    public override void request(string iPathInfo, CATSession iSession, CATServletRequest iRequest)
+    {
+      string id = getParameter(iPathInfo, "ID");
+      CATIUploader uploader = (id == null) ? null : getUploader(id);
+      if (uploader == null)
+      {
+        _trace.println("No uploader registered for " + iPathInfo);
+        iRequest.sendError(404);
+        return;
+      }
+
+      string contentType = iRequest.getContentType();
+      sbyte[] separator = (contentType == null) ? null : extractBoundary(contentType);
+      if (separator == null)
+      {
+        iRequest.sendError(400);
+        return;
+      }
+
+      java.io.InputStream input = iRequest.getInput();
+      string fileName = extractFileName(input);
+      // the rest of the part's header, up to its empty line
+      string line = readLine(input);
+      while (line != null && StringImpl.length(line) > 0)
+        line = readLine(input);
+
+      _trace.println("Upload of " + fileName + " for " + id);
+      java.io.OutputStream target = uploader.getTarget(iPathInfo);
+      copyPart(input, target, separator);
+      target.close();
+      uploader.uploadDone(fileName, iPathInfo);
+
+      requestRender(uploader, iPathInfo, iSession, iRequest);
+    }
+
+    /// <summary>
+    /// Copies the part's content to the target up to the separator (CR LF -- boundary), which is
+    /// consumed and not copied, or up to the end of the stream.
+    /// </summary>
+    private void copyPart(java.io.InputStream input, java.io.OutputStream target, sbyte[] separator)
+    {
+      int matched = 0;
+      while (matched < separator.Length)
+      {
+        int b = input.read();
+        if (b < 0)
+        {
+          target.write(separator, 0, matched);
+          return;
+        }
+        if ((sbyte) b == separator[matched])
+        {
+          matched++;
+          continue;
+        }
+        // A broken match is content; the boundary holds no CR, so only this byte can restart one.
+        target.write(separator, 0, matched);
+        if ((sbyte) b == separator[0])
+          matched = 1;
+        else
+        {
+          matched = 0;
+          target.write(b);
+        }
+      }
+    }
+
     public virtual void requestRender(CATIUploader iUploader, string iPathInfo, 
       CATSession iSession, CATServletRequest iRequest)
     {

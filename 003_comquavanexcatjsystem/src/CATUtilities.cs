@@ -265,6 +265,55 @@ public partial class CATUtilities {
   }
 
   /// <summary>
+  /// Encodes bytes in ASCII7, two characters per byte: the high then the low four bits, each
+  /// written as one of the first sixteen characters of _encodeTable; for example the bytes
+  /// { 0x1F, 0x00 } give "gCGG". A null array gives null.
+  /// </summary>
+  public static string encodeBinary(sbyte[] iBytes)
+  {
+    if (iBytes == null)
+      return null;
+    java.lang.StringBuffer lBuffer = new java.lang.StringBuffer(iBytes.Length * 2);
+    for (int i = 0; i < iBytes.Length; i++)
+    {
+      int lByte = iBytes[i] & 0xFF;
+      lBuffer.append(_encodeTable[lByte >> 4]);
+      lBuffer.append(_encodeTable[lByte & 0x0F]);
+    }
+    return lBuffer.ToString();
+  }
+
+  /// <summary>
+  /// Decodes a string made by encodeBinary back into its bytes. Each character is read back by its
+  /// place among the first sixteen characters of _encodeTable; an odd length or any other
+  /// character throws IllegalArgumentException. A null string gives null.
+  /// </summary>
+  public static sbyte[] decodeBinary(string iString)
+  {
+    if (iString == null)
+      return null;
+    int lLength = StringImpl.length(iString);
+    if (lLength % 2 != 0)
+      throw new java.lang.IllegalArgumentException("Odd length for an encoded binary: " + lLength);
+    sbyte[] lBytes = new sbyte[lLength / 2];
+    for (int i = 0; i < lBytes.Length; i++)
+    {
+      int lHigh = decodeDigit(StringImpl.charAt(iString, 2 * i), 2 * i);
+      int lLow = decodeDigit(StringImpl.charAt(iString, 2 * i + 1), 2 * i + 1);
+      lBytes[i] = (sbyte) ((lHigh << 4) | lLow);
+    }
+    return lBytes;
+  }
+
+  private static int decodeDigit(char iChar, int iPos)
+  {
+    for (int i = 0; i < 16; i++)
+      if (_encodeTable[i] == iChar)
+        return i;
+    throw new java.lang.IllegalArgumentException("Invalid character '" + iChar + "' at " + iPos + " in an encoded binary");
+  }
+
+  /// <summary>
   /// Encodes the string in ASCII7
   /// </summary>
   /// <param name="iString">the string</param>

@@ -11,6 +11,16 @@ namespace com.quavanex.catjsystem {
 public class CATXMLNode : CATXmlDefaultNode {
 
   public static CATXmlApplication   _xmlapp;
+
+  /// <summary>
+  /// The application reading and writing node trees: any tag becomes a CATXMLNode.
+  /// </summary>
+  static CATXMLNode()
+  {
+    _xmlapp = new CATXmlApplication("CATXMLNode");
+    _xmlapp.allowAnyElement(java.lang.Class.FromType(typeof(CATXMLNode)));
+  }
+
   public CATXMLNode(ICATXml parent) : base(parent)
   {
   }
@@ -48,9 +58,24 @@ public class CATXMLNode : CATXmlDefaultNode {
   /// <include-doc type='method' name='createNode' />
   public static /*synchronized*/ CATXMLNode createNode(java.io.Reader/*!java.io.Reader!*/ rdr) 
   {
-    // Parsing goes through the shared static _xmlapp, which must be set before use; the result is
-    // cast to CATXMLNode.
+    // Parsing goes through the shared static _xmlapp; the result is cast to CATXMLNode.
     return (CATXMLNode)_xmlapp.readXmlStream(rdr);
+  }
+
+  /// <summary>
+  /// Reads a definition file into a node tree; null when there is no file or it cannot be
+  /// read or parsed.
+  /// </summary>
+  public static CATXMLNode createNode(java.io.File iFile)
+  {
+    if (iFile == null)
+      return null;
+    try {
+      return (CATXMLNode)_xmlapp.readXml(iFile);
+    }
+    catch (System.Exception) {
+      return null;
+    }
   }
 
   /// <summary>

@@ -47,5 +47,31 @@ public sealed class GroupLicensing {
     return lConnection;
   }
 
+  /// <summary>
+  /// getLicenses. The licences granted to a group: the LICENSE column of the group's rows in the
+  /// licence table of the "JSystem" repository.
+  /// </summary>
+  public static java.util.ArrayList getLicenses(String iGroupID)
+  //throws CATLMException
+  {
+    CATConnection lConnection = getConnection();
+
+    CATResultSet lResult = lConnection.select(_licTable,
+                                              new String[] {GROUP},
+                                              new Object[] {iGroupID},
+                                              new String[] {LICENSE});
+    if (lResult == null)
+      throw new CATLMException(new java.lang.RuntimeException("Error reading the licenses of group " + iGroupID));
+
+    java.util.ArrayList lLicenses = new java.util.ArrayList();
+    while (lResult.next())
+      lLicenses.add(lResult.getString(LICENSE));
+    lResult.close();
+
+    if (_trace.isTracing(0))
+      _trace.traceText("GroupLicensing.getLicenses(" + iGroupID + ") -> " + lLicenses.size() + " license(s)");
+    return lLicenses;
+  }
+
 }
 }

@@ -14,6 +14,16 @@ public class NamespaceRegistry {
 	private static java.util.Hashtable _stdUriToPrefixMap;
 	private static int _nsCount;
 
+	/// <summary>
+	/// The namespaces written by the replica and the schemas keep their usual prefixes.
+	/// </summary>
+	static NamespaceRegistry() {
+		_stdUriToPrefixMap = new java.util.Hashtable();
+		_stdUriToPrefixMap.put("http://www.w3.org/2001/XMLSchema", "xs");
+		_stdUriToPrefixMap.put("http://www.w3.org/2001/XMLSchema-instance", "xsi");
+		_stdUriToPrefixMap.put("urn:com:quavanex:plmdataset-properties", "ds");
+	}
+
 	public NamespaceRegistry() {
 		this._uriToEntryMap = new java.util.Hashtable();
 	}

@@ -170,6 +170,7 @@ namespace java.net
             return host;
         }
         public string getHostAddress() { return addr.ToString(); }
+        internal IPAddress Address { get { return addr; } }
         public override string ToString() { return (host ?? "") + "/" + addr; }
     }
 
@@ -181,7 +182,19 @@ namespace java.net
             try { l = new TcpListener(IPAddress.Any, port); l.Start(); }
             catch (SocketException e) { throw new IOException(e.Message); }
         }
+        public ServerSocket(int port, int backlog, InetAddress bindAddr)
+        {
+            try { l = new TcpListener(bindAddr == null ? IPAddress.Any : bindAddr.Address, port); l.Start(backlog > 0 ? backlog : 50); }
+            catch (SocketException e) { throw new IOException(e.Message); }
+        }
         public int getLocalPort() { return ((IPEndPoint)l.LocalEndpoint).Port; }
+        public Socket accept()
+        {
+            try { return new Socket(l.AcceptTcpClient()); }
+            catch (SocketException e) { throw new IOException(e.Message); }
+            catch (ObjectDisposedException) { throw new IOException("Socket is closed"); }
+            catch (InvalidOperationException) { throw new IOException("Socket is closed"); }
+        }
     }
 
     public class Socket

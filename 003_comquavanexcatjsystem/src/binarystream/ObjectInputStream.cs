@@ -62,6 +62,90 @@ namespace com.quavanex.catjsystem.binarystream
 			System.Array.Copy(val, tmp, val.Length);
 			return tmp;
 		}
+		public short readShort()  {
+			return (short) ((basicRead() << 8) | basicRead());
+		}
+		public char readChar()  {
+			return (char) ((basicRead() << 8) | basicRead());
+		}
+		public int readInt()  {
+			return read4Bytes();
+		}
+		public long readLong()  {
+			long high = read4Bytes();
+			return (high << 32) | (read4Bytes() & 0xFFFFFFFFL);
+		}
+		public int read4Bytes()  {
+			return (basicRead() << 24) | (basicRead() << 16) | (basicRead() << 8) | basicRead();
+		}
+		/// <summary>
+		/// size bytes hold the number of an object already read.
+		/// </summary>
+		private Object processReference(int size)  {
+			int n = 0;
+			for (int i = 0; i < size; i++)
+				n = (n << 8) | basicRead();
+			if (n >= _countObject) throw new RuntimeException("invalid stream");
+			return _readObject[n];
+		}
+		private Object processString()  {
+			int len = readInt();
+			if (len < 0) throw new RuntimeException("invalid stream");
+			char[] chars = _tmpChar;
+			for (int i = 0; i < len; i++) {
+				if (i == chars.Length) chars = _tmpChar = growArray(chars, len);
+				int c = basicRead();
+				if ((c & 0x80) == 0)
+					chars[i] = (char) c;
+				else if ((c & 0xE0) == 0xC0)
+					chars[i] = (char) (((c & 0x1F) << 6) | (basicRead() & 0x3F));
+				else
+					chars[i] = (char) (((c & 0x0F) << 12) | ((basicRead() & 0x3F) << 6) | (basicRead() & 0x3F));
+			}
+			String str = new String(chars, 0, len);
+			registerObject(str);
+			return str;
+		}
+		private Object processDate(int kind)  {
+			long time = readLong();
+			switch (kind) {
+				case 1 :
+					return new java.sql.Date(time);
+				case 2 :
+					return new java.sql.Time(time);
+				case 3 :
+					return new java.sql.Timestamp(time);
+				default :
+					return new Date(time);
+			}
+		}
+		/// <summary>
+		/// The object is numbered as soon as it is built, before its fields are read, so fields
+		/// that refer back to it find it.
+		/// </summary>
+		private Object processObject()  {
+			Class cl = (Class) readObject();
+			Object o = ObjectInputStreamHelper.createObject(cl);
+			if (o == null) throw new RuntimeException("cannot instanciate " + cl.getName());
+			registerObject(o);
+			((Streamable) o).readObject(this);
+			return o;
+		}
+		/// <summary>
+		/// An array of objects comes back with its component class, e.g. Instance[] or String[].
+		/// </summary>
+		private Object processArray()  {
+			Class cl = (Class) readObject();
+			int siz = readInt();
+			Object[] val = newArray<Object>(siz);
+			for (int i = 0; i < siz; i++) {
+				if (i == val.Length) val = growArray(val, siz);
+				val[i] = readObject();
+			}
+			System.Array array = System.Array.CreateInstance(Class.ToType(cl), siz);
+			System.Array.Copy(val, array, siz);
+			return array;
+		}
 		public bool readBoolean()  {
 			return (basicRead() != 0)? true : false;
 		}

@@ -73,6 +73,147 @@ namespace com.quavanex.catjsystem.binarystream
 			if (count >= max) drain();
 			buf[count++] = (sbyte) data;
 		}
+		public void writeShort(int data)  {
+			if (count + 2 > max) drain();
+			buf[count++] = (sbyte) (data >> 8);
+			buf[count++] = (sbyte) data;
+		}
+		public void writeChar(int data)  {
+			writeShort(data);
+		}
+		public void writeInt(int data)  {
+			write4Bytes(data);
+		}
+		public void writeLong(long data)  {
+			write4Bytes((int) (data >> 32));
+			write4Bytes((int) data);
+		}
+		/// <summary>
+		/// Big-endian, as every number of the stream.
+		/// </summary>
+		public void write4Bytes(int data)  {
+			if (count + 4 > max) drain();
+			buf[count++] = (sbyte) (data >> 24);
+			buf[count++] = (sbyte) (data >> 16);
+			buf[count++] = (sbyte) (data >> 8);
+			buf[count++] = (sbyte) data;
+		}
+		/// <summary>
+		/// Writes one tag byte and what follows it. Strings, classes and Streamable objects are
+		/// numbered in the order they are first written, and written again only as a reference to
+		/// that number, so shared and cyclic objects come back shared. Vectors, Hashtables, arrays
+		/// and dates are written in full each time. Any other object goes to the extension.
+		/// </summary>
+		public void writeObject(Object obj)  {
+			if (obj == null) {
+				writeByte(MKNULL);
+				return;
+			}
+			if (obj is String || obj is Class || obj is Streamable) {
+				int n = getReference(obj);
+				if (n != -1) {
+					processReference(n);
+					return;
+				}
+			}
+			if (obj is String)
+				processString((String) obj);
+			else if (obj is Integer) {
+				writeByte(TYPE_INTEGER);
+				writeInt(((Integer) obj).intValue());
+			} else if (obj is Long) {
+				writeByte(TYPE_LONG);
+				writeLong(((Long) obj).longValue());
+			} else if (obj is Short) {
+				writeByte(TYPE_SHORT);
+				writeShort(((Short) obj).shortValue());
+			} else if (obj is java.lang.Byte) {
+				writeByte(TYPE_BYTE);
+				writeByte(((java.lang.Byte) obj).intValue());
+			} else if (obj is Float) {
+				writeByte(TYPE_FLOAT);
+				writeFloat(((Float) obj).floatValue());
+			} else if (obj is java.lang.Double) {
+				writeByte(TYPE_DOUBLE);
+				writeDouble(((java.lang.Double) obj).doubleValue());
+			} else if (obj is java.lang.Boolean)
+				writeByte(((java.lang.Boolean) obj).booleanValue() ? TYPE_TRUE : TYPE_FALSE);
+			else if (obj is Character) {
+				writeByte(TYPE_CHAR);
+				writeChar(StringImpl.charAt(obj.ToString(), 0));
+			} else if (obj is Date)
+				processDate((Date) obj);
+			else if (obj is Vector)
+				processVector((Vector) obj);
+			else if (obj is Hashtable)
+				processHashtable((Hashtable) obj);
+			else if (obj is Class)
+				processClass((Class) obj);
+			else if (ObjectImpl.getClass(obj).isArray())
+				processArray(obj);
+			else if (obj is Streamable)
+				processObject((Streamable) obj);
+			else if (extension != null) {
+				writeByte(TYPE_CUSTOM);
+				extension.writeObject(this, obj);
+			} else
+				throw new RuntimeException("invalid class " + ObjectImpl.getClass(obj).getName());
+		}
+		/// <summary>
+		/// The low three bits of the tag give how many bytes (1 to 4) hold the object number.
+		/// </summary>
+		private void processReference(int n)  {
+			int size = (n < 0x100) ? 1 : (n < 0x10000) ? 2 : (n < 0x1000000) ? 3 : 4;
+			writeByte(TYPE_REFERENCE | size);
+			for (int i = size - 1; i >= 0; i--)
+				writeByte(n >> (8 * i));
+		}
+		/// <summary>
+		/// The length in chars, then each char in modified UTF-8 (one to three bytes).
+		/// </summary>
+		private void processString(String str)  {
+			putReference(str);
+			writeByte(TYPE_STRING);
+			int len = StringImpl.length(str);
+			writeInt(len);
+			for (int i = 0; i < len; i++) {
+				int c = StringImpl.charAt(str, i);
+				if (c >= 0x0001 && c <= 0x007F)
+					writeByte(c);
+				else if (c <= 0x07FF) {
+					writeByte(0xC0 | (c >> 6));
+					writeByte(0x80 | (c & 0x3F));
+				} else {
+					writeByte(0xE0 | (c >> 12));
+					writeByte(0x80 | ((c >> 6) & 0x3F));
+					writeByte(0x80 | (c & 0x3F));
+				}
+			}
+		}
+		/// <summary>
+		/// The low three bits of the tag keep the kind of date: 0 java.util.Date, 1 java.sql.Date,
+		/// 2 java.sql.Time, 3 java.sql.Timestamp; the time in milliseconds follows.
+		/// </summary>
+		private void processDate(Date d)  {
+			int kind = (d is java.sql.Timestamp) ? 3 : (d is java.sql.Time) ? 2 : (d is java.sql.Date) ? 1 : 0;
+			writeByte(TYPE_DATE | kind);
+			writeLong(d.getTime());
+		}
+		private void processClass(Class cl)  {
+			writeByte(TYPE_CLASS);
+			writeObject(cl.getName());
+			putReference(cl);
+		}
+		/// <summary>
+		/// The class comes first and is numbered before the object, as the reader must know the
+		/// class to build the object; the object then writes its own fields.
+		/// </summary>
+		private void processObject(Streamable obj)  {
+			writeByte(TYPE_OBJECT);
+			writeObject(ObjectImpl.getClass(obj));
+			putReference(obj);
+			obj.writeObject(this);
+		}
 		public void writeFloat(float data)  {
 			write4Bytes(Float.floatToIntBits(data));
 		}

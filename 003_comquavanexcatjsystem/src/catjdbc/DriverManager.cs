@@ -8,7 +8,7 @@ namespace com.quavanex.catjsystem.catjdbc
 {
 	public class DriverManager
 	{
-		[JavaFlags(8)] public static CATIMonitor _trace;
+		[JavaFlags(8)] public static CATIMonitor _trace = CATMonitorManager.get("com.quavanex.catjsystem.catjdbc.DriverManager");
 		private static String _url;
 		private static String _dbUser;
 		private static String _dbPassword;
@@ -44,6 +44,13 @@ namespace com.quavanex.catjsystem.catjdbc
 				}
 			}
 			DriverManager._trace.traceText(new System.Text.StringBuilder().Append("DriverManager.getConnection(").Append(iURL).Append(",").Append(iUser).Append(",").Append("********").Append(") return=").Append(con).ToString());
+			// The database reached here is the one getConnection("jdbc/JSystem") opens later.
+			if (con != null)
+			{
+				DriverManager._url = iURL;
+				DriverManager._dbUser = iUser;
+				DriverManager._dbPassword = iPassword;
+			}
 			return con;
 		}
 		/// <summary>

@@ -18,7 +18,7 @@ namespace com.quavanex.catjsystem.catjdbc {
 		[JavaFlags(8)]
 		static public long _UnixEpochTicks = 621355968000000000;
 
-		private static CATIMonitor _trace;
+		private static CATIMonitor _trace = CATMonitorManager.get("com.quavanex.catjsystem.catjdbc.PreparedStatement");
 
 
 
@@ -324,22 +324,22 @@ namespace com.quavanex.catjsystem.catjdbc {
 				else if (iValue is java.lang.Boolean)
 				{
 					type = System.Data.DbType.Boolean;
-					val = iValue;
+					val = ((java.lang.Boolean) iValue).booleanValue();
 				}
 				else if (iValue is java.lang.Short)
 				{
 					type = System.Data.DbType.Int16;
-					val = iValue;
+					val = ((java.lang.Short) iValue).shortValue();
 				}
 				else if (iValue is java.lang.Long)
 				{
 					type = System.Data.DbType.Int64;
-					val = iValue;
+					val = ((java.lang.Long) iValue).longValue();
 				}
 				else if (iValue is java.lang.Double)
 				{
 					type = System.Data.DbType.Double;
-					val = iValue;
+					val = ((java.lang.Double) iValue).doubleValue();
 				}
 				else {
 					// Float gets its own message, separate from the generic unsupported-type error

@@ -18,8 +18,8 @@ namespace com.quavanex.catjsystem.catjdbc {
 		private readonly System.Data.IDataReader _reader;
 		private bool _wasNull;
 		[JavaFlags(8)]
-		public static System.DateTime _UnixEpoch;
-		private static CATIMonitor _trace;
+		public static System.DateTime _UnixEpoch = new System.DateTime(1970, 1, 1);
+		private static CATIMonitor _trace = CATMonitorManager.get("com.quavanex.catjsystem.catjdbc.ResultSet");
 
 
 		[JavaFlags(0)]

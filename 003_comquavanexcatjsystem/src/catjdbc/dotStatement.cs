@@ -20,7 +20,7 @@ namespace com.quavanex.catjsystem.catjdbc {
 		public readonly System.Data.IDbCommand _cmd;
 		[JavaFlags(4)]
 		public int _updateCount;
-		private static CATIMonitor _trace;
+		private static CATIMonitor _trace = CATMonitorManager.get("com.quavanex.catjsystem.catjdbc.Statement");
 
 
 		public dotStatement(dotConnection iCon, System.Data.IDbCommand iCmd)

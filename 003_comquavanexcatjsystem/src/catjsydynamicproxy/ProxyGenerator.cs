@@ -54,6 +54,50 @@ namespace com.quavanex.catjsystem.catjsydynamicproxy
 		/// </summary>
         private static bool bGenProxyDll = false;
 
+		static ProxyGenerator()
+		{
+			_tInvocation = typeof(InvocationHandler);
+			_tGenerator = typeof(ProxyGenerator);
+			_tProxy = typeof(Proxy);
+			_tVoid = typeof(void);
+			_tString = typeof(System.String);
+			_tObject = typeof(System.Object);
+			_tObjectArray = typeof(System.Object[]);
+			_tBoolean = typeof(System.Boolean);
+			_tSByte = typeof(System.SByte);
+			_tInt16 = typeof(System.Int16);
+			_tInt32 = typeof(System.Int32);
+			_tInt64 = typeof(System.Int64);
+			_tDouble = typeof(System.Double);
+			_tSingle = typeof(System.Single);
+			_tUInt16 = typeof(System.UInt16);
+			_tUInt32 = typeof(System.UInt32);
+
+			opCodeTypeMapperLd = new System.Collections.Hashtable();
+			opCodeTypeMapperLd[_tBoolean] = System.Reflection.Emit.OpCodes.Ldind_I1;
+			opCodeTypeMapperLd[_tSByte] = System.Reflection.Emit.OpCodes.Ldind_I1;
+			opCodeTypeMapperLd[_tInt16] = System.Reflection.Emit.OpCodes.Ldind_I2;
+			opCodeTypeMapperLd[_tInt32] = System.Reflection.Emit.OpCodes.Ldind_I4;
+			opCodeTypeMapperLd[_tInt64] = System.Reflection.Emit.OpCodes.Ldind_I8;
+			opCodeTypeMapperLd[_tDouble] = System.Reflection.Emit.OpCodes.Ldind_R8;
+			opCodeTypeMapperLd[_tSingle] = System.Reflection.Emit.OpCodes.Ldind_R4;
+			opCodeTypeMapperLd[_tUInt16] = System.Reflection.Emit.OpCodes.Ldind_U2;
+			opCodeTypeMapperLd[_tUInt32] = System.Reflection.Emit.OpCodes.Ldind_U4;
+
+			opCodeTypeMapperSt = new System.Collections.Hashtable();
+			opCodeTypeMapperSt[_tBoolean] = System.Reflection.Emit.OpCodes.Stind_I1;
+			opCodeTypeMapperSt[_tSByte] = System.Reflection.Emit.OpCodes.Stind_I1;
+			opCodeTypeMapperSt[_tInt16] = System.Reflection.Emit.OpCodes.Stind_I2;
+			opCodeTypeMapperSt[_tInt32] = System.Reflection.Emit.OpCodes.Stind_I4;
+			opCodeTypeMapperSt[_tInt64] = System.Reflection.Emit.OpCodes.Stind_I8;
+			opCodeTypeMapperSt[_tDouble] = System.Reflection.Emit.OpCodes.Stind_R8;
+			opCodeTypeMapperSt[_tSingle] = System.Reflection.Emit.OpCodes.Stind_R4;
+			opCodeTypeMapperSt[_tUInt16] = System.Reflection.Emit.OpCodes.Stind_I2;
+			opCodeTypeMapperSt[_tUInt32] = System.Reflection.Emit.OpCodes.Stind_I4;
+
+			interfaceMethods = new System.Collections.Hashtable();
+		}
+
 		/// <summary>
 		/// Gets a methodinfo object that represents a method of the specified proxied type
 		/// </summary>

@@ -15,7 +15,13 @@ public class CATEnvironment
     #endregion
 
     #region private static attributes
-    private static CATTable _table;
+    /// <summary>
+    /// One row per variable of a named environment, in the "JSystem" store.
+    /// </summary>
+    private static CATTable _table = new CATTable("CATEnvironment",
+                                                  new CATColumn[] {new CATColumnString(EnvName, 80),
+                                                                   new CATColumnString(VarName, 80),
+                                                                   new CATColumnString(Value, 2000)});
     #endregion
 
     #region private attributes
@@ -50,6 +56,46 @@ public class CATEnvironment
     public virtual void setValue(String ivar,String ival)
     {
         _listVarVal[ivar] = ival;
+    }
+
+    /// <summary>
+    /// The variable's value, or idefault when the environment has no such variable.
+    /// </summary>
+    public virtual String getValue(String ivar,String idefault)
+    {
+        String val = (String) _listVarVal[ivar];
+        if (val == null) return idefault;
+        return val;
+    }
+
+    /// <summary>
+    /// Replaces the stored rows of this environment with its variables in memory; an environment
+    /// without a name has nothing to be stored under.
+    /// </summary>
+    public virtual void save()
+    {
+        if (_envName == null) return;
+
+        CATConnection connect = CATPersistencyManager.getConnection(PERSISTENCY);
+        if (connect == null)
+            throw new CATEnvException("CATEnvironment", "save", "Connection not defined [" + PERSISTENCY + "]");
+
+        connect.delete(_table,
+                       new String[] {EnvName},
+                       new Object[] {_envName});
+
+        Object[][] rows = new Object[_listVarVal.Count][];
+        int i = 0;
+        IEnumerator e = _listVarVal.Keys.GetEnumerator();
+        while (e.MoveNext())
+        {
+            String var = (String) e.Current;
+            rows[i++] = new Object[] {_envName, var, _listVarVal[var]};
+        }
+        if (rows.Length > 0)
+            connect.insert(_table,
+                           new String[] {EnvName, VarName, Value},
+                           rows);
     }
     public static String[] getList()
     {

@@ -61,6 +61,48 @@ namespace com.quavanex.catjsystem.catjsyeventlog
 		
 		private static String _serverName;
 		
+		/// <summary>
+		/// The event tables: one row per event in CATEvent (Key, Thematics, Type, StartTime,
+		/// Duration and Elapsed of a lasting event, Server, UserLogin, Message), one row per added
+		/// field in CATEventExt (Key, Name, Value), and their outer join on Key led by CATEvent.
+		/// </summary>
+		static CATEvent() {
+			_staticTable = new CATTable("CATEvent", new CATColumn[] {
+				new CATColumnString(KeyName, KeyLength),
+				new CATColumnString("Thematics", 80),
+				new CATColumnEnum("Type",
+				                  new String[] {"Error", "Information", "Warning", "Lasting"},
+				                  new short[] {CATIEventThematics.Constants.ERROR_TYPE, CATIEventThematics.Constants.INFORMATION_TYPE, CATIEventThematics.Constants.WARNING_TYPE, CATEventThematics.LASTING_TYPE}),
+				new CATColumnLong("StartTime"),
+				new CATColumnLong("Duration"),
+				new CATColumnLong("Elapsed"),
+				new CATColumnString("Server", 80),
+				new CATColumnString("UserLogin", 80),
+				new CATColumnString("Message", 2000)});
+			_staticTableFields = new String[] {KeyName, "Thematics", "Type", "StartTime", "Duration", "Elapsed", "Server", "UserLogin", "Message"};
+			
+			_extTable = new CATTable("CATEventExt", new CATColumn[] {
+				new CATColumnString(KeyName, KeyLength),
+				new CATColumnString(ExtVarName, 80),
+				new CATColumnString(ExtValName, 2000)});
+			_extTableFields = new String[] {KeyName, ExtVarName, ExtValName};
+			
+			CATColumn[] joinColumns = new CATColumn[_staticTableFields.Length + 2];
+			for (int i=0; i<_staticTableFields.Length; i++) joinColumns[i] = _staticTable.getColumns()[i];
+			joinColumns[_staticTableFields.Length] = _extTable.getColumn(ExtVarName);
+			joinColumns[_staticTableFields.Length + 1] = _extTable.getColumn(ExtValName);
+			_joinTable = new CATJoinTable("CATEventJoin", joinColumns, null,
+			                              new CATColumn[][] {new CATColumn[] {_staticTable.getColumn(KeyName), _extTable.getColumn(KeyName)}},
+			                              _staticTable);
+			
+			try {
+				_serverName = java.net.InetAddress.getLocalHost().getHostName();
+			}
+			catch (java.net.UnknownHostException) {
+				_serverName = "localhost";
+			}
+		}
+		
 		public CATEvent(CATEventThematics iThematics, short iType, CATSession iSession) {
 			_thematics = iThematics;
 			_type = iType;
@@ -76,6 +118,35 @@ namespace com.quavanex.catjsystem.catjsyeventlog
 		}
 
 		public virtual void addField(String iName, String iValue) { _fields.put(iName, iValue); }
+		
+		/// <summary>
+		/// Writes the event under a new key: its row in the static table, and one extension row
+		/// per added field.
+		/// </summary>
+		private void doStore(String iConnection) {
+			CATConnection con = CATPersistencyManager.getConnection(iConnection);
+			String key = generateUniqueKey();
+			long duration = 0;
+			long elapsed = 0;
+			if (this is CATLastingEvent) {
+				duration = ((CATLastingEvent) this).getDuration();
+				elapsed = ((CATLastingEvent) this).getElapsed();
+			}
+			String user = "";
+			if (_session != null && _session.getUser() != null) user = _session.getUser().getLogin();
+			con.insert(_staticTable, _staticTableFields, new Object[][] {
+				new Object[] {key, _thematics.getName(), new Short(_type), new Long(_startTime), new Long(duration), new Long(elapsed),
+				              _serverName, user, _msg == null ? "" : _msg}});
+			if (_fields.size() == 0) return;
+			Object[][] rows = new Object[_fields.size()][];
+			int i = 0;
+			Enumeration names = _fields.keys();
+			while (names.hasMoreElements()) {
+				String name = (String) names.nextElement();
+				rows[i++] = new Object[] {key, name, _fields.get(name)};
+			}
+			con.insert(_extTable, _extTableFields, rows);
+		}
 		
 		private static String generateUniqueKey() {
 			CATUUID uuid = new CATUUID();

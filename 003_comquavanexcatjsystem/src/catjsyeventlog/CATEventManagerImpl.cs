@@ -6,7 +6,11 @@ namespace com.quavanex.catjsystem.catjsyeventlog
 	
 	public class CATEventManagerImpl:CATServer
 	{
-		private static CATIMonitor _trace;
+		private static CATIMonitor _trace = com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.get("com.quavanex.catjsystem.catjsyeventlog.CATEventManagerImpl");
+		/// <summary>
+		/// Name of the persistency instance of an event log kept apart from the "JSystem" store.
+		/// </summary>
+		private const System.String EVENTLOG_PERSISTENCY = "CATJsyEventLog";
 		private bool _active; // The global monitoring activation. 
 		private bool _defaultThematicsActivity; // Tells if we monitor the thematics by default if they are not specified.
 		private int _defaultThematicsFilter; // Tells for which event type by default a thematics is monitored.
@@ -18,12 +22,52 @@ namespace com.quavanex.catjsystem.catjsyeventlog
 		
 		public CATEventManagerImpl()
 		{
-			// _trace is static and never assigned here, so it must be set before the first
-			// instance is built.
 			_trace.traceText("Initilializing CATEventManagerImpl...");
 			_active = false;
 			_valid = false;
 			_thematics = new java.util.Hashtable();
+		}
+		
+		/// <summary>
+		/// Reads the event log settings of the environment (repository "EventLog"): Active,
+		/// DefaultThematicsActivity, DefaultThematicsFilter (event types, every type when not set)
+		/// and Persistency, the store of the events given as the Persistency0..n parameters are but
+		/// joined by ';' (none: the "JSystem" store). The manager is valid once that store answers.
+		/// </summary>
+		[com.ms.vjsharp.cor.JavaFlags(4)]
+		public override void  init(com.quavanex.catjsystem.catjsyenv.CATEnvironment iEnv)
+		{
+			_trace.traceText("init");
+			_setting = new CATSetting(iEnv, false);
+			System.String repo = getSettingRepository();
+			_active = _setting.getBoolean(repo, "Active", false);
+			_defaultThematicsActivity = _setting.getBoolean(repo, "DefaultThematicsActivity", false);
+			_defaultThematicsFilter = _setting.getInt(repo, "DefaultThematicsFilter", CATIEventThematics.Constants.ERROR_TYPE | CATIEventThematics.Constants.INFORMATION_TYPE | CATIEventThematics.Constants.WARNING_TYPE | CATEventThematics.LASTING_TYPE);
+			java.util.StringTokenizer tokens = new java.util.StringTokenizer(_setting.getString(repo, "Persistency", ""), ";");
+			if (tokens.hasMoreTokens())
+			{
+				_dbConnection = new System.String[tokens.countTokens()];
+				for (int i = 0; i < _dbConnection.Length; i++)
+					_dbConnection[i] = tokens.nextToken();
+				_connectionName = EVENTLOG_PERSISTENCY;
+				com.quavanex.catjsystem.catjsypersistency.CATPersistencyManager.createInstance(_connectionName, _dbConnection);
+			}
+			else
+			{
+				_dbConnection = null;
+				_connectionName = com.quavanex.catjsystem.catjsyenv.CATEnvironment.PERSISTENCY;
+			}
+			try
+			{
+				com.quavanex.catjsystem.catjsypersistency.CATPersistencyManager.checkConnection(_connectionName);
+				_valid = true;
+			}
+			catch (System.Exception e)
+			{
+				_trace.traceText(new java.lang.StringBuffer().append("Event log store ").append(_connectionName).append(" not available: ").append(com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(e).ToString()).ToString());
+				_valid = false;
+			}
+			_trace.traceText(new java.lang.StringBuffer().append("init: active=").append(_active).append(" valid=").append(_valid).append(" connection=").append(_connectionName).ToString());
 		}
 		
 		public override void  destroy()

@@ -7,7 +7,7 @@ namespace com.quavanex.catjsystem.catjsyeventlog
 	[JavaInterfaces("1;com/quavanex/catjsystem/catjsyeventlog/CATIEventThematics;")]
 	public class CATEventThematics : CATIEventThematics
 	{
-		private static CATIMonitor _trace;
+		private static CATIMonitor _trace = com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.get("com.quavanex.catjsystem.catjsyeventlog.CATEventThematics");
 		
 		public const short LASTING_TYPE = 8;
 		[com.ms.vjsharp.cor.JavaFlags(4)]
@@ -15,6 +15,29 @@ namespace com.quavanex.catjsystem.catjsyeventlog
 		private System.String _name;
 		private bool _active;
 		private int _filter;
+		
+		/// <summary>
+		/// Activity and type filter come from the manager's setting repository ("&lt;name&gt;.Active",
+		/// "&lt;name&gt;.Filter"), with the manager's defaults for a thematics not set there. Without a
+		/// manager (no event log server) the thematics stays inactive.
+		/// </summary>
+		public CATEventThematics(CATEventManagerImpl iEventMgr, System.String iName, CATSetting iSetting)
+		{
+			_eventMgr = iEventMgr;
+			_name = iName;
+			_active = false;
+			_filter = 0;
+			if (iEventMgr != null)
+			{
+				_active = iEventMgr.getDefaultThematicsGlobalActivity();
+				_filter = iEventMgr.getDefaultThematicsFilter();
+				if (iSetting != null)
+				{
+					_active = iSetting.getBoolean(iEventMgr.getSettingRepository(), new java.lang.StringBuffer().append(iName).append(".Active").ToString(), _active);
+					_filter = iSetting.getInt(iEventMgr.getSettingRepository(), new java.lang.StringBuffer().append(iName).append(".Filter").ToString(), _filter);
+				}
+			}
+		}
 		
 		public virtual System.String getName()
 		{

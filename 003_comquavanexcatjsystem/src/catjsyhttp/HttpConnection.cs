@@ -105,6 +105,60 @@ namespace com.quavanex.catjsystem.catjsyhttp
 
     private static readonly String[] noValue = new String[0];
 
+    /// <summary>
+    /// Reads the proxy, chunking and keep-alive settings from the system properties named in
+    /// CATInternetSettings: "http.proxyHost"/"http.proxyPort" (port 80 when not given),
+    /// "https.proxyHost"/"https.proxyPort" (443), "http.proxy.username"/"http.proxy.password" and
+    /// the https pair (sent as Basic Proxy-Authorization), "bypass.proxy" (masks separated by
+    /// ';', ',' or '|', matched as the WebProxy bypass list does), "bypass.local" ("true" to go
+    /// direct to local addresses), "soap.useChunkedEncoding" ("true" to chunk request bodies),
+    /// "soap.keepAlive" (on unless "false") and "soap.keepAliveTimeout" (milliseconds).
+    /// </summary>
+    static HttpConnection()
+    {
+      mon = CATMonitorManager.get("com.quavanex.catjsystem.catjsyhttp.HttpConnection");
+      hostauth = new Hashtable();
+
+      httpProxyHost = getSetting(CATInternetSettings.HTTPPROXYHOST);
+      httpProxyPort = getSetting(CATInternetSettings.HTTPPROXYPORT)!=null ? Integer.parseInt(getSetting(CATInternetSettings.HTTPPROXYPORT)) : 80;
+      httpsProxyHost = getSetting(CATInternetSettings.HTTPSPROXYHOST);
+      httpsProxyPort = getSetting(CATInternetSettings.HTTPSPROXYPORT)!=null ? Integer.parseInt(getSetting(CATInternetSettings.HTTPSPROXYPORT)) : 443;
+      httpProxyAuth = proxyAuthorization(getSetting(CATInternetSettings.HTTPPROXYUSR), getSetting(CATInternetSettings.HTTPPROXYPWD));
+      httpsProxyAuth = proxyAuthorization(getSetting(CATInternetSettings.HTTPSPROXYUSR), getSetting(CATInternetSettings.HTTPSPROXYPWD));
+
+      bypassLocalAddress = StringImpl.equalsIgnoreCase("true", getSetting(CATInternetSettings.BYPASSLOCAL));
+      bypassMask = noValue;
+      String mask = getSetting(CATInternetSettings.BYPASSPROXY);
+      if( mask!=null )
+      {
+        StringTokenizer tokens = new StringTokenizer(mask, ";,|");
+        bypassMask = new String[tokens.countTokens()];
+        for( int i=0; i<bypassMask.Length; ++i )
+          bypassMask[i] = StringImpl.trim(tokens.nextToken());
+      }
+
+      useChunked = StringImpl.equalsIgnoreCase("true", getSetting(CATInternetSettings.SOAPCHUNK));
+      keepConnection = !StringImpl.equalsIgnoreCase("false", getSetting(CATInternetSettings.SOAPKEEPALIVE));
+      keepAliveTimeout = getSetting(CATInternetSettings.SOAPTIMEOUT)!=null ? Long.parseLong(getSetting(CATInternetSettings.SOAPTIMEOUT)) : 0;
+    }
+
+    /// <summary>
+    /// A setting is the system property of that name; an empty value counts as not set.
+    /// </summary>
+    private static String getSetting(String iName)
+    {
+      String value = java.lang.System.getProperty(iName);
+      return (value!=null && StringImpl.length(StringImpl.trim(value))>0) ? StringImpl.trim(value) : null;
+    }
+
+    private static String[] proxyAuthorization(String iUser, String iPassword)
+    {
+      if( iUser==null )
+        return null;
+      String credentials = iUser + ':' + (iPassword!=null ? iPassword : "");
+      return new String[]{ HEADER_PROXY_AUTHORIZATION + ": Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(credentials)) };
+    }
+
     // Connection info
 
     private CATClientCookies _cookieContainer;
@@ -1031,6 +1085,121 @@ namespace com.quavanex.catjsystem.catjsyhttp
           if( _httpWebResponse==null ) throw new IOException(e.Message);
         }
       }
+    }
+
+    /// <summary>
+    /// Reads the status line and the headers of the response into the header collection, keeps
+    /// the cookies its Set-Cookie headers carry, and returns the status. A local request reads
+    /// them from the local socket ("HTTP/1.1 200 OK" then "Name: value" lines up to an empty
+    /// line), leaving the socket at the body; a remote one takes them from the response, an error
+    /// status included. A request that got no response at all (host unreachable, connection
+    /// refused) throws IOException.
+    /// </summary>
+    private int receiveResponseHeader()
+    {
+      _headerCollection = new WebHeaderCollection();
+      _statusText = null;
+      int status;
+
+      if( _bLocalRequest )
+      {
+        InputStream iStream = _localSocket.getInputStream();
+        String line = readHeaderLine(iStream);
+        if( line==null )
+          throw new IOException("no response");
+        // "HTTP/1.1 404 KO" gives status 404 and status text "KO".
+        int pos = StringImpl.indexOf(line, ' ');
+        int pos2 = StringImpl.indexOf(line, ' ', pos+1);
+        if( pos2==-1 )
+          pos2 = StringImpl.length(line);
+        else
+          _statusText = StringImpl.substring(line, pos2+1);
+        status = Integer.parseInt(StringImpl.substring(line, pos+1, pos2));
+
+        while( (line = readHeaderLine(iStream))!=null && StringImpl.length(line)>0 )
+        {
+          pos = StringImpl.indexOf(line, ':');
+          if( pos==-1 )
+            continue;
+          String key = StringImpl.trim(StringImpl.substring(line, 0, pos));
+          String value = StringImpl.trim(StringImpl.substring(line, pos+1));
+          if( StringImpl.equalsIgnoreCase(key, "Set-Cookie") || StringImpl.equalsIgnoreCase(key, "Set-Cookie2") )
+            _cookieContainer.readCookies(line, _requestUri.AbsoluteUri);
+          _headerCollection.Add(key, value);
+        }
+      }
+      else
+      {
+        if( _httpWebResponse==null )
+        {
+          try
+          {
+            _httpWebResponse = (HttpWebResponse)_httpWebRequest.GetResponse();
+          }
+          catch(WebException e)
+          {
+            _httpWebResponse = (HttpWebResponse)e.Response;
+            if( _httpWebResponse==null ) throw new IOException(e.Message);
+          }
+        }
+        status = (int)_httpWebResponse.StatusCode;
+        _statusText = _httpWebResponse.StatusDescription;
+
+        WebHeaderCollection headers = _httpWebResponse.Headers;
+        for( int i=0; i<headers.Count; ++i )
+        {
+          String key = headers.GetKey(i);
+          String[] values = headers.GetValues(i);
+          if( values==null )
+            continue;
+          for( int j=0; j<values.Length; ++j )
+          {
+            if( StringImpl.equalsIgnoreCase(key, "Set-Cookie") || StringImpl.equalsIgnoreCase(key, "Set-Cookie2") )
+              _cookieContainer.readCookies(key + ": " + values[j], _requestUri.AbsoluteUri);
+            _headerCollection.Add(key, values[j]);
+          }
+        }
+      }
+
+      // TRACE
+      if( mon.isTracing(1) )
+      {
+        mon.traceText("========== Response Header =========");
+        mon.traceText(status + " " + _statusText);
+        for( int i=0; i<_headerCollection.Count; ++i )
+          mon.traceText(_headerCollection.GetKey(i) + ": " + _headerCollection.Get(i));
+        mon.traceText("====================================");
+      }
+
+      return status;
+    }
+
+    /// <summary>
+    /// One header line read byte by byte, so that the stream is left at the first byte after it;
+    /// the CR LF is dropped. Null at the end of the stream.
+    /// </summary>
+    private static String readHeaderLine(InputStream iStream)
+    {
+      StringBuilder sb = new StringBuilder();
+      int c = iStream.read();
+      if( c==-1 )
+        return null;
+      while( c!=-1 && c!='\n' )
+      {
+        if( c!='\r' )
+          sb.Append((char)c);
+        c = iStream.read();
+      }
+      return sb.ToString();
+    }
+
+    /// <summary>
+    /// The Content-Length of the response, or -1 when it has none.
+    /// </summary>
+    public virtual long getResponseContentLength()
+    {
+      String[] values = getResponseHeaderValues(HEADER_CONTENT_LENGTH);
+      return values.Length>0 ? Long.parseLong(StringImpl.trim(values[0])) : -1;
     }
 
     private bool process401Status()

@@ -12,9 +12,9 @@ namespace com.quavanex.catjsystem.catjsymonitor
 	{
 
 		/// <summary>
-		/// Must be set before tracing with format bit 1 on, or formatting the date throws.
+		/// Formats the date of each message while format bit 1 is on.
 		/// </summary>
-		public static java.text.SimpleDateFormat traceDateFormatter;
+		public static java.text.SimpleDateFormat traceDateFormatter = new java.text.SimpleDateFormat("yyyy/MM/dd HH:mm:ss.SSS");
 		private const System.String ENTERING = "Entering...";
 		private const System.String EXITING = "Exiting...";
 		private const System.String EXCEPTION = "Exception...";
@@ -46,9 +46,21 @@ namespace com.quavanex.catjsystem.catjsymonitor
 		public java.util.Hashtable counters = new java.util.Hashtable();
 		private bool bSuspend = false;
 		/// <summary>
-		/// Never assigned here, so with bit 16 set the message contains "null".
+		/// Name of the local host, printed while format bit 16 is on.
 		/// </summary>
 		private static System.String hostName;
+
+		static CATMonitor()
+		{
+			try
+			{
+				hostName = java.net.InetAddress.getLocalHost().getHostName();
+			}
+			catch (java.net.UnknownHostException)
+			{
+				hostName = "localhost";
+			}
+		}
 
 		public CATMonitor(System.String traceName)
 		{
@@ -178,6 +190,46 @@ namespace com.quavanex.catjsystem.catjsymonitor
 		public virtual bool isDebugging()
 		{
 			return bDebugging;
+		}
+
+		/// <summary>
+		/// While debugging, sends the listeners a checkpoint message: the marker, the trace name,
+		/// the checkpoint name and the object streamed with the current stack (see
+		/// CATMonitorObjectStreamer), packed on one line.
+		/// </summary>
+		public virtual void  checkPoint(System.String name, System.Object checkPointObject)
+		{
+			if (bDebugging && !subscriber.isEmpty())
+			{
+				java.io.StringWriter sw = new java.io.StringWriter();
+				lock (stackProvider)
+				{
+					stackProvider.fillInStackTrace();
+					stackProvider.printStackTrace(new java.io.PrintWriter(sw));
+				}
+				System.String streamed;
+				try
+				{
+					streamed = new CATMonitorObjectStreamer(checkPointObject).stream(sw.ToString());
+				}
+				catch (System.Exception e)
+				{
+					java.lang.Throwable t = com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(e);
+					t.printStackTrace();
+					return ;
+				}
+				java.lang.StringBuffer msg = new java.lang.StringBuffer(256);
+				msg.append(CHECKPOINTMARKER);
+				msg.append(traceName);
+				msg.append(' ');
+				msg.append(name);
+				msg.append(' ');
+				msg.append(streamed);
+				msg.append("\r\n");
+				java.util.Enumeration e2 = subscriber.elements();
+				while (e2.hasMoreElements())
+					CATMonitorManager.writeMessage((CATIMonitorListener) e2.nextElement(), msg.ToString());
+			}
 		}
 
 		public virtual bool isCounting()

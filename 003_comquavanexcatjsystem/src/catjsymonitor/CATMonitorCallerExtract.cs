@@ -19,7 +19,7 @@ namespace com.quavanex.catjsystem.catjsymonitor
 		private string value;
 		private int depth;
 		
-		private static java.io.StringWriter stringWriter;
+		private static java.io.StringWriter stringWriter = new java.io.StringWriter();
 
 		public CATMonitorCallerExtract() : base(stringWriter)
 		{

@@ -20,8 +20,8 @@ namespace com.quavanex.catjsystem.catjsymonitor
 	public partial class CATMonitorObjectStreamer
 	{
 		private const int INCREMENT = 100;
-		private static System.Collections.Hashtable classFields; // FieldInformation
-		private static readonly Char[] hexa;
+		private static System.Collections.Hashtable classFields = new System.Collections.Hashtable(); // FieldInformation
+		private static readonly Char[] hexa = "0123456789ABCDEF".ToCharArray();
 		private java.io.ByteArrayOutputStream baos;
 		private java.io.DataOutputStream dos;
 		private Object[] subObjects;
@@ -332,6 +332,50 @@ namespace com.quavanex.catjsystem.catjsymonitor
 			if (val is java.lang.Boolean)
 				return StringImpl.valueOf(((java.lang.Boolean) val).booleanValue());
 			return null;
+		}
+
+		/// <summary>
+		/// The fields of a type and of its base types, each with its record columns "flags,type
+		/// name" (flags as for methods: 1 public, 2 private, 4 other, plus 8 for static). Strings
+		/// and primitives are literals. The table is built once per type; null when reflection
+		/// refuses it.
+		/// </summary>
+		private FieldInformation[] getFieldInformations(System_Type type)
+		{
+			lock (classFields)
+			{
+				FieldInformation[] fields = (FieldInformation[]) classFields[type];
+				if (fields != null)
+					return fields;
+				try
+				{
+					System.Collections.ArrayList list = new System.Collections.ArrayList();
+					for (System_Type t = type; t != null; t = t.BaseType)
+					{
+						FieldInfo[] declared = t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance |
+						                                   BindingFlags.Static | BindingFlags.DeclaredOnly);
+						for (int i = 0; i < declared.Length; i++)
+						{
+							FieldAttributes atts = declared[i].Attributes & FieldAttributes.FieldAccessMask;
+							int flags = atts == FieldAttributes.Public ? 0x1 : atts == FieldAttributes.Private ? 0x2 : 0x4;
+							if (declared[i].IsStatic)
+								flags |= 0x8;
+							FieldInformation f = new FieldInformation(this);
+							f.field = declared[i];
+							f.completeName = flags + "," + declared[i].FieldType.FullName + " " + declared[i].Name;
+							f.bPrimitive = declared[i].FieldType.IsPrimitive || declared[i].FieldType == typeof(String);
+							list.Add(f);
+						}
+					}
+					fields = (FieldInformation[]) list.ToArray(typeof(FieldInformation));
+				}
+				catch (System.Exception)
+				{
+					return null;
+				}
+				classFields[type] = fields;
+				return fields;
+			}
 		}
 
 		[JavaFlags(4)]

@@ -84,10 +84,11 @@ namespace com.quavanex.catjsystem.catjsypersistency
 				CATConnection tConnection = (CATConnection)(object)_connections.get(iName);
 				if (tConnection == null)
 				{
-					// When creation fails, null is stored under the name, so the lookup runs again
-					// on every call.
+					// When creation fails nothing is stored under the name, so the lookup runs
+					// again on every call.
 					tConnection = createConnection(iName);
-					_connections.put(iName, tConnection);
+					if (tConnection != null)
+						_connections.put(iName, tConnection);
 				}
 				return tConnection;
 			}
@@ -134,9 +135,9 @@ namespace com.quavanex.catjsystem.catjsypersistency
 		}
 		#endregion
 		#region Fields
-		private static CATTrace _trace;
-		private static java.util.Hashtable _instances;
-		private static java.util.Hashtable _connections;
+		private static CATTrace _trace = CATTrace.getTrace("com.quavanex.catjsystem.catjsypersistency.CATPersistencyManager");
+		private static java.util.Hashtable _instances = new java.util.Hashtable();
+		private static java.util.Hashtable _connections = new java.util.Hashtable();
 		#endregion
 	}
 	#endregion

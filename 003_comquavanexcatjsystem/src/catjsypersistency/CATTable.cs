@@ -31,6 +31,14 @@ namespace com.quavanex.catjsystem.catjsypersistency
 				java.lang.Thread.dumpStack();
 			}
 		}
+		/// <summary>
+		/// A table of text columns, one per name in iColumnNames, each of up to 256 characters;
+		/// iDefinition is the qualified name of what the table holds.
+		/// </summary>
+		public CATTable(string iName, string iDefinition, string[] iColumnNames) : this(iName, stringColumns(iColumnNames))
+		{
+			_definition = iDefinition;
+		}
 		#endregion
 		#region Methods
 		#region MemberwiseClone
@@ -95,6 +103,15 @@ namespace com.quavanex.catjsystem.catjsypersistency
 		{
 			return _name;
 		}
+		private static CATColumn[] stringColumns(string[] iColumnNames)
+		{
+			CATColumn[] tColumns = new CATColumn[iColumnNames.Length];
+			for (int tIndex = 0; tIndex < iColumnNames.Length; tIndex++)
+			{
+				tColumns[tIndex] = new CATColumnString(iColumnNames[tIndex], 256);
+			}
+			return tColumns;
+		}
 		public override string ToString()
 		{
 			java.lang.StringBuffer tString = new java.lang.StringBuffer();
@@ -116,6 +133,7 @@ namespace com.quavanex.catjsystem.catjsypersistency
 		public string _name;
 		[com.ms.vjsharp.cor.JavaFlags(4)]
 		public CATColumn[] _columns;
+		private string _definition;
 		#endregion
 	}
 	#endregion

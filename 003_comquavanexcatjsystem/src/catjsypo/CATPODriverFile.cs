@@ -1,3 +1,4 @@
+using com.quavanex.catjsystem.catjsymonitor;
 namespace com.quavanex.catjsystem.catjsypo
 {
     /// <summary>Directory-enabled component (File)</summary>
@@ -18,7 +19,7 @@ namespace com.quavanex.catjsystem.catjsypo
         
         private com.quavanex.catjsystem.CATSetting _settings;
         
-        private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace;
+        private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace = CATMonitorManager.get("com.quavanex.catjsystem.catjsypo.CATPODriverFile");
         
         public CATPODriverFile(com.quavanex.catjsystem.catjsypo.CATPO iPO, string iName, com.quavanex.catjsystem.catjsyenv.CATEnvironment iEnv)
         {

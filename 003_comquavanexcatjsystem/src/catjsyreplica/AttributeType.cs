@@ -64,6 +64,25 @@ namespace com.quavanex.catjsystem.catjsyreplica
         /// </summary>
         public static readonly com.quavanex.catjsystem.catjsyreplica.AttributeType BinaryRelationship;
 
+        /// <summary>
+        /// The table is created before the types, since each constructor registers itself in it.
+        /// </summary>
+        static AttributeType()
+        {
+            hashRegisteredAttributeTypes = new java.util.Hashtable();
+            Integer = new com.quavanex.catjsystem.catjsyreplica.AttributeType(com.quavanex.catjsystem.catjsyreplica.ValueType.Integer);
+            Double = new com.quavanex.catjsystem.catjsyreplica.AttributeType(com.quavanex.catjsystem.catjsyreplica.ValueType.Double);
+            Date = new com.quavanex.catjsystem.catjsyreplica.AttributeType(com.quavanex.catjsystem.catjsyreplica.ValueType.Date);
+            Boolean = new com.quavanex.catjsystem.catjsyreplica.AttributeType(com.quavanex.catjsystem.catjsyreplica.ValueType.Boolean);
+            Binary = new com.quavanex.catjsystem.catjsyreplica.AttributeType(com.quavanex.catjsystem.catjsyreplica.ValueType.Binary);
+            Short = new com.quavanex.catjsystem.catjsyreplica.AttributeType(com.quavanex.catjsystem.catjsyreplica.ValueType.Short);
+            Long = new com.quavanex.catjsystem.catjsyreplica.AttributeType(com.quavanex.catjsystem.catjsyreplica.ValueType.Long);
+            Float = new com.quavanex.catjsystem.catjsyreplica.AttributeType(com.quavanex.catjsystem.catjsyreplica.ValueType.Float);
+            String = new com.quavanex.catjsystem.catjsyreplica.AttributeType(com.quavanex.catjsystem.catjsyreplica.ValueType.String);
+            Relationship = new com.quavanex.catjsystem.catjsyreplica.AttributeType(new ValueTypeRelationship());
+            BinaryRelationship = new com.quavanex.catjsystem.catjsyreplica.AttributeType(new ValueTypeBinaryRelationship());
+        }
+
         /// <summary>Creates a AttributeType class instance</summary>
         /// <param name="iValueType">the ValueType of this attribute type</param>
         [com.ms.vjsharp.cor.JavaFlags(4)]

@@ -69,6 +69,20 @@ namespace com.quavanex.catjsystem.catjsyreplica {
             if (iIndex > 0) java.lang.System.arraycopy(oldItems, 0, _items, 0, iIndex);
             if ((tailLength = oldItems.Length - iIndex - 1) > 0) java.lang.System.arraycopy(oldItems, iIndex + 1, _items, iIndex, tailLength);
         }
+        public virtual void clearValue (int iIndex) {
+            _items[iIndex] = _classDef.getReplica()._nullInstance;
+        }
+        public virtual object getValue (int iIndex) {
+            object value = _items[iIndex];
+            if (value == _classDef.getReplica()._nullInstance) value = null;
+            return value;
+        }
+        public virtual bool isDefined (int iIndex) {
+            return _items[iIndex] != null;
+        }
+        public virtual bool isCleared (int iIndex) {
+            return _items[iIndex] == _classDef.getReplica()._nullInstance;
+        }
         public virtual void clearValue (AttributeDef iAttributeDef) {
             int i = _classDef.getAttributes().indexOf(iAttributeDef);
             // Clearing stores the shared null instance rather than null, so the attribute stays

@@ -47,12 +47,8 @@ namespace com.quavanex.catjsystem.catjsyreplica
 	[ComVisible(true)]
 	public class Replica : Element, Streamable, IReplica
 	{
-		/// <summary>
-		/// mon is dereferenced in setFeature without a null check, so it must be assigned before
-		/// any feature is changed.
-		/// </summary>
 		[JavaFlags(8)]
-		public static CATIMonitor mon = null;
+		public static CATIMonitor mon = com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.get("com.quavanex.catjsystem.catjsyreplica.Replica");
 		/// <summary>
 		/// Constant that contains the namespace constraint
 		/// </summary>
@@ -229,6 +225,47 @@ namespace com.quavanex.catjsystem.catjsyreplica
 			return sw.ToString();
 		}
 
+
+		/// <summary>
+		/// Returns a deep copy of this Replica: classes, attributes, properties and instances,
+		/// made through the binary stream.
+		/// </summary>
+		public virtual Replica cloneReplica()
+		{
+			try
+			{
+				ByteArrayOutputStream bytes = new ByteArrayOutputStream();
+				stream(bytes);
+				return unstream(new ByteArrayInputStream(bytes.toByteArray()));
+			}
+			catch (IOException e)
+			{
+				throw new RuntimeException("cannot clone replica " + getName() + ": " + e.getMessage());
+			}
+		}
+
+		/// <summary>
+		/// Reads a Replica from an XML file holding its schema (an .xsd file, or the output of
+		/// getXml(true)) and its instances. Returns null for a document without schema.
+		/// </summary>
+		/// <param name="file"> the file to read </param>
+		public static Replica readFromXmlFile(string file)
+		{
+			ReplicaParser parser = new ReplicaParser();
+			com.quavanex.catjsystem.catjsyxmlparser.XmlParserStuff.extract(parser, new File(file), bValidateXml, bFastParser);
+			return parser.getReplica();
+		}
+
+		/// <summary>
+		/// Reads a Replica from XML text, as readFromXmlFile does from a file.
+		/// </summary>
+		/// <param name="xml"> the xml text </param>
+		public static Replica readFromXmlString(string xml)
+		{
+			ReplicaParser parser = new ReplicaParser();
+			com.quavanex.catjsystem.catjsyxmlparser.XmlParserStuff.extract(parser, xml, bValidateXml, bFastParser);
+			return parser.getReplica();
+		}
 
 		/// <summary>
 		/// Reads an XML schema file and insert its definition into this Replica.

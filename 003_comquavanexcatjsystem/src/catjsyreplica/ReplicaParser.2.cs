@@ -10,8 +10,21 @@ namespace com.quavanex.catjsystem.catjsyreplica
 	{
 		[JavaFlags(1068)]
 		[System.Runtime.InteropServices.ComVisible(true)]
-		public abstract partial class GenericObject
+		private abstract partial class GenericObject
 		{
+			/// <summary>
+			/// Nesting of the tags this handler has received and not yet seen end.
+			/// </summary>
+			public int _depth;
+			public System.String _documentation;
+			/// <exception type="com.quavanex.catjsystem.catjsyxmlparser.ParserException"></exception>
+			public abstract void startElement(int iSchemaToken, com.quavanex.catjsystem.catjsyxmlparser.ParserAttributes iAttributes, com.quavanex.catjsystem.catjsyreplica.ReplicaParser.Xml xml);
+			/// <exception type="com.quavanex.catjsystem.catjsyxmlparser.ParserException"></exception>
+			public abstract void endElement(com.quavanex.catjsystem.catjsyreplica.ReplicaParser.Xml xml);
+			/// <summary>
+			/// Receives the result of a handler this one forwarded to.
+			/// </summary>
+			public abstract void addChildObject(System.Object iChild);
 			public virtual void setValue(char[] ch, int start, int length)
 			{
 				return;
@@ -61,6 +74,10 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		[JavaFlags(42)]
 		private partial class PropertyFieldObject : ReplicaParser.GenericObject
 		{
+			public System.String _name;
+			public ValueType _type;
+			public System.Object _value;
+			public bool _multiValuated;
 			/// <exception type="com.quavanex.catjsystem.catjsyxmlparser.ParserException"></exception>
 			public override void startElement(int iSchemaToken, com.quavanex.catjsystem.catjsyxmlparser.ParserAttributes iAttributes, com.quavanex.catjsystem.catjsyreplica.ReplicaParser.Xml xml)
 			{
@@ -157,6 +174,8 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		[JavaFlags(42)]
 		private partial class PropertyObject : ReplicaParser.GenericObject
 		{
+			public System.String _name;
+			public java.util.Vector _fields;
 			/// <exception type="com.quavanex.catjsystem.catjsyxmlparser.ParserException"></exception>
 			public override void startElement(int iSchemaToken, com.quavanex.catjsystem.catjsyxmlparser.ParserAttributes iAttributes, com.quavanex.catjsystem.catjsyreplica.ReplicaParser.Xml xml)
 			{
@@ -207,6 +226,12 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		[JavaFlags(42)]
 		private partial class PropertyCollectionObject : ReplicaParser.GenericObject
 		{
+			public java.util.Vector _properties;
+			/// <summary>
+			/// The handler whose documentation the text of a documentation tag becomes.
+			/// </summary>
+			public com.quavanex.catjsystem.catjsyreplica.ReplicaParser.GenericObject _toDocument;
+			public bool _inDocumentation;
 			[JavaFlags(0)]
 			public PropertyCollectionObject(com.quavanex.catjsystem.catjsyreplica.ReplicaParser.GenericObject toDocument)
 			{
@@ -261,8 +286,14 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		}
 		[System.Runtime.InteropServices.ComVisible(true)]
 		[JavaFlags(44)]
-		public partial class AttributeDefObject : ReplicaParser.GenericObject
+		private partial class AttributeDefObject : ReplicaParser.GenericObject
 		{
+			public System.String _name;
+			public AttributeType _type;
+			public int _length = - 1;
+			public bool _multiValuated;
+			public bool _compositionMode;
+			public Property[] _properties;
 			/// <exception type="com.quavanex.catjsystem.catjsyxmlparser.ParserException"></exception>
 			public override void startElement(int iSchemaToken, com.quavanex.catjsystem.catjsyxmlparser.ParserAttributes iAttributes, com.quavanex.catjsystem.catjsyreplica.ReplicaParser.Xml xml)
 			{
@@ -354,8 +385,11 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		}
 		[System.Runtime.InteropServices.ComVisible(true)]
 		[JavaFlags(44)]
-		public partial class ClassDefObject : ReplicaParser.GenericObject
+		private partial class ClassDefObject : ReplicaParser.GenericObject
 		{
+			public ClassDef _classDef;
+			public java.util.Vector _subclasses;
+			public java.util.Hashtable _referencedReplicas;
 			public ClassDefObject(java.util.Vector iSubClasses, java.util.Hashtable iReferencedReplicas)
 			{
 				_subclasses = iSubClasses;
@@ -473,6 +507,18 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		[JavaFlags(42)]
 		private partial class ReplicaObject : ReplicaParser.GenericObject
 		{
+			/// <summary>
+			/// Classes copied from the replicas this one extends or imports from.
+			/// </summary>
+			public java.util.Vector _importedClassDefs;
+			public java.util.Vector _subclasses;
+			public java.util.Hashtable _referencedReplicas;
+			public System.String _name;
+			/// <summary>
+			/// Names of the classes of the replica, in the order of its sequence.
+			/// </summary>
+			public java.util.Vector _classes;
+			public Property[] _properties;
 			public ReplicaObject(java.util.Vector iImportedClassDefs, java.util.Vector iSubClasses, java.util.Hashtable iReferencedReplicas)
 			{
 				_importedClassDefs = iImportedClassDefs;
@@ -673,6 +719,54 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		[JavaFlags(42)]
 		private partial class ReplicaSchemaObject : ReplicaParser.GenericObject
 		{
+			public Replica _replica;
+			public ReplicaParser.ReplicaObject _replicaObject;
+			/// <summary>
+			/// Parsed and imported ClassDefs.
+			/// </summary>
+			public java.util.Vector _classes = new java.util.Vector();
+			/// <summary>
+			/// Encoded name of the replica, from the top-level element of the schema.
+			/// </summary>
+			public System.String _name;
+			public Property[] _properties;
+			/// <summary>
+			/// "parent child" pairs of class names, resolved once the whole document is read.
+			/// </summary>
+			public java.util.Vector _subclasses = new java.util.Vector();
+			/// <summary>
+			/// Imported replicas by namespace.
+			/// </summary>
+			public java.util.Hashtable _referencedReplicas = new java.util.Hashtable();
+			/// <summary>
+			/// The refer attribute of the keyref being read; null inside a key.
+			/// </summary>
+			public System.String _refer;
+			/// <summary>
+			/// Below the schema tag: the top-level element names the replica, and each top-level
+			/// complexType is the replica's own type or a class. A keyref records that the class
+			/// its selector names extends the class it refers to.
+			/// </summary>
+			/// <exception type="com.quavanex.catjsystem.catjsyxmlparser.ParserException"></exception>
+			public override void startElement(int iSchemaToken, com.quavanex.catjsystem.catjsyxmlparser.ParserAttributes iAttributes, com.quavanex.catjsystem.catjsyreplica.ReplicaParser.Xml xml)
+			{
+				_depth++;
+				if (_depth == 2 && iSchemaToken == 12)
+					_name = getAttributeValue(iAttributes, SC_NAME);
+				else if (_depth == 2 && iSchemaToken == 10)
+				{
+					if (StringImpl.equals(getAttributeValue(iAttributes, SC_NAME), _name))
+						forward(new ReplicaParser.ReplicaObject(_classes, _subclasses, _referencedReplicas), iSchemaToken, iAttributes, xml);
+					else
+						forward(new ReplicaParser.ClassDefObject(_subclasses, _referencedReplicas), iSchemaToken, iAttributes, xml);
+				}
+				else if (iSchemaToken == 20)
+					_refer = null;
+				else if (iSchemaToken == 21)
+					_refer = getAttributeValue(iAttributes, SC_REFER);
+				else if (iSchemaToken == 35 && _refer != null)
+					xml.schemaKeyrefs.put(Util.decodeName(getAttributeValue(iAttributes, SC_XPATH)), Util.decodeName(_refer));
+			}
 			public override void endElement(com.quavanex.catjsystem.catjsyreplica.ReplicaParser.Xml xml)
 			{
 				_depth--;
@@ -730,8 +824,13 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		}
 		[JavaFlags(1068)]
 		[System.Runtime.InteropServices.ComVisible(true)]
-		public abstract partial class GenericData
+		private abstract partial class GenericData
 		{
+			public int _depth;
+			/// <exception type="com.quavanex.catjsystem.catjsyxmlparser.ParserException"></exception>
+			public abstract void startElement(System.String iLocalName, com.quavanex.catjsystem.catjsyxmlparser.ParserAttributes iAttributes, com.quavanex.catjsystem.catjsyreplica.ReplicaParser.GenericDataStack iStack);
+			public abstract void endElement(com.quavanex.catjsystem.catjsyreplica.ReplicaParser.GenericDataStack iStack);
+			public abstract void setValue(System.String iValue);
 			[JavaFlags(4)]
 			public GenericData()
 			{
@@ -753,6 +852,19 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		[JavaFlags(42)]
 		private partial class ReplicaData : ReplicaParser.GenericData
 		{
+			/// <summary>
+			/// HashClassDef by encoded class name.
+			/// </summary>
+			public java.util.Hashtable _classTable;
+			public java.util.Hashtable _instancesWithId;
+			public java.util.Hashtable _instancesWithRef;
+			/// <summary>
+			/// Instances read inside a composed relationship, taken out of their class at the end.
+			/// </summary>
+			public java.util.Vector _temporaryInstances;
+			public java.util.Vector _subclasses;
+			public Replica _replica;
+			public ReplicaParser.InstanceData _instanceData;
 			public ReplicaData(Replica iReplica, java.util.Vector iSubClasses)
 			{
 				_classTable = new java.util.Hashtable();
@@ -809,6 +921,24 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		[JavaFlags(42)]
 		private partial class InstanceData : ReplicaParser.GenericData
 		{
+			public java.util.Vector _values;
+			public java.util.Hashtable _instancesWithRef;
+			public java.util.Hashtable _instancesWithId;
+			public java.util.Hashtable _classTable;
+			public java.util.Vector _temporaryInstances;
+			public Instance _instance;
+			/// <summary>
+			/// Encoded name of the attribute whose tags are being read, and its entry.
+			/// </summary>
+			public System.String _attributeName;
+			public ReplicaParser.HashAttributeDef _hash;
+			public java.util.Hashtable _attrTable;
+			public System.Object _currentValue;
+			public bool _tagOpened;
+			/// <summary>
+			/// Handler of the instance nested in the current attribute.
+			/// </summary>
+			public ReplicaParser.InstanceData _instanceData;
 			public InstanceData(java.util.Hashtable iInstancesWithRef, java.util.Hashtable iInstancesWithId, java.util.Hashtable iClassTable, java.util.Vector iTemporaryInstances)
 			{
 				_values = new java.util.Vector();
@@ -916,12 +1046,9 @@ namespace com.quavanex.catjsystem.catjsyreplica
 			{
 				if (_tagOpened)
 				{
-					// Only String attributes have their text decoded. Other types keep the raw
-					// text for type conversion.
-					if (_hash != null && _hash.attributeDef.getAttributeType() == AttributeType.String)
-						_currentValue = Util.decodeValue(iValue);
-					else
-						_currentValue = iValue;
+					// Both parsers hand over the text with its entities already replaced, so it is
+					// kept as it is; decoding it again would turn a written "&amp;lt;" into "<".
+					_currentValue = iValue;
 				}
 			}
 			private void  setInstanceValue()

@@ -25,6 +25,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
 
         private partial class GenericObjectStack
         {
+            private GenericObject[] _elts;
             /// <summary>
             /// Index of the top element; -1 means the stack is empty.
             /// </summary>
@@ -79,6 +80,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
 
         private partial class GenericDataStack
         {
+            private GenericData[] _elts;
             private int _cursor;
             /// <summary>
             /// As with the object stack, peek and pop on an empty stack index -1 and throw.
@@ -250,6 +252,76 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		
 		private	Replica	_replica;
 		private	Xml		_xml;
+
+		public ReplicaParser()
+		{
+		}
+
+		/// <summary>
+		/// The schema part starts at the schema tag and lasts until it ends. Its tags are turned
+		/// into schema tokens (the ds: property tags into SC_PROPERTY, SC_FIELD and SC_FIELDVALUE)
+		/// and given to the handler on top of the schema stack. Other tags are instances, given to
+		/// the data stack once the schema is read.
+		/// </summary>
+		/// <exception cref="com.quavanex.catjsystem.catjsyxmlparser.ParserException"></exception>
+		public virtual void startElement(string uri, string localName, string qName, ParserAttributes attributes)
+		{
+			if (_xml.bSchema)
+			{
+				int previous = _xml.stackinst.peek();
+				int token;
+				if (StringImpl.equals(uri, Replica.NSPROPERTIES))
+					token = StringImpl.equals(localName, "property") ? SC_PROPERTY : (StringImpl.equals(localName, "field") ? SC_FIELD : SC_FIELDVALUE);
+				else if (StringImpl.equals(uri, Schema.W3CSCHEMA))
+					token = Schema.getSchemaToken(localName, previous);
+				else if (previous == Schema.TOK_NONE || previous == Schema.TOK_APPINFO || previous == Schema.TOK_DOCUMENTATION)
+					token = Schema.TOK_NONE;
+				else
+					throw new ParserException("Unexpected tag " + qName);
+				_xml.stackinst.push(token);
+				if (token == Schema.TOK_IMPORT)
+					importReplica(attributes);
+				((GenericObject) _xml.schemaObjectStack.peek()).startElement(token, attributes, _xml);
+			}
+			else if (StringImpl.equals(uri, Schema.W3CSCHEMA) && StringImpl.equals(localName, Schema.SCHEMAWORDS[Schema.TOK_SCHEMA]))
+			{
+				_xml.bSchema = true;
+				_xml.stackinst.push(Schema.TOK_SCHEMA);
+				_xml.schemaObjectStack.push(new ReplicaSchemaObject());
+				((GenericObject) _xml.schemaObjectStack.peek()).startElement(Schema.TOK_SCHEMA, attributes, _xml);
+			}
+			else if (!_xml.dataObjectStack.isEmpty())
+				_xml.dataObjectStack.peek().startElement(localName, attributes, _xml.dataObjectStack);
+			// Tags before the schema, such as the root tag of a replica document, are skipped.
+		}
+		//-----------------------------------------------------------------
+
+		/// <summary>
+		/// An imported schema is read as a Replica of its own and kept under its namespace, for
+		/// the classes that extend or reuse its classes.
+		/// </summary>
+		private void importReplica(ParserAttributes iAttributes)
+		{
+			string ns = getAttributeValue(iAttributes, SC_NAMESPACE);
+			string location = getAttributeValue(iAttributes, SC_SCHEMALOCATION);
+			if (ns == null || location == null)
+				throw new ParserException("import needs namespace and schemaLocation");
+			java.io.File file = Replica.getAbsoluteFile(location, this);
+			Replica replica = Replica.readFromXmlFile(file.getPath());
+			if (replica == null)
+				throw new ParserException("no replica schema in " + location);
+			((ReplicaSchemaObject) _xml.schemaObjectStack.peek())._referencedReplicas.put(ns, replica);
+		}
+
+		private static string getAttributeValue(ParserAttributes iAttributes, string iQName)
+		{
+			for (int i = 0; i < iAttributes.getLength(); i++)
+			{
+				if (StringImpl.equals(iAttributes.getQName(i), iQName))
+					return iAttributes.getValue(i);
+			}
+			return null;
+		}
 
 		/// <summary>
 		/// @exception com.quavanex.catjsystem.catjsyxmlparser.ParserException

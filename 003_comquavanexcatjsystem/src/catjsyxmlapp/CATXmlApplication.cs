@@ -38,7 +38,7 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
 	public class CATXmlApplication : IXmlHelper
 	{
 		/// <summary> monitoring</summary>
-		public static CATIMonitor mon;
+		public static CATIMonitor mon = com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.get("com.quavanex.catjsystem.catjsyxmlapp.CATXmlApplication");
 		
 		/// <summary>the name of the Xml application </summary>
 		public System.String _name;
@@ -356,6 +356,35 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
 			}
 		}
 		
+		/// <summary> Reads an xml document into the objects declared by this application and
+		/// returns the object of its first element under the root (null when there is none).<br>
+		/// A document in a namespace whose root is not declared here is read through the schema
+		/// that its xsi:schemaLocation names, looked up in the xml location.<br>
+		/// </summary>
+		public virtual ICATXml readXmlStream(java.io.Reader rdr)
+		{
+			XmlApplicationParser parser = newParser();
+			com.quavanex.catjsystem.catjsyxmlparser.XmlParserStuff.extract(parser, rdr, _bValidateXml, _bFastParser);
+			return parser._firstNode;
+		}
+		
+		/// <summary> Reads an xml file (UTF-8 with the fast parser) like readXmlStream.</summary>
+		public virtual ICATXml readXml(java.io.File file)
+		{
+			XmlApplicationParser parser = newParser();
+			com.quavanex.catjsystem.catjsyxmlparser.XmlParserStuff.extract(parser, file, _bValidateXml, _bFastParser);
+			return parser._firstNode;
+		}
+		
+		private XmlApplicationParser newParser()
+		{
+			XmlApplicationParser parser = new XmlApplicationParser();
+			parser._xmlapp = this;
+			parser._bFastParser = _bFastParser;
+			parser._schemaLocation = _xmlLocation;
+			return parser;
+		}
+		
 		/// <summary> Reset the current state of each element for a new treatment</summary>
 		public virtual void  reset()
 		{
@@ -381,8 +410,6 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
 			{
 				if (b != _bFastParser)
 				{
-					// The monitor is static and is not set in this class; it must be assigned
-					// before any feature is set, including unknown ones.
 					if (mon.isTracing(1))
 					{
 						mon.traceText(new System.Text.StringBuilder().Append(!b?"Deactivating":"Activating").Append(" light xml parsing").ToString());

@@ -41,7 +41,7 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
 		/// <summary> the list of child node.</summary>
 		public java.util.Vector _children;
 		
-		private static EmptyEnumerator emptyEnumerator;
+		private static EmptyEnumerator emptyEnumerator = new EmptyEnumerator();
 		
 		/// <summary> Simple constructor</summary>
 		public CATXmlDefaultNode(ICATXml parent)
@@ -82,8 +82,7 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
 		/// </summary>
 		public virtual java.util.Enumeration getChildren()
 		{
-			// The static empty enumerator is never assigned here, so for a node without children
-			// or attributes the returned value is null unless it is set elsewhere.
+			// A node without children gives the shared empty enumerator.
 			return (_children != null)?_children.elements():emptyEnumerator;
 		}
 

@@ -49,6 +49,72 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
 
 		private XmlFieldAccess _value = null;
 
+		static CATXmlElement()
+		{
+			constructorParameter = new System.Type[] { typeof(ICATXml) };
+		}
+
+		/// <summary>
+		/// Maps the tag name to the class cls, which implements ICATXml. Its objects are built with
+		/// the constructor taking the parent node, or else the parameterless one.
+		/// </summary>
+		public CATXmlElement(String name, java.lang.Class cls)
+		{
+			_name = StringPool.addString(name);
+			init(cls);
+		}
+
+		/// <summary>
+		/// Builds the element from the JavaMapping value that appendAttributes writes in the
+		/// schema: the class name, then ";name:info" per attribute, the text value under the name
+		/// " " (space).
+		/// </summary>
+		public CATXmlElement(String name, String javaMapping)
+		{
+			_name = StringPool.addString(name);
+			int inx = StringImpl.indexOf(javaMapping, ';');
+			init(java.lang.Class.forName((inx == -1) ? javaMapping : StringImpl.substring(javaMapping, 0, inx)));
+			while (inx != -1)
+			{
+				int next = StringImpl.indexOf(javaMapping, ';', inx + 1);
+				String entry = (next == -1) ? StringImpl.substring(javaMapping, inx + 1) : StringImpl.substring(javaMapping, inx + 1, next);
+				int colon = StringImpl.indexOf(entry, ':');
+				String attributeName = StringImpl.substring(entry, 0, colon);
+				XmlFieldAccess acc = new XmlFieldAccess(_class, StringImpl.substring(entry, colon + 1));
+				if (StringImpl.equals(attributeName, " "))
+				{
+					_value = acc;
+				}
+				else
+				{
+					_attributes.addElement(acc);
+					_ordered.addElement(StringPool.addString(attributeName));
+				}
+				inx = next;
+			}
+		}
+
+		private void init(java.lang.Class cls)
+		{
+			if (!java.lang.Class.FromType(typeof(ICATXml)).isAssignableFrom(cls))
+			{
+				throw new java.lang.RuntimeException("class " + cls.getName() + " does not implement ICATXml");
+			}
+			_class = cls;
+			_type = cls.ToType();
+			_constructor = _type.GetConstructor(constructorParameter);
+			if (_constructor == null)
+			{
+				_constructor = _type.GetConstructor(System.Type.EmptyTypes);
+			}
+			if (_constructor == null)
+			{
+				throw new java.lang.RuntimeException("class " + cls.getName() + " has no public constructor taking the parent or nothing");
+			}
+			_attributes = new java.util.Vector();
+			_ordered = new java.util.Vector();
+		}
+
 		/// <summary>
 		/// Compares against java.lang.Class objects by reference; primitive TYPE entries match only
 		/// primitive fields, not their wrapper classes.
@@ -420,6 +486,109 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
 					_childApps[i].reset();
 				}
 			}
+		}
+
+		/// <summary>
+		/// Builds the object and sets the mapped attributes; attributes that are not mapped are
+		/// ignored. The parent is passed when the class has a constructor for it.
+		/// </summary>
+		public virtual ICATXml createInstance(ICATXml parentxml, String tag, int attributeNumber, String[] attributeNames, String[] attributeValues)
+		{
+			ICATXml obj;
+			if (_constructor.GetParameters().Length == 1)
+			{
+				cstArg[0] = parentxml;
+				obj = (ICATXml)_constructor.Invoke(cstArg);
+				cstArg[0] = null;
+			}
+			else
+			{
+				obj = (ICATXml)_constructor.Invoke(new object[0]);
+			}
+			for (int i = 0; i < attributeNumber; i++)
+			{
+				// Attribute names come encoded as writeXml writes them.
+				String name = Util.decodeName(attributeNames[i]);
+				int index = _ordered.indexOf(name);
+				if (index != -1)
+				{
+					((XmlFieldAccess)_attributes.elementAt(index)).setValue(obj, name, attributeValues[i]);
+				}
+			}
+			return obj;
+		}
+
+		/// <summary>
+		/// Stores the text of the element, when a value is mapped.
+		/// </summary>
+		public virtual void setValue(ICATXml obj, String value)
+		{
+			if (_value != null && value != null)
+			{
+				_value.setValue(obj, _name, value);
+			}
+		}
+
+		/// <summary>
+		/// Writes the element of node with its attributes, its text value and its children, each
+		/// child through the helper of its class; a child of an unknown class is left out.
+		/// </summary>
+		public virtual void writeXml(ICATXml node, String indent, java.lang.StringBuffer sb)
+		{
+			String tag = Util.encodeName(_name);
+			sb.append(indent);
+			sb.append('<');
+			sb.append(tag);
+			for (int i = 0; i < _ordered.size(); i++)
+			{
+				String name = (String)_ordered.elementAt(i);
+				String attributeValue = ((XmlFieldAccess)_attributes.elementAt(i)).getValue(node, name);
+				if (attributeValue != null)
+				{
+					sb.append(' ');
+					sb.append(Util.encodeName(name));
+					sb.append('=');
+					sb.append(Util.encodeAttributeValue(attributeValue));
+				}
+			}
+			String value = (_value != null) ? _value.getValue(node, _name) : null;
+			java.util.Enumeration children = node.getChildren();
+			bool hasChildren = children != null && children.hasMoreElements();
+			if (value == null && !hasChildren)
+			{
+				sb.append("/>\n");
+				return;
+			}
+			sb.append('>');
+			if (value != null)
+			{
+				sb.append(Util.encodeValue(value));
+			}
+			if (hasChildren)
+			{
+				sb.append('\n');
+				String childIndent = indent + "\t";
+				while (children.hasMoreElements())
+				{
+					ICATXml child = (ICATXml)children.nextElement();
+					IXmlHelper helper = getHelper(ObjectImpl.getClass(child));
+					if (helper != null)
+					{
+						helper.writeXml(child, childIndent, sb);
+					}
+				}
+				sb.append(indent);
+			}
+			sb.append("</");
+			sb.append(tag);
+			sb.append(">\n");
+		}
+
+		public virtual void writeXml(ICATXml node, java.io.Writer writer, String indent)
+		{
+			java.lang.StringBuffer sb = new java.lang.StringBuffer();
+			writeXml(node, indent, sb);
+			writer.write(sb.ToString());
 		}
 
 		/// <summary>

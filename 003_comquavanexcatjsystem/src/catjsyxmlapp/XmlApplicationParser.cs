@@ -21,7 +21,7 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
          */
         public LightStack _freeNodes = new LightStack();
 
-        public static com.quavanex.catjsystem.catjsymonitor.CATIMonitor mon;
+        public static com.quavanex.catjsystem.catjsymonitor.CATIMonitor mon = com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.get("com.quavanex.catjsystem.catjsyxmlapp.XmlApplicationParser");
 
         /*
          * Location of schema files
@@ -344,6 +344,34 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
                     throw new ParserException("unexpected tag " + localName);
                 stack.push(node);
             }
+        }
+
+        /// <summary>
+        /// Text is gathered on the element being read, outside of schemas; its helper receives it
+        /// when the element ends.
+        /// </summary>
+        public virtual void characters(char[] ch, int start, int length) {
+            Xml xml = _xmlstack.getCurrentXml();
+            if (xml.isSchema() || xml.getStackppr().isEmpty())
+                return;
+            XmlNode node = xml.getStackppr().peek() as XmlNode;
+            if (node == null)
+                return;
+            string text = new string(ch, start, length);
+            node._value = (node._value == null) ? text : node._value + text;
+        }
+
+        /// <summary>
+        /// Reads the schema file f, found through getAbsoluteFile, as a nested document of this
+        /// parser: its JavaMapping attributes declare the elements of the application. Returns
+        /// false when the file does not exist or declares no element.
+        /// </summary>
+        public virtual bool insertSchema(string f) {
+            java.io.File file = getAbsoluteFile(f);
+            if (!file.exists())
+                return false;
+            XmlParserStuff.extract(this, file, _xmlapp._bValidateXml, _bFastParser);
+            return _xmlapp._children != null;
         }
 
         private string getXmlAttributeValue(string name,

@@ -112,6 +112,74 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
 		        throw new java.lang.RuntimeException(new java.lang.StringBuffer().append("method ").append(setMethod).append(" is invalid as setMethod").ToString());
 		    }
 		
+		/// <summary>
+		/// Converts the text to the type of the field or accessor and stores it in obj. A getter
+		/// that takes the attribute name has a setter that takes it too.
+		/// </summary>
+		[com.ms.vjsharp.cor.JavaFlags(0)]
+		public virtual void setValue(object obj, string attributeName, string value) {
+		    object v = fromString(value);
+		    if (_bDirect)
+		        _field.SetValue(obj, v);
+		    else if (_bAttributeNameParameter)
+		        _setMethod.Invoke(obj, new object[] { attributeName, v });
+		    else
+		        _setMethod.Invoke(obj, new object[] { v });
+		}
+		
+		/// <summary>
+		/// Reads the field or getter of obj as text; null when it holds no value.
+		/// </summary>
+		[com.ms.vjsharp.cor.JavaFlags(0)]
+		public virtual string getValue(object obj, string attributeName) {
+		    object v;
+		    if (_bDirect)
+		        v = _field.GetValue(obj);
+		    else if (_bAttributeNameParameter)
+		        v = _getMethod.Invoke(obj, new object[] { attributeName });
+		    else
+		        v = _getMethod.Invoke(obj, new object[0]);
+		    if (v == null)
+		        return null;
+		    if (v is string)
+		        return (string)v;
+		    if (v is bool)
+		        return ((bool)v) ? "true" : "false";
+		    if (v is float)
+		        return java.lang.Float.toString((float)v);
+		    if (v is double)
+		        return java.lang.Double.toString((double)v);
+		    if (v is sbyte[])
+		        return com.quavanex.catjsystem.catjsyxmlparser.Util.base64((sbyte[])v);
+		    return System.Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		
+		/// <summary>
+		/// Text to value with the Java parsing rules of each type; byte arrays are base64 text.
+		/// </summary>
+		private object fromString(string value) {
+		    System.Type t = _type.ToType();
+		    if (t == typeof(string))
+		        return value;
+		    if (t == typeof(bool))
+		        return java.lang.Boolean.valueOf(value).booleanValue();
+		    if (t == typeof(int))
+		        return java.lang.Integer.parseInt(value);
+		    if (t == typeof(short))
+		        return java.lang.Short.parseShort(value);
+		    if (t == typeof(sbyte))
+		        return (sbyte)java.lang.Integer.parseInt(value);
+		    if (t == typeof(long))
+		        return java.lang.Long.parseLong(value);
+		    if (t == typeof(float))
+		        return java.lang.Float.valueOf(value).floatValue();
+		    if (t == typeof(double))
+		        return java.lang.Double.valueOf(value).doubleValue();
+		    if (t == typeof(char))
+		        return value[0];
+		    return com.quavanex.catjsystem.catjsyxmlparser.Util.base64(value);
+		}
+		
 		[com.ms.vjsharp.cor.JavaFlags(0)]
 		public virtual System.Reflection.FieldInfo getField(java.lang.Class clazz, string fieldName) {
 		    // Walks superclasses explicitly because FlattenHierarchy does not expose private

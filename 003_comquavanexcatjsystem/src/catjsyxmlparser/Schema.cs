@@ -92,6 +92,68 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 		}
 		
 		/// <summary>
+		/// remplit la table des mots du schema: pour chaque mot, son token puis les tokens des
+		/// balises qui peuvent le contenir
+		/// </summary>
+		static Schema()
+		{
+			SCHEMAWORDS = new System.String[]{"", "all", "annotation", "any", "anyAttribute", "appinfo", "attribute", "attributeGroup", "choice", "complexContent", "complexType", "documentation", "element", "enumeration", "extension", "field", "fractionDigits", "group", "import", "include", "key", "keyref", "length", "list", "maxExclusive", "maxInclusive", "maxLength", "minExclusive", "minInclusive", "minLength", "notation", "pattern", "redefine", "restriction", "schema", "selector", "sequence", "simpleContent", "simpleType", "totalDigits", "union", "unique", "whiteSpace", "genApp", "version", "genDate"};
+			schemaTree = new java.util.Hashtable();
+			// annotation may sit in every schema tag except itself, appinfo and documentation
+			int[] annotationParents = new int[39];
+			for (int token = TOK_ALL, i = 0; token <= TOK_WHITESPACE; token++)
+				if (token != TOK_ANNOTATION && token != TOK_APPINFO && token != TOK_DOCUMENTATION)
+					annotationParents[i++] = token;
+			addWord(TOK_ANNOTATION, annotationParents);
+			addWord(TOK_ALL, new int[]{TOK_COMPLEXTYPE, TOK_EXTENSION, TOK_GROUP, TOK_RESTRICTION});
+			addWord(TOK_ANY, new int[]{TOK_CHOICE, TOK_SEQUENCE});
+			addWord(TOK_ANYATTRIBUTE, new int[]{TOK_ATTRIBUTEGROUP, TOK_COMPLEXTYPE, TOK_EXTENSION, TOK_RESTRICTION});
+			addWord(TOK_APPINFO, new int[]{TOK_ANNOTATION});
+			addWord(TOK_ATTRIBUTE, new int[]{TOK_ATTRIBUTEGROUP, TOK_COMPLEXTYPE, TOK_EXTENSION, TOK_RESTRICTION, TOK_SCHEMA});
+			addWord(TOK_ATTRIBUTEGROUP, new int[]{TOK_ATTRIBUTEGROUP, TOK_COMPLEXTYPE, TOK_EXTENSION, TOK_REDEFINE, TOK_RESTRICTION, TOK_SCHEMA});
+			addWord(TOK_CHOICE, new int[]{TOK_CHOICE, TOK_COMPLEXTYPE, TOK_EXTENSION, TOK_GROUP, TOK_RESTRICTION, TOK_SEQUENCE});
+			addWord(TOK_COMPLEXCONTENT, new int[]{TOK_COMPLEXTYPE});
+			addWord(TOK_COMPLEXTYPE, new int[]{TOK_ELEMENT, TOK_REDEFINE, TOK_SCHEMA});
+			addWord(TOK_DOCUMENTATION, new int[]{TOK_ANNOTATION});
+			addWord(TOK_ELEMENT, new int[]{TOK_ALL, TOK_CHOICE, TOK_SCHEMA, TOK_SEQUENCE});
+			addWord(TOK_EXTENSION, new int[]{TOK_COMPLEXCONTENT, TOK_SIMPLECONTENT});
+			addWord(TOK_FIELD, new int[]{TOK_KEY, TOK_KEYREF, TOK_UNIQUE});
+			addWord(TOK_GROUP, new int[]{TOK_CHOICE, TOK_COMPLEXTYPE, TOK_EXTENSION, TOK_REDEFINE, TOK_RESTRICTION, TOK_SCHEMA, TOK_SEQUENCE});
+			addWord(TOK_IMPORT, new int[]{TOK_SCHEMA});
+			addWord(TOK_INCLUDE, new int[]{TOK_SCHEMA});
+			addWord(TOK_KEY, new int[]{TOK_ELEMENT});
+			addWord(TOK_KEYREF, new int[]{TOK_ELEMENT});
+			addWord(TOK_LIST, new int[]{TOK_SIMPLETYPE});
+			addWord(TOK_NOTATION, new int[]{TOK_SCHEMA});
+			addWord(TOK_REDEFINE, new int[]{TOK_SCHEMA});
+			addWord(TOK_RESTRICTION, new int[]{TOK_COMPLEXCONTENT, TOK_SIMPLECONTENT, TOK_SIMPLETYPE});
+			// the root tag has no parent: it is recognised by the parsers before any lookup
+			addWord(TOK_SCHEMA, new int[0]);
+			addWord(TOK_SELECTOR, new int[]{TOK_KEY, TOK_KEYREF, TOK_UNIQUE});
+			addWord(TOK_SEQUENCE, new int[]{TOK_CHOICE, TOK_COMPLEXTYPE, TOK_EXTENSION, TOK_GROUP, TOK_RESTRICTION, TOK_SEQUENCE});
+			addWord(TOK_SIMPLECONTENT, new int[]{TOK_COMPLEXTYPE});
+			addWord(TOK_SIMPLETYPE, new int[]{TOK_ATTRIBUTE, TOK_ELEMENT, TOK_LIST, TOK_REDEFINE, TOK_RESTRICTION, TOK_SCHEMA, TOK_UNION});
+			addWord(TOK_UNION, new int[]{TOK_SIMPLETYPE});
+			addWord(TOK_UNIQUE, new int[]{TOK_ELEMENT});
+			// the facets only restrict a simple type
+			int[] facets = new int[]{TOK_ENUMERATION, TOK_FRACTIONDIGITS, TOK_LENGTH, TOK_MAXEXCLUSIVE, TOK_MAXINCLUSIVE, TOK_MAXLENGTH, TOK_MINEXCLUSIVE, TOK_MININCLUSIVE, TOK_MINLENGTH, TOK_PATTERN, TOK_TOTALDIGITS, TOK_WHITESPACE};
+			for (int i = 0; i < facets.Length; i++)
+				addWord(facets[i], new int[]{TOK_RESTRICTION});
+			// the generator information written under appinfo by CATXmlApplication.getXsd
+			addWord(TOK_GENAPP, new int[]{TOK_APPINFO});
+			addWord(TOK_VERSION, new int[]{TOK_APPINFO});
+			addWord(TOK_GENDATE, new int[]{TOK_APPINFO});
+		}
+		
+		private static void addWord(int token, int[] parents)
+		{
+			int[] entry = new int[parents.Length + 1];
+			entry[0] = token;
+			java.lang.System.arraycopy(parents, 0, entry, 1, parents.Length);
+			schemaTree.put(SCHEMAWORDS[token], entry);
+		}
+		
+		/// <summary>
 		/// renvoie un clone
 		/// </summary>
 		

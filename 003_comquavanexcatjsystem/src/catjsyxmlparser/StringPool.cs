@@ -8,7 +8,7 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 		
 		/// <summary> Hashtable buckets.</summary>
 		[com.ms.vjsharp.cor.JavaFlagsAttribute(12)]
-		public static StringPool.Entry[] fBuckets;
+		public static StringPool.Entry[] fBuckets = new StringPool.Entry[TABLE_SIZE];
 		
 		/// <summary> Returns the unique symbol for the specified string.</summary>
 		/// <param name="str">String to add.

@@ -415,8 +415,200 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 			return bool_1;
 		}
 		
+		/// <summary> Encodes a character that is not allowed in an XML name as _xHHHH_, with the
+		/// upper-case hexadecimal digits that decodeName reads back.
+		/// </summary>
+		public static System.String encodeHexa(char c)
+		{
+			return "_x" + ((int) c).ToString("X4") + "_";
+		}
+		
+		/// <summary> Decodes the quoted attribute value held in c[deb] to c[deb + len - 1]: the
+		/// quotes are dropped and the entities are replaced by their characters.
+		/// </summary>
+		public static System.String decodeAttributeValue(char[] c, int deb, int len)
+		{
+			char[] decoded = new char[len - 2];
+			int n = decodeEntities(c, deb + 1, deb + len - 1, decoded);
+			return new System.String(decoded, 0, n);
+		}
+		
+		/// <summary> Copies c[deb] to c[fin - 1] into dest with the five predefined entities and
+		/// the character references (&amp;#nn; and &amp;#xhh;) replaced by their characters.
+		/// An unknown entity is copied as it stands. Returns the number of characters written;
+		/// dest must hold fin - deb characters.
+		/// </summary>
+		public static int decodeEntities(char[] c, int deb, int fin, char[] dest)
+		{
+			int n = 0;
+			for (int i = deb; i < fin; i++)
+			{
+				char ch = c[i];
+				if (ch == '&')
+				{
+					switch (Util.unEscape(c, i, fin))
+					{
+						case GREA:
+							ch = '>';
+							i += 3;
+							break;
+						case LOWR:
+							ch = '<';
+							i += 3;
+							break;
+						case QUOT:
+							ch = '"';
+							i += 5;
+							break;
+						case AMPR:
+							ch = '&';
+							i += 4;
+							break;
+						case APOS:
+							ch = '\'';
+							i += 5;
+							break;
+						default:
+							int semi = System.Array.IndexOf(c, ';', i, fin - i);
+							if (semi > i + 2 && c[i + 1] == '#')
+							{
+								bool hex = c[i + 2] == 'x';
+								int code = 0;
+								bool valid = semi > i + (hex ? 3 : 2);
+								for (int j = i + (hex ? 3 : 2); j < semi && valid; j++)
+								{
+									int digit = System.Uri.IsHexDigit(c[j]) ? System.Uri.FromHex(c[j]) : -1;
+									valid = digit != -1 && (hex || digit < 10) && code <= 0x10FFFF;
+									code = code * (hex ? 16 : 10) + digit;
+								}
+								if (valid && code <= 0xFFFF)
+								{
+									ch = (char) code;
+									i = semi;
+								}
+							}
+							break;
+					}
+				}
+				dest[n++] = ch;
+			}
+			return n;
+		}
+		
+		/// <summary> Encodes bytes in base64 (RFC 2045 alphabet, '=' padding, no line breaks).
+		/// </summary>
+		public static System.String base64(sbyte[] data)
+		{
+			char[] output = new char[((data.Length + 2) / 3) * 4];
+			for (int i = 0, index = 0; i < data.Length; i += 3, index += 4)
+			{
+				bool quad = false;
+				bool trip = false;
+				int val = (0xFF & data[i]);
+				val <<= 8;
+				if (i + 1 < data.Length)
+				{
+					val |= (0xFF & data[i + 1]);
+					trip = true;
+				}
+				val <<= 8;
+				if (i + 2 < data.Length)
+				{
+					val |= (0xFF & data[i + 2]);
+					quad = true;
+				}
+				output[index + 3] = alphabet[(quad ? (val & 0x3F) : 64)];
+				val >>= 6;
+				output[index + 2] = alphabet[(trip ? (val & 0x3F) : 64)];
+				val >>= 6;
+				output[index + 1] = alphabet[val & 0x3F];
+				val >>= 6;
+				output[index] = alphabet[val & 0x3F];
+			}
+			return new System.String(output);
+		}
+		
+		/// <summary> Decodes base64 text. Characters outside the alphabet, such as line breaks,
+		/// and the '=' padding are skipped.
+		/// </summary>
+		public static sbyte[] base64(System.String data)
+		{
+			int tempLen = 0;
+			for (int i = 0; i < data.Length; i++)
+			{
+				char c = data[i];
+				if (c < 256 && codes[c] >= 0)
+					tempLen++;
+			}
+			int len = (tempLen / 4) * 3;
+			if ((tempLen % 4) == 3)
+				len += 2;
+			if ((tempLen % 4) == 2)
+				len += 1;
+			sbyte[] output = new sbyte[len];
+			int shift = 0;
+			int accum = 0;
+			int index = 0;
+			for (int i = 0; i < data.Length && index < len; i++)
+			{
+				char c = data[i];
+				int value = (c < 256) ? codes[c] : -1;
+				if (value >= 0)
+				{
+					accum <<= 6;
+					shift += 6;
+					accum |= value;
+					if (shift >= 8)
+					{
+						shift -= 8;
+						output[index++] = (sbyte) ((accum >> shift) & 0xff);
+					}
+				}
+			}
+			return output;
+		}
+		
+		/// <summary> Encodes bytes as hexadecimal text, two lower-case digits per byte.</summary>
+		public static System.String hexa(sbyte[] data)
+		{
+			char[] output = new char[data.Length * 2];
+			for (int i = 0; i < data.Length; i++)
+			{
+				output[2 * i] = hexchar[(data[i] >> 4) & 0xF];
+				output[2 * i + 1] = hexchar[data[i] & 0xF];
+			}
+			return new System.String(output);
+		}
+		
+		/// <summary> Decodes hexadecimal text, two digits of either case per byte.</summary>
+		public static sbyte[] hexa(System.String data)
+		{
+			if (data.Length % 2 != 0)
+				throw new java.lang.NumberFormatException("odd length hexadecimal value " + data);
+			sbyte[] output = new sbyte[data.Length / 2];
+			for (int i = 0; i < output.Length; i++)
+			{
+				char high = data[2 * i];
+				char low = data[2 * i + 1];
+				if (!System.Uri.IsHexDigit(high) || !System.Uri.IsHexDigit(low))
+					throw new java.lang.NumberFormatException("invalid hexadecimal value " + data);
+				output[i] = (sbyte) ((System.Uri.FromHex(high) << 4) | System.Uri.FromHex(low));
+			}
+			return output;
+		}
+		
 		public Util()
 		{
+		}
+		
+		static Util()
+		{
+			alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789+/=".ToCharArray();
+			codes = new sbyte[256];
+			for (int i = 0; i < 256; i++)
+				codes[i] = -1;
+			for (int i = 0; i < 64; i++)
+				codes[alphabet[i]] = (sbyte) i;
 		}
 		
 		/// <summary>

@@ -188,6 +188,16 @@ namespace com.quavanex.catjsystem.catjsyxmlparser {
 				return true;
 			}
 		}
+		/// <summary>
+		/// Reports buffer[deb] to buffer[end - 1] as one characters call, with the entities
+		/// replaced by their characters.
+		/// </summary>
+		private void processCharacters(int deb,int end) {
+			char[] chars = new char[end - deb];
+			int length = com.quavanex.catjsystem.catjsyxmlparser.Util.decodeEntities(buffer,deb,end,chars);
+			if(com.quavanex.catjsystem.catjsyxmlparser.XmlFastParser.mon.isTracing(14)) com.quavanex.catjsystem.catjsyxmlparser.XmlFastParser.mon.traceText("XmlParser characters ch=" + new string(chars,0,length));
+			client.characters(chars,0,length);
+		}
 		private void extractAttributes(int deb,int end) {
 			char[] buffer = this.buffer;
 			// For each name, find the '=' or whitespace that ends it, then the first non-blank
@@ -378,7 +388,7 @@ namespace com.quavanex.catjsystem.catjsyxmlparser {
 			cLocalName[curdepth] = sLocalName;
 			cQName[curdepth] = sQName;
 		}
-		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor mon;
+		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor mon = com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.get("com.quavanex.catjsystem.catjsyxmlparser.XmlFastParser");
 		private const string XMLNS = "xmlns";
 		private static readonly int LXMLNS = XmlFastParser.XMLNS.Length;
 		private const string BLANKURI = "";

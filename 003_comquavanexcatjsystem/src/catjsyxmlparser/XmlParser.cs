@@ -3,7 +3,7 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 {
 	public partial class XmlParser
 	{
-		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor mon;
+		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor mon = com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.get("com.quavanex.catjsystem.catjsyxmlparser.XmlParser");
 		private ISaxParser parser;
 		private java.util.Vector prefix;
 		private java.util.Vector uri;
@@ -182,6 +182,63 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 		    parser.parse(rdr, bValidateXml);
 		}
 		
+		/// <summary>
+		/// Reads the whole document through System.Xml and reports it to the client. A document
+		/// that is not well formed, or that breaks its schema when bValidateXml is set, ends in a
+		/// ParserException. Text is reported inside elements and before the root element, as the
+		/// fast parser does; a DOCTYPE is skipped.
+		/// </summary>
+		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/lang/Exception;")]
+		public virtual void parse(java.io.Reader rdr, bool bValidateXml) {
+		    System.Xml.XmlReaderSettings settings = new System.Xml.XmlReaderSettings();
+		    settings.DtdProcessing = System.Xml.DtdProcessing.Ignore;
+		    settings.XmlResolver = new MyResolver(this);
+		    if (bValidateXml) {
+		        settings.ValidationType = System.Xml.ValidationType.Schema;
+		        settings.ValidationFlags |= System.Xml.Schema.XmlSchemaValidationFlags.ProcessInlineSchema | System.Xml.Schema.XmlSchemaValidationFlags.ProcessSchemaLocation;
+		        settings.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(validationError);
+		    }
+		    reader = System.Xml.XmlReader.Create(new MyReader(this, rdr), settings);
+		    try {
+		        processStartDocument();
+		        bool rootSeen = false;
+		        while (reader.Read()) {
+		            switch (reader.NodeType) {
+		                case System.Xml.XmlNodeType.Element:
+		                    rootSeen = true;
+		                    processStartElement();
+		                    break;
+		                case System.Xml.XmlNodeType.EndElement:
+		                    processEndElement();
+		                    break;
+		                case System.Xml.XmlNodeType.Text:
+		                case System.Xml.XmlNodeType.CDATA:
+		                case System.Xml.XmlNodeType.Whitespace:
+		                case System.Xml.XmlNodeType.SignificantWhitespace:
+		                    if (!rootSeen || reader.Depth > 0)
+		                        processCharacters();
+		                    break;
+		            }
+		        }
+		        processEndDocument();
+		    }
+		    catch (System.Xml.XmlException e) {
+		        throw new ParserException(e.Message);
+		    }
+		    finally {
+		        reader.Close();
+		        reader = null;
+		    }
+		}
+		
+		/// <summary>
+		/// Schema errors stop the parse; warnings, such as a schema that cannot be found, do not.
+		/// </summary>
+		private void validationError(object sender, System.Xml.Schema.ValidationEventArgs e) {
+		    if (e.Severity == System.Xml.Schema.XmlSeverityType.Error)
+		        throw new ParserException(e.Message);
+		}
+		
 		[com.ms.vjsharp.cor.JavaFlags(4227077)]
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
 		public virtual object MemberwiseClone() {
@@ -271,12 +328,15 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 			    }
 			}
 			
+			/// <summary>
+			/// A TextReader ends its input with 0 where a java Reader returns -1.
+			/// </summary>
 			public override int Read(char[] ch, int offset, int length) {
 			    try {
-			        return jreader.read(ch, offset, length);
+			        return System.Math.Max(jreader.read(ch, offset, length), 0);
 			    }
 			    catch (java.io.IOException e) {
-			        return -1;
+			        return 0;
 			    }
 			}
 			

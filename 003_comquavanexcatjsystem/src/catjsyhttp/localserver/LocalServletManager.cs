@@ -49,6 +49,37 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 				this.manager = manager;
 			}
 
+			/// <summary>
+			/// Serves the one request of the connection, then closes it.
+			/// </summary>
+			public virtual void run()
+			{
+				threadName = java.lang.Thread.currentThread().getName();
+				try
+				{
+					java.io.InputStream input = socket.getInputStream();
+					java.io.OutputStream output = socket.getOutputStream();
+					// In debug mode the raw request and response are echoed on the console.
+					if (mon.isDebugging())
+					{
+						input = new DebugInputStream(input, java.lang.System.@out);
+						output = new DebugOutputStream(output, java.lang.System.@out);
+					}
+					LocalSocketRequest req = new LocalSocketRequest(input, "localhost", manager.getListeningPort());
+					LocalSocketResponse resp = new LocalSocketResponse(output, req);
+					manager.service(req, resp);
+					resp.endOfStream();
+				}
+				catch (System.Exception ex)
+				{
+					mon.traceException(threadName + ": request failed", com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(ex));
+				}
+				finally
+				{
+					cleanupSocket(socket);
+				}
+			}
+
 			/// <exception cref="java.lang.CloneNotSupportedException">
 			///
 			/// </exception>
@@ -190,7 +221,12 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 		/// <summary>
 		/// Local tracing
 		/// </summary>
-		private static CATIMonitor mon;
+		private static CATIMonitor mon = CATMonitorManager.get("LocalServletManager");
+
+		/// <summary>
+		/// Name of the environment that the local server's servlets and sessions share.
+		/// </summary>
+		private const string ENVIRONMENT = "LocalServletManager";
 
 		public static LocalServletManager _instance;
 
@@ -231,7 +267,8 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 			_manager = new CATServletManager();
 			_redirectHostName = null;
 			//
-			serverSocket = new java.net.ServerSocket(port);
+			// Bound to the loopback address only (getByName(null)): a local server.
+			serverSocket = new java.net.ServerSocket(port, 50, java.net.InetAddress.getByName(null));
 			_timeout = timeOut;
 			// The in-server flag is forced to true only during init and thread start, then
 			// restored to its prior value.
@@ -299,6 +336,63 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 		public virtual void init(string installPath)
 		{
 			init(installPath, (com.quavanex.catjsystem.catjsypersistency.CATInstanceDefinition) null);
+		}
+
+		/// <summary>
+		/// Sets up the servlet manager on an install folder (the folder holding resources/): the
+		/// persistency is the shared definition idef, or the in-memory store when there is none and
+		/// no "JSystem" persistency exists yet; the environment of the local server gets the install
+		/// path and the servlet root URI "/", then the servlet manager is initialized and the
+		/// session expiry sweep is armed.
+		/// </summary>
+		public virtual void init(string installPath, com.quavanex.catjsystem.catjsypersistency.CATInstanceDefinition idef)
+		{
+			_instance = this;
+			if (com.quavanex.catjsystem.catjsypersistency.CATPersistencyManager.getInstance(com.quavanex.catjsystem.catjsyenv.CATEnvironment.PERSISTENCY) == null)
+			{
+				if (idef != null)
+					com.quavanex.catjsystem.catjsypersistency.CATPersistencyManager.createInstance(idef);
+				else
+					com.quavanex.catjsystem.catjsypersistency.CATPersistencyManager.createInstance(com.quavanex.catjsystem.catjsyenv.CATEnvironment.PERSISTENCY, new string[0]);
+			}
+			com.quavanex.catjsystem.catjsyenv.CATEnvironment env = new com.quavanex.catjsystem.catjsyenv.CATEnvironment(ENVIRONMENT);
+			if (!com.ms.vjsharp.lang.StringImpl.equals(installPath, env.getValue(com.quavanex.catjsystem.catjsyenv.CATEnvironment.INSTALLPATH, null)))
+			{
+				env.setValue(com.quavanex.catjsystem.catjsyenv.CATEnvironment.INSTALLPATH, installPath);
+				env.save();
+			}
+			_manager.setParam("Environment", ENVIRONMENT);
+			_manager.setParam("ServletRootURI", "/");
+			_manager.init();
+			CATAlarmManager.getInstance().create(_wakeupTime, this);
+		}
+
+		/// <summary>
+		/// The accept loop: each connection is served by its own working thread. It ends when the
+		/// listening socket fails.
+		/// </summary>
+		public virtual void run()
+		{
+			int count = 0;
+			while (true)
+			{
+				java.net.Socket socket;
+				try
+				{
+					socket = serverSocket.accept();
+				}
+				catch (java.io.IOException e)
+				{
+					java.lang.System.err.println("LocalServletManager: accept failed: " + e.getMessage());
+					return;
+				}
+				count++;
+				java.lang.Thread thread = new java.lang.Thread(new WorkingThread(socket, this));
+				thread.setDaemon(true);
+				// The name marks the thread as in server (CATUtilities.isInServer).
+				thread.setName("LocalServletManagerWorkingThread" + count);
+				thread.start();
+			}
 		}
 
 		/// <summary>

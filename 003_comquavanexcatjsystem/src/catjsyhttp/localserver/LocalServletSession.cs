@@ -18,7 +18,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 		/// <summary>
 		/// Tracefile
 		/// </summary>
-		private static CATTrace _trace;
+		private static CATTrace _trace = CATTrace.getInstance(SystemDefinition.CATJSystem);
 
 		/// <summary>
 		/// Constructor

@@ -31,6 +31,70 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 		private java.util.Hashtable headers;
 		private java.util.Vector headerNames;
 		private java.util.Locale locale;
+		/// <summary>
+		/// Reads the request line and the header lines from the stream, which is left at the start
+		/// of the body. The servlet path is the first segment of the request URI ("/logout" for
+		/// "/logout/a/b?x=1") and the path info the rest ("/a/b"), null when there is none. Header
+		/// names are looked up without regard to case.
+		/// </summary>
+		public LocalSocketRequest(java.io.InputStream inputStream, string host, int port)
+		{
+			this.inputStream = inputStream;
+			this.host = host;
+			this.port = port;
+			this.contextPath = "";
+			this.headers = new java.util.Hashtable();
+			this.headerNames = new java.util.Vector();
+			string line = this.readLine();
+			if (line == null)
+				throw new java.io.IOException("No request line");
+			java.util.StringTokenizer st = new java.util.StringTokenizer(line, " ");
+			if (st.countTokens() < 2)
+				throw new java.io.IOException("Malformed request line: " + line);
+			this.method = st.nextToken();
+			this.location = st.nextToken();
+			this.protocol = st.hasMoreTokens() ? st.nextToken() : "HTTP/1.0";
+			while ((line = this.readLine()) != null && vjcommon.StringImpl.length(line) > 0)
+			{
+				int pos = vjcommon.StringImpl.indexOf(line, ':');
+				if (pos == - (1))
+					continue;
+				string name = vjcommon.StringImpl.trim(vjcommon.StringImpl.substring(line, 0, pos));
+				if (!this.headerNames.contains(name))
+					this.headerNames.addElement(name);
+				this.headers.put(vjcommon.StringImpl.toLowerCase(name), vjcommon.StringImpl.trim(vjcommon.StringImpl.substring(line, pos + 1)));
+			}
+			string uri = this.getRequestURI();
+			int slash = vjcommon.StringImpl.indexOf(uri, '/', 1);
+			if (slash == - (1))
+			{
+				this.servletPath = uri;
+				this.pathInfo = null;
+			}
+			else
+			{
+				this.servletPath = vjcommon.StringImpl.substring(uri, 0, slash);
+				this.pathInfo = vjcommon.StringImpl.substring(uri, slash);
+			}
+		}
+		/// <summary>
+		/// One line of the request head, without its CR LF (or LF); null at the end of the stream.
+		/// Bytes are read one at a time so that nothing of the body is consumed.
+		/// </summary>
+		private string readLine()
+		{
+			java.lang.StringBuffer line = new java.lang.StringBuffer();
+			int c = this.inputStream.read();
+			if (c == - (1))
+				return null;
+			while (c != - (1) && c != '\n')
+			{
+				if (c != '\r')
+					line.append((char) (c & 255));
+				c = this.inputStream.read();
+			}
+			return line.ToString();
+		}
 		public virtual java.util.Locale getLocale()
 		{
 			if (this.locale == null)

@@ -20,7 +20,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 		private long _lastActive;
 		private LocalUser _localUser;
 		private java.util.Hashtable properties;
-		private static java.util.Hashtable sessions;
+		private static java.util.Hashtable sessions = new java.util.Hashtable();
 		public LocalSocketSession()
 		{
 			this._lastActive = - (1);

@@ -16,8 +16,8 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 			vjcommon.ObjectImpl.clone(this);
 			return base.MemberwiseClone();
 		}
-		private static java.util.Map users;
-		private static java.util.Random random;
+		private static java.util.Map users = new java.util.Hashtable();
+		private static java.util.Random random = new java.util.Random();
 		private string user;
 		private string password;
 		private string fullName;

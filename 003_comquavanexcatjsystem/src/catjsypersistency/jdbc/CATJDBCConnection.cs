@@ -14,8 +14,11 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
   public class CATJDBCConnection : CATConnection
   {
     public static bool _useDataSource;
-    private static CATTrace _trace;
-    private static string[] SQL_COMPARATORS;
+    private static CATTrace _trace = CATTrace.getTrace("com.quavanex.catjsystem.catjsypersistency.jdbc.CATJDBCConnection");
+    /// <summary>
+    /// SQL text of the CATConnection comparators, indexed by their values (EQUAL 0 ... LIKE 6).
+    /// </summary>
+    private static string[] SQL_COMPARATORS = new string[] { "=", "<=", "<", ">", ">=", "<>", "like" };
 
     public CATIJDBCConnectionPool _pool;
     private bool _db2;
@@ -39,14 +42,13 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
         _pool = null;
         return;
       }
+      // The dialect flags follow the URL, whichever pool serves it.
+      _db2 = iInstance._parameters[0].StartsWith("jdbc:db2", StringComparison.Ordinal);
+      _oracle = iInstance._parameters[0].StartsWith("jdbc:oracle", StringComparison.Ordinal);
       if (_useDataSource)
       {
         try
         {
-          // The dialect flags are set only on the DataSource path; on the default-pool path both
-          // stay false, so DB2 and Oracle specific SQL is never generated there.
-          _db2 = iInstance._parameters[0].StartsWith("jdbc:db2", StringComparison.Ordinal);
-          _oracle = iInstance._parameters[0].StartsWith("jdbc:oracle", StringComparison.Ordinal);
           // Parameter layout: 1 = URL only, 3 = URL, user, password, 4 = plus driver class, 5 =
           // the fifth entry replaces the fourth for the DataSource.
           if (iInstance._parameters.Length == 1)

@@ -7,7 +7,7 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
   /// </summary>
   public class CATJDBCConnectionOracle : CATJDBCConnection
   {
-    private static CATTrace _trace;
+    private static CATTrace _trace = CATTrace.getTrace("com.quavanex.catjsystem.catjsypersistency.jdbc.CATJDBCConnectionOracle");
 
     public CATJDBCConnectionOracle(CATInstanceDefinition iInstance) : base(iInstance)
     {

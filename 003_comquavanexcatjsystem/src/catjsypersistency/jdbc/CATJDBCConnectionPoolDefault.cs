@@ -8,7 +8,7 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
   /// </summary>
   public class CATJDBCConnectionPoolDefault : CATIJDBCConnectionPool
   {
-    private static CATTrace _trace;
+    private static CATTrace _trace = CATTrace.getTrace("com.quavanex.catjsystem.catjsypersistency.jdbc.CATJDBCConnectionPoolDefault");
     /// <summary>
     /// These fields are static, so constructing a second pool changes the URL and credentials of
     /// every existing instance.

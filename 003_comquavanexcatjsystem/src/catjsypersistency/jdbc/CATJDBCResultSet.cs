@@ -53,6 +53,128 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
 				return false;
 			}
 		}
+		/// <summary>
+		/// The text of the named column (its alias in a join) of the current row, whatever the
+		/// column's kind, as the other stores give it; SQL errors are printed and read as null, as
+		/// are NULL values.
+		/// </summary>
+		public virtual System.String  getString(System.String iName)
+		{
+			try
+			{
+				int tIndex = indexOf(iName);
+				if (tIndex == 0)
+					return _rs.getString(iName);
+				System.Object tValue = _rs.getObject(tIndex);
+				return tValue == null?null:tValue.ToString();
+			}
+			catch (java.sql.SQLException e)
+			{
+				((java.lang.Throwable) e).printStackTrace();
+				return null;
+			}
+		}
+		/// <summary>
+		/// 1-based position of the named column among the result columns (all the table's columns
+		/// for a select of all columns of a plain table), 0 when not known.
+		/// </summary>
+		private int indexOf(System.String iName)
+		{
+			com.quavanex.catjsystem.catjsypersistency.CATJoinTable tJoin = _table as com.quavanex.catjsystem.catjsypersistency.CATJoinTable;
+			com.quavanex.catjsystem.catjsypersistency.CATColumn[] tCols = _resultCols != null?_resultCols:(tJoin == null?_table.getColumns():null);
+			if (tCols == null)
+				return 0;
+			for (int i = 0; i < tCols.Length; i++)
+			{
+				System.String tName = tJoin != null && tJoin.getAlias(tCols[i]) != null?tJoin.getAlias(tCols[i]):tCols[i].getName();
+				if (com.ms.vjsharp.lang.StringImpl.equals(tName, iName))
+					return i + 1;
+			}
+			return 0;
+		}
+		/// <summary>
+		/// A NULL value or an SQL error reads as 0.
+		/// </summary>
+		public virtual int  getInteger(System.String iName)
+		{
+			try
+			{
+				return _rs.getInt(iName);
+			}
+			catch (java.sql.SQLException e)
+			{
+				((java.lang.Throwable) e).printStackTrace();
+				return 0;
+			}
+		}
+		public virtual sbyte[] getBytes(System.String iName)
+		{
+			try
+			{
+				return _rs.getBytes(iName);
+			}
+			catch (java.sql.SQLException e)
+			{
+				((java.lang.Throwable) e).printStackTrace();
+				return null;
+			}
+		}
+		/// <summary>
+		/// The current row, one value per result column (every column of the table for a select
+		/// of all columns): strings, java.lang.Integer for integer columns, byte arrays for blobs,
+		/// and the database value for the other kinds; null for NULL.
+		/// </summary>
+		public virtual System.Object[] getRow()
+		{
+			com.quavanex.catjsystem.catjsypersistency.CATColumn[] tCols = _resultCols != null?_resultCols:_table.getColumns();
+			System.Object[] tRow = new System.Object[tCols.Length];
+			try
+			{
+				for (int i = 0; i < tCols.Length; i++)
+				{
+					if (tCols[i] is com.quavanex.catjsystem.catjsypersistency.CATColumnString)
+						tRow[i] = _rs.getString(i + 1);
+					else if (tCols[i] is com.quavanex.catjsystem.catjsypersistency.CATColumnInteger)
+					{
+						int tValue = _rs.getInt(i + 1);
+						tRow[i] = _rs.wasNull()?null:new java.lang.Integer(tValue);
+					}
+					else if (tCols[i] is com.quavanex.catjsystem.catjsypersistency.CATColumnBlob)
+						tRow[i] = _rs.getBytes(i + 1);
+					else
+						tRow[i] = _rs.getObject(i + 1);
+				}
+			}
+			catch (java.sql.SQLException e)
+			{
+				((java.lang.Throwable) e).printStackTrace();
+				return null;
+			}
+			return tRow;
+		}
+		/// <summary>
+		/// Closes the rows and gives the statement and the connection back to their
+		/// CATJDBCConnection; a second close (the session's stop after an explicit close) does
+		/// nothing.
+		/// </summary>
+		public virtual void  close()
+		{
+			if (_rs == null)
+				return ;
+			try
+			{
+				_rs.close();
+			}
+			catch (java.sql.SQLException e)
+			{
+				((java.lang.Throwable) e).printStackTrace();
+			}
+			_rs = null;
+			_jdbcconnection.freeStatement(_stmt);
+			_stmt = null;
+			_jdbcconnection.freeConnection(_connection);
+			_connection = null;
+		}
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/lang/CloneNotSupportedException;"), com.ms.vjsharp.cor.JavaFlags(4227077)]
 		public virtual System.Object MemberwiseClone()
 		{
@@ -396,6 +518,13 @@ namespace com.quavanex.catjsystem.catjsypo
 		private const System.String XMLPODriver = ".XMLPODriver";
 		[com.ms.vjsharp.cor.JavaFlags(8)]
 		public static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace;
+		static CATPO()
+		{
+			_trace = CATMonitorManager.get("com.quavanex.catjsystem.catjsypo.CATPO");
+			// The group every user belongs to; it has no parent group itself.
+			_everybody = new User("Everybody", "Everybody", "Everybody");
+			_everybody._groups.removeAllElements();
+		}
 		// -------------------------------------------------------------------
 		public CATSecurityID getAdministrator()
 		{
