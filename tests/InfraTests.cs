@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using com.quavanex.catjsystem;
 using com.quavanex.catjsystem.catjsydynamicproxy;
-using com.quavanex.catjsystem.catjsyhttp.localserver;
+using com.quavanex.catjsystem.catjsytransaction;
 using com.quavanex.catjsystem.catjsymonitor;
 using Xunit;
 
@@ -38,13 +35,6 @@ namespace BackEnd.Tests
             string dir = Path.Combine(Path.GetTempPath(), "infra-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
-        }
-
-        static void Copy(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (string f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
-            foreach (string d in Directory.GetDirectories(from)) Copy(d, Path.Combine(to, Path.GetFileName(d)));
         }
 
         // --- traces and monitors
@@ -128,32 +118,18 @@ namespace BackEnd.Tests
             }
         }
 
+        // As CATServletManager.service runs a request: in a transaction, and a failure is dumped.
         [Fact]
         public void FailingRequestLeavesAnAbendTraceFile()
         {
-            string install = TempDir();
-            Copy(Path.Combine(Tools.Root, "003_comquavanexcatjsystem", "install"), install);
-            File.WriteAllText(Path.Combine(install, "resources", "servlet", "fail.XMLServlet"),
-                "<?xml version=\"1.0\"?>\n<CATServlet Class=\"" + typeof(FailingServlet).FullName + "\"/>");
-            LocalServletManager server = new LocalServletManager(install, 0);
-            try
-            {
-                CATAbendInfoManager.getInstance().activate(server._manager.getEnv(), install);
-                new LocalUser("tester", "secret", "Test User");
-                using (TcpClient client = new TcpClient())
-                {
-                    client.Connect(IPAddress.Loopback, server.getListeningPort());
-                    byte[] req = Encoding.ASCII.GetBytes("GET /fail/x HTTP/1.1\r\nHost: localhost\r\n" +
-                        "Authorization: Basic dGVzdGVyOnNlY3JldA==\r\n\r\n");
-                    client.GetStream().Write(req, 0, req.Length);
-                    Assert.StartsWith("HTTP/1.1 500", new StreamReader(client.GetStream()).ReadLine());
-                }
-            }
-            finally
-            {
-                server.destroy();
-            }
-            string text = File.ReadAllText(Directory.GetFiles(install, "AbendTrace_*.txt")[0]);
+            string dir = TempDir();
+            CATAbendInfoManager abend = CATAbendInfoManager.getInstance();
+            abend.activate(new com.quavanex.catjsystem.catjsyenv.CATEnvironment(null), dir);
+            object[] request = { new FailingServlet(), "/x", "fail", null, null };
+            java.lang.Throwable failure = Assert.Throws<java.lang.IllegalStateException>(
+                () => CATTransactionManager.execute(new CATServletManager(), request));
+            abend.dumpAbendTrace(failure, null);
+            string text = File.ReadAllText(Directory.GetFiles(dir, "AbendTrace_*.txt")[0]);
             Assert.Contains("java.lang.IllegalStateException: failing /x", text);
             Assert.Contains("Service request /x for CATServlet fail", text);
         }

@@ -251,9 +251,17 @@ namespace BackEnd.Tests
         {
             File.WriteAllText(Path.Combine(fx.Install, "resources", "msgcatalog", "TestCat.CATNls"),
                               "// test\nA = \"x/ny/tz//\";\n");
-            CATMessageCatalog catalog = new CATMessageCatalog(fx.Install, "English");
-            Assert.Equal("x\ny\tz/", catalog.get("TestCat", "A"));
-            Assert.Null(catalog.get("TestCat", "B"));
+            // The catalog root is set once per process: read it in a fresh AppDomain.
+            Assert.Equal("x\ny\tz/|missing", Tools.InDomain<CatalogReader>(r => r.Read(fx.Install)));
+        }
+    }
+
+    public class CatalogReader : MarshalByRefObject
+    {
+        public string Read(string install)
+        {
+            CATMessageCatalog catalog = new CATMessageCatalog(install, "English");
+            return catalog.get("TestCat", "A") + "|" + (catalog.get("TestCat", "B") ?? "missing");
         }
     }
 }

@@ -32,9 +32,7 @@ namespace BackEnd.Tests
 
         static string InDomain(Func<StoreRunner, string> job)
         {
-            AppDomain domain = AppDomain.CreateDomain("store" + Run, null, AppDomain.CurrentDomain.SetupInformation);
-            try { return job((StoreRunner)domain.CreateInstanceAndUnwrap(typeof(StoreRunner).Assembly.FullName, typeof(StoreRunner).FullName)); }
-            finally { AppDomain.Unload(domain); }
+            return Tools.InDomain(job);
         }
 
         static CATTable Parts(string name)

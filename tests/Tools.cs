@@ -30,6 +30,14 @@ namespace BackEnd.Tests
             return Path.Combine(dir, name);
         }
 
+        // Runs a job in an AppDomain of its own, as a new process would (003 keeps process-wide statics).
+        public static string InDomain<T>(Func<T, string> job) where T : MarshalByRefObject
+        {
+            AppDomain domain = AppDomain.CreateDomain("job" + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
+            try { return job((T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName)); }
+            finally { AppDomain.Unload(domain); }
+        }
+
         public static int Run(string exe, string args, string hubDb, out string output)
         {
             return Run(exe, args, hubDb, null, out output);

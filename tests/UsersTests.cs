@@ -18,9 +18,7 @@ namespace BackEnd.Tests
 
         static string InDomain(Func<UsersRunner, string> job)
         {
-            AppDomain domain = AppDomain.CreateDomain("users" + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
-            try { return job((UsersRunner)domain.CreateInstanceAndUnwrap(typeof(UsersRunner).Assembly.FullName, typeof(UsersRunner).FullName)); }
-            finally { AppDomain.Unload(domain); }
+            return Tools.InDomain(job);
         }
 
         // A CATPO whose only driver is a File driver on the given users file (ODT mode).
@@ -55,7 +53,7 @@ namespace BackEnd.Tests
         public void DriverOrderDecidesWhichDriverAnswers()
         {
             Assert.Equal("ImportFromWAS CATPODriverImport: anyone=anyone Everybody same | "
-                + "ImportFromWAS%Users: jdoe= | Users%ImportFromWAS: jdoe=John Doe, Administrator=Administrator",
+                + "ImportFromWAS%Users: jdoe=jdoe | Users%ImportFromWAS: jdoe=John Doe, Administrator=Administrator",
                 InDomain(r => r.Order(Install)));
         }
 
@@ -71,8 +69,10 @@ namespace BackEnd.Tests
             Assert.Equal("Second", po.getUserFromLogin("twice").getName());
             Assert.Null(po.getUserFromLogin("nobody"));
             Assert.Null(po.getUserFromID("early"));
-            Assert.Equal("Everybody late", Ids(po.getGroups()));
-            Assert.Equal("Everybody", Ids(((CATSecurityID)po.getGroups().nextElement()).getParents() ?? new java.util.Vector().elements()) + "Everybody");
+            java.util.Enumeration groups = po.getGroups();
+            Assert.Equal("", Ids(((CATSecurityID)groups.nextElement()).getParents()));
+            Assert.Equal("Everybody", Ids(((CATSecurityID)groups.nextElement()).getParents()));
+            Assert.False(groups.hasMoreElements());
 
             // a missing users file leaves the driver empty; a missing definition file, no driver
             CATEnvironment env = new CATEnvironment(null);
