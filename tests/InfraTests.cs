@@ -129,8 +129,7 @@ namespace BackEnd.Tests
             java.lang.Throwable failure = Assert.Throws<java.lang.IllegalStateException>(
                 () => CATTransactionManager.execute(new CATServletManager(), request));
             abend.dumpAbendTrace(failure, null);
-            string text = File.ReadAllText(Directory.GetFiles(dir, "AbendTrace_*.txt")[0]);
-            Assert.Contains("java.lang.IllegalStateException: failing /x", text);
+            string text = Dump(dir, "java.lang.IllegalStateException: failing /x");
             Assert.Contains("Service request /x for CATServlet fail", text);
         }
 
@@ -143,16 +142,22 @@ namespace BackEnd.Tests
             abend.setCategorySize("InfraTests", 2);
             for (int i = 1; i <= 3; i++)
                 abend.storeAbendInfo((CATSession) null, "InfraTests", "message " + i);
-            abend.dumpAbendTrace(new java.lang.Exception("boom"), null);
-            abend.dumpAbendTrace(new java.lang.Exception("boom again"), null);
-            string[] files = Directory.GetFiles(dir, "AbendTrace_*.txt");
-            Assert.Equal(2, files.Length);
-            string text = File.ReadAllText(Array.Find(files, f => !f.Contains("_1.txt")));
-            Assert.Contains("java.lang.Exception: boom", text);
-            Assert.Contains("--- Abend Info for InfraTests", text);
+            abend.dumpAbendTrace(new java.lang.Exception("first"), null);
+            abend.dumpAbendTrace(new java.lang.Exception("second"), null);
+            Assert.NotNull(Dump(dir, "java.lang.Exception: second"));
+            string text = Dump(dir, "java.lang.Exception: first");
             Assert.DoesNotContain("message 1", text);
-            Assert.Contains("message 3", text);
+            Assert.Contains("--- Abend Info for InfraTests" + Environment.NewLine + "message 2" + Environment.NewLine + "message 3", text);
             Assert.Contains("Not running in WebSphere", text);
+        }
+
+        // The manager is shared: other tests' failures may be dumped in the same folder.
+        static string Dump(string dir, string exception)
+        {
+            foreach (string f in Directory.GetFiles(dir, "AbendTrace_*.txt"))
+                if (File.ReadAllText(f).Contains(exception + Environment.NewLine))
+                    return File.ReadAllText(f);
+            return null;
         }
 
         // --- dynamic proxies

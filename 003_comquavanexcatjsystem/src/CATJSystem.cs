@@ -141,6 +141,7 @@ namespace com.quavanex.catjsystem {
 				}
 				com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.setTraceConfigurationFile(tracepath +  java.io.File.separator + "traces");
 				CATTrace.init(_env);
+				CATAbendInfoManager.getInstance().activate(_env, tracepath);
 			}
 			catch (System.Exception e)
 			{
