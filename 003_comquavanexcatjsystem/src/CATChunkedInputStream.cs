@@ -47,7 +47,8 @@ namespace com.quavanex.catjsystem {
                     if (chunkSize == 0L) skipCrLf();
                 }
             } while (len - count > 0 && read > -1);
-            return count;
+            // A stream that ends inside a chunk ends this one too, instead of reporting 0 bytes.
+            return count == 0 && read == -1 ? -1 : count;
         }
 
         public override int read(System.SByte[] b) {

@@ -10,11 +10,6 @@ namespace com.quavanex.catjsystem
 		private java.util.Vector _queue;
 		private static java.util.Hashtable _queues = new java.util.Hashtable();
 		public long lastPing;
-		static CATMessageQueue()
-		{
-			_queues = new java.util.Hashtable();
-			_trace = CATTrace.getTrace("CATJSystem.CATMessageQueue");
-		}
 		/// <summary>
 		/// Returns the shared queue registered under iName, creating and registering it on first
 		/// use. The lookup and the insert both run under the registry lock, so two threads asking

@@ -373,6 +373,7 @@ namespace java.lang
             current = this;
             global::System.Threading.Interlocked.Increment(ref live);
             try { run(); }
+            catch (global::System.Threading.ThreadAbortException) { }
             catch (global::System.Exception e) { err("Exception in thread \"" + name + "\" ", e); }
             finally { global::System.Threading.Interlocked.Decrement(ref live); }
         }

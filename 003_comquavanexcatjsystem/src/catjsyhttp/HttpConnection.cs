@@ -555,7 +555,9 @@ namespace com.quavanex.catjsystem.catjsyhttp
       }
       finally
       {
-        if( iStream==null && _httpWebResponse!=null )
+        // The response is closed once the deserializer is done with its stream, so that its
+        // connection is free for the next request.
+        if( _httpWebResponse!=null )
         {
           _httpWebResponse.Close();
           _httpWebResponse = null;

@@ -64,6 +64,12 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 					this.headerNames.addElement(name);
 				this.headers.put(vjcommon.StringImpl.toLowerCase(name), vjcommon.StringImpl.trim(vjcommon.StringImpl.substring(line, pos + 1)));
 			}
+			// The body is what the head announces: chunked, or Content-Length bytes (none without).
+			string length = this.getHeaderValue("Content-Length");
+			if (vjcommon.StringImpl.equalsIgnoreCase("chunked", this.getHeaderValue("Transfer-Encoding")))
+				this.inputStream = new com.quavanex.catjsystem.CATChunkedInputStream(this.inputStream);
+			else
+				this.inputStream = new com.quavanex.catjsystem.catjsyhttp.ContentLengthInputStream(this.inputStream, length == null ? 0 : java.lang.Integer.parseInt(vjcommon.StringImpl.trim(length)));
 			string uri = this.getRequestURI();
 			int slash = vjcommon.StringImpl.indexOf(uri, '/', 1);
 			if (slash == - (1))
