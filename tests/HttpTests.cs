@@ -34,7 +34,6 @@ namespace BackEnd.Tests
                 File.Copy(f, to);
             }
             string servlets = Path.Combine(Install, "resources", "servlet");
-            File.WriteAllText(Path.Combine(servlets, "msg.XMLServlet"), "<CATServlet Class=\"com.quavanex.catjsystem.catjsymsg.CATMessageServlet\"/>");
             File.WriteAllText(Path.Combine(servlets, "echo.XMLServlet"), "<CATServlet Class=\"BackEnd.Tests.EchoServlet\"/>");
             Server = new LocalServletManager(Install, 0);
             Url = "http://" + IPAddress.Loopback + ":" + Server.getListeningPort();
