@@ -278,6 +278,22 @@ namespace com.quavanex.catjsystem {
 			iSession.setProperty("REDIRECT." + iServlet, newURI);
 		}
 		
+		/// <summary>the servlet name without its leading and closing '/'.</summary>
+		private static string servletName(string iServlet)
+		{
+			if (iServlet != null)
+			{
+				// removing begining '/'
+				if (iServlet.StartsWith("/"))
+					iServlet = iServlet.Substring(1);
+				
+				// removing closing '/'
+				if (iServlet.EndsWith("/"))
+					iServlet = iServlet.Substring(0, iServlet.Length - 1);
+			}
+			return iServlet;
+		}
+		
 		/// <summary>
 		/// returns the last modification date of the servlet identified by the
 		/// iServlet parameter.
@@ -293,16 +309,7 @@ namespace com.quavanex.catjsystem {
 			// reached from here can rely on it.
 			CATSession.setCurrentSession(iSession);
 			
-			if (iServlet != null)
-			{
-				// removing begining '/'
-				if (iServlet.StartsWith("/"))
-                    iServlet = iServlet.Substring(1);
-				
-				// removing closing '/'
-                if (iServlet.EndsWith("/"))
-                    iServlet = iServlet.Substring(0, iServlet.Length - 1);
-			}
+			iServlet = servletName(iServlet);
 			
 			CATServlet globalServlet = getServlet(iServlet);
 			
@@ -419,16 +426,7 @@ namespace com.quavanex.catjsystem {
 			iSession.beginService();
 			try
 			{
-				if (iServlet != null)
-				{
-					// removing begining '/'
-					if (iServlet.StartsWith("/"))
-						iServlet = iServlet.Substring(1);
-					
-					// removing closing '/'
-					if (iServlet.EndsWith("/"))
-						iServlet = iServlet.Substring(0, iServlet.Length - 1);
-				}
+				iServlet = servletName(iServlet);
 				
 				CATServlet globalServlet = (iServlet == null) ? null : getServlet(iServlet);
 				if (globalServlet == null)
