@@ -28,7 +28,7 @@ namespace BackEnd.Tests
             CATUploadServlet.register(Uploader);
         }
 
-        static void Copy(string from, string to)
+        public static void Copy(string from, string to)
         {
             Directory.CreateDirectory(to);
             foreach (string f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
@@ -126,6 +126,17 @@ namespace BackEnd.Tests
             Assert.Equal(304, again.Status);
             Assert.Equal("", again.Body);
             Assert.Null(again.Cookie("LocalSessionID")); // the session is found again
+        }
+
+        [Fact]
+        public void FolderWithoutServerFilesStillServesFilesAndAnEmptyOneStarts()
+        {
+            string install = Path.GetDirectoryName(Tools.TempFile("x"));
+            LocalServerFixture.Copy(Path.Combine(Tools.Root, "003_comquavanexcatjsystem", "install"), install);
+            Directory.Delete(Path.Combine(install, "resources", "server"), true);
+            Assert.Contains("CATJSystem local server", Tools.InDomain<FolderServer>(s => s.Get(install, "/file/index.html")));
+            string empty = Path.GetDirectoryName(Tools.TempFile("x"));
+            Assert.Contains("Servlet Not Found", Tools.InDomain<FolderServer>(s => s.Get(empty, "/file/index.html")));
         }
 
         [Fact]
@@ -253,6 +264,18 @@ namespace BackEnd.Tests
                               "// test\nA = \"x/ny/tz//\";\n");
             // The catalog root is set once per process: read it in a fresh AppDomain.
             Assert.Equal("x\ny\tz/|missing", Tools.InDomain<CatalogReader>(r => r.Read(fx.Install)));
+        }
+    }
+
+    // A server of its own, as CATJSystemServer starts it, in a fresh AppDomain.
+    public class FolderServer : MarshalByRefObject
+    {
+        public string Get(string install, string path)
+        {
+            LocalServletManager server = new LocalServletManager(install, 0);
+            try { return new WebClient().DownloadString("http://127.0.0.1:" + server.getListeningPort() + path); }
+            catch (WebException e) { return new StreamReader(e.Response.GetResponseStream()).ReadToEnd(); }
+            finally { server.destroy(); }
         }
     }
 

@@ -767,9 +767,8 @@ namespace com.quavanex.catjsystem {
 		/// order.</param>
 		public static void  sort(object[] a, CATIComparator c, bool ascending)
 		{
-			// An empty array gives toIndex -1, which checkBounds rejects with
-			// IllegalArgumentException because fromIndex 0 > toIndex -1.
-			sort(a, 0, a.Length - 1, c, ascending);
+			if (a.Length > 0)
+				sort(a, 0, a.Length - 1, c, ascending);
 		}
 		
 		/// <summary>Sort the objects located in the range fromIndex, toIndex of an array of

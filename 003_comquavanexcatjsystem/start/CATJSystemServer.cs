@@ -19,6 +19,11 @@ namespace com.quavanex.catjsystem.start
 				return 2;
 			}
 			string installPath = System.IO.Path.GetFullPath(args[0]);
+			if (!System.IO.Directory.Exists(installPath))
+			{
+				Console.Error.WriteLine("CATJSystemServer: no install folder " + installPath);
+				return 2;
+			}
 			LocalServletManager server = new LocalServletManager(installPath, port);
 			Console.WriteLine("CATJSystemServer: serving " + installPath + " on port " + server.getListeningPort());
 			System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
