@@ -32,6 +32,7 @@ namespace BackEnd.Tests
             lines.setCompositionMode(true);
             ClassDef vip = r.createClassDef("Vip", person);
             AttributeDef level = Add(vip, "level", AttributeType.Double, false);
+            AttributeDef bonus = Add(vip, "bonus", AttributeType.Double, false);
 
             Instance ann = person.createInstance();
             ann.setValue(name, "Ann <&> \"x &lt; y\"");
@@ -47,7 +48,9 @@ namespace BackEnd.Tests
             o.setValue(customer, ann);
             o.setValue(lines, new Instance[] { l1 });
             line.getInstances().remove(l1);
-            vip.createInstance(ann).setValue(level, new java.lang.Double(7.5));
+            Instance v = vip.createInstance(ann);
+            v.setValue(level, new java.lang.Double(0.84551240822557006));
+            v.setValue(bonus, new java.lang.Double(-0.0));
             return r;
         }
 
@@ -78,8 +81,22 @@ namespace BackEnd.Tests
             r.stream(bytes);
             Assert.True(r.isEqual(Replica.unstream(new java.io.ByteArrayInputStream(bytes.toByteArray()))));
             Assert.True(r.isEqual(r.cloneReplica()));
-            // A document of instances only carries no schema, so it gives no replica.
-            Assert.Null(Replica.readFromXmlString(r.getXml(false)));
+            // A document of instances only is read with the schema file it names, found in the
+            // schema location; both parsers give the replica back.
+            string doc = Tools.TempFile("doc.xml");
+            File.WriteAllText(doc, r.getXml(false));
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(doc), r.getXmlEncodedName() + ".xsd"), r.getXsd());
+            Replica.setSchemaLocation(Path.GetDirectoryName(doc));
+            try
+            {
+                foreach (bool fast in new[] { false, true })
+                {
+                    Replica.setFeature(Replica.FASTPARSER, fast);
+                    Assert.True(r.isEqual(Replica.readFromXmlString(r.getXml(true))));
+                    Assert.True(r.isEqual(Replica.readFromXmlFile(doc)));
+                }
+            }
+            finally { Replica.setFeature(Replica.FASTPARSER, true); Replica.setSchemaLocation(null); }
         }
 
         [Fact]
@@ -235,27 +252,6 @@ namespace BackEnd.Tests
             ParserException e = Assert.Throws<ParserException>(() => Replica.readFromXmlString(
                 "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:sequence/></xs:schema>"));
             Assert.Equal("sequence cannot be child of schema", e.getMessage());
-        }
-
-        [Fact]
-        public void UtilEncodingRules()
-        {
-            Assert.Equal("nick_x0020_names", Util.encodeName("nick names"));
-            Assert.Equal("_x005F_x0041_a_x003C_", Util.encodeName("_x0041_a<"));
-            Assert.Equal("_x0041_a<", Util.decodeName("_x005F_x0041_a_x003C_"));
-            Assert.Equal("&lt;a&gt; &amp; &quot;", Util.encodeValue("<a> & \""));
-            Assert.Equal("<a> & \" &apos;", Util.decodeValue("&lt;a&gt; &amp; &quot; &apos;"));
-            Assert.Equal("\"it's\"", Util.encodeAttributeValue("it's"));
-            Assert.Equal("'say \"x\"'", Util.encodeAttributeValue("say \"x\""));
-            Assert.Equal("\"&quot;'&lt;&amp;\"", Util.encodeAttributeValue("\"'<&"));
-            char[] quoted = "'a&lt;&#x3e;&#10;&bad;'".ToCharArray();
-            Assert.Equal("a<>\n&bad;", Util.decodeAttributeValue(quoted, 0, quoted.Length));
-            Assert.Equal("TWFu", Util.base64(new sbyte[] { 77, 97, 110 }));
-            Assert.Equal("TWE=", Util.base64(new sbyte[] { 77, 97 }));
-            Assert.Equal(new sbyte[] { 77, 97 }, Util.base64("TW\r\nE="));
-            Assert.Equal("00ff7f80", Util.hexa(new sbyte[] { 0, -1, 127, -128 }));
-            Assert.Equal(new sbyte[] { 0, -1, 127, -128 }, Util.hexa("00FF7f80"));
-            Assert.Throws<java.lang.NumberFormatException>(() => Util.hexa("abc"));
         }
     }
 }

@@ -44,7 +44,7 @@ namespace java.lang
         }
         public virtual void printStackTrace() { printStackTrace(System.err); }
         public virtual void printStackTrace(java.io.PrintStream s) { foreach (var l in Lines()) s.println(l); }
-        public virtual void printStackTrace(java.io.PrintWriter s) { foreach (var l in Lines()) s.println(l); }
+        public virtual void printStackTrace(java.io.PrintWriter s) { s.println((object)this); foreach (var l in global::System.Linq.Enumerable.Skip(Lines(), 1)) s.println(l); }
         public virtual new object MemberwiseClone() { return base.MemberwiseClone(); }
         public override string ToString()
         {
@@ -86,7 +86,7 @@ namespace java.lang
         internal static string Java(string r, bool zeroNeg)
         {
             if (r == "NaN") return r;
-            bool neg = r[0] == '-';
+            bool neg = r[0] == '-' || zeroNeg;
             if (neg) r = r.Substring(1);
             if (r.StartsWith("Inf") || r == "∞") return neg ? "-Infinity" : "Infinity";
             int e = r.IndexOfAny(new[] { 'E', 'e' });
@@ -140,7 +140,7 @@ namespace java.lang
             if (t.Length == 0 || !char.IsDigit(t[t.Length - 1]) && t[t.Length - 1] != '.' ||
                 !double.TryParse(t, global::System.Globalization.NumberStyles.Float, CI.InvariantCulture, out d))
                 throw new NumberFormatException("For input string: \"" + s + "\"");
-            return d;
+            return d == 0 && t[0] == '-' ? -0.0 : d;
         }
         internal static string Radix(long v, int radix)
         {
@@ -249,7 +249,7 @@ namespace java.lang
         public float floatValue() { return v; }
         public override int intValue() { return (int)v; }
         public override double doubleValue() { return v; }
-        public static string toString(float v) { return Boxes.Java(v.ToString("R", CI.InvariantCulture), true); }
+        public static string toString(float v) { string r = v.ToString("R", CI.InvariantCulture); return Boxes.Java(float.Parse(r, CI.InvariantCulture) == v ? r : v.ToString("G9", CI.InvariantCulture), v == 0 && 1 / v < 0); }
         public static Float valueOf(string s) { return new Float(s); }
         public static int floatToIntBits(float v) { return float.IsNaN(v) ? 0x7fc00000 : global::System.BitConverter.ToInt32(global::System.BitConverter.GetBytes(v), 0); }
         public static float intBitsToFloat(int v) { return global::System.BitConverter.ToSingle(global::System.BitConverter.GetBytes(v), 0); }
@@ -265,7 +265,7 @@ namespace java.lang
         public Double(double v) { this.v = v; }
         public override double doubleValue() { return v; }
         public override int intValue() { return double.IsNaN(v) ? 0 : v >= int.MaxValue ? int.MaxValue : v <= int.MinValue ? int.MinValue : (int)v; }
-        public static string toString(double v) { return Boxes.Java(v.ToString("R", CI.InvariantCulture), true); }
+        public static string toString(double v) { string r = v.ToString("R", CI.InvariantCulture); return Boxes.Java(double.Parse(r, CI.InvariantCulture) == v ? r : v.ToString("G17", CI.InvariantCulture), v == 0 && 1 / v < 0); }
         public static Double valueOf(string s) { return new Double(Boxes.ParseDouble(s)); }
         public static long doubleToLongBits(double v) { return double.IsNaN(v) ? 0x7ff8000000000000L : global::System.BitConverter.DoubleToInt64Bits(v); }
         public static double longBitsToDouble(long v) { return global::System.BitConverter.Int64BitsToDouble(v); }

@@ -292,7 +292,17 @@ namespace com.quavanex.catjsystem.catjsyreplica
 			}
 			else if (!_xml.dataObjectStack.isEmpty())
 				_xml.dataObjectStack.peek().startElement(localName, attributes, _xml.dataObjectStack);
-			// Tags before the schema, such as the root tag of a replica document, are skipped.
+			else if (getAttributeValue(attributes, "xsi:" + SC_SCHEMALOCATION) != null)
+			{
+				// The root of a data-only document names its schema file after the namespace in
+				// xsi:schemaLocation. That file is read as the schema part, and the data follows.
+				string location = getAttributeValue(attributes, "xsi:" + SC_SCHEMALOCATION);
+				ReplicaSchemaObject schema = new ReplicaSchemaObject();
+				schema._replica = Replica.readFromXmlFile(Replica.getAbsoluteFile(StringImpl.trim(StringImpl.substring(location, StringImpl.indexOf(location, ' '))), this).getPath());
+				_xml.schemaObjectStack.push(schema);
+				_xml.dataObjectStack.push(new ReplicaData(schema._replica, schema._subclasses));
+			}
+			// Other tags before the schema, such as the root tag of a replica document, are skipped.
 		}
 		//-----------------------------------------------------------------
 
@@ -444,8 +454,8 @@ namespace com.quavanex.catjsystem.catjsyreplica
 					}
 				}
 			}
-			// The replica is published only if a schema part was read. A data-only document leaves
-			// getReplica returning null.
+			// The replica is published only if a schema part was read, in the document or from the
+			// file that a data-only root names. Any other document leaves getReplica returning null.
 			if(!_xml.schemaObjectStack.isEmpty())
 			{
 				_replica = ((ReplicaSchemaObject) _xml.schemaObjectStack.peek()).getReplica();

@@ -144,7 +144,7 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
 			}
 			if (cls == java.lang.Class.FromType(typeof(sbyte[])))
 			{
-				return "xs:base64binary";
+				return "xs:base64Binary";
 			}
 			if (cls == java.lang.Byte.TYPE)
 			{
