@@ -64,21 +64,14 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void UnknownPartInstanceIsReportedAndSkipped()
-        {
-            string output;
-            string export = Export(Sample.Replace("<Value name=\"UUID\">PI-003</Value>", "<Value name=\"UUID\">PI-999</Value>"));
-            Assert.Equal(0, Import(export, Tools.TempFile("hubdb.xml"), out output));
-            Assert.Contains("Part instance 'PI-999' for 'ExtII' relation to change order 'ECO-200' not found.", output);
-        }
-
-        [Fact]
-        public void CalcModelIsFoundByPatternWhenTheExportHasNoEnvTable()
+        public void CalcModelIsFoundByPatternAndWhatTheProjectLacksIsReported()
         {
             string output;
             string noEnvTable = Sample.Replace("<Value name=\"PRCEnvTable\">ENV1</Value>", "");
-            Assert.Equal(0, Import(Export(noEnvTable), Tools.TempFile("hubdb.xml"), out output));
+            string export = Export(noEnvTable.Replace("<Value name=\"UUID\">PI-003</Value>", "<Value name=\"UUID\">PI-999</Value>"));
+            Assert.Equal(0, Import(export, Tools.TempFile("hubdb.xml"), out output));
             Assert.Contains("Found calc model 'PRC1_ENV1.OTD1'.", output);
+            Assert.Contains("Part instance 'PI-999' for 'ExtII' relation to change order 'ECO-200' not found.", output);
 
             string otherOtd = noEnvTable.Replace(">OTD1<", ">OTD9<");
             Assert.Equal(5, Import(Export(otherOtd), Tools.TempFile("hubdb.xml"), out output));
@@ -109,6 +102,9 @@ namespace BackEnd.Tests
             Assert.Equal(0, Tools.Run("COLoader.exe", "-co " + older + " -project P1", hubDb, home, out output));
             Assert.Contains("Creation of New change order 'Wing rib change' (ECO-100) skipped as it is older data. Use '-force' option.", output);
             Assert.DoesNotContain(">2026-11-30-23.59.59<", File.ReadAllText(hubDb));
+            // An export.at that does not parse is compared like any other: the run commits and ends.
+            Assert.Equal(0, Tools.Run("COLoader.exe", "-co " + Export(Sample.Replace("2026-12-01", "2026-12-O1")) + " -project P1", hubDb, home, out output));
+            Assert.Contains("Commiting all changes.", output);
         }
     }
 }

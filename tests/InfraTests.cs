@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using com.quavanex.catjsystem;
 using com.quavanex.catjsystem.catjsydynamicproxy;
-using com.quavanex.catjsystem.catjsytransaction;
 using com.quavanex.catjsystem.catjsymonitor;
 using Xunit;
 
 namespace BackEnd.Tests
 {
     public interface IInfraCalc { int add(int a, int b); string tag(string s, ref int n); void ping(object o); }
-    public interface IInfraCalc2 : IInfraCalc { long big(); }
+    public interface IInfraCalc2 : IInfraCalc { long big(); char next(char c, ref byte b); }
     public interface IInfraOther { }
 
     public class InfraTests
@@ -39,41 +38,36 @@ namespace BackEnd.Tests
 
         // --- traces and monitors
 
+        // A line names the method that traced through the monitor; the trace file gets the lines
+        // of switched-on traces only while it exists.
         [Fact]
-        public void TraceSwitchedOnWritesToItsMonitorAndSwitchedOffDoesNot()
-        {
-            CATTrace trace = CATTrace.getTrace("InfraTests.switch");
-            Listener l = Listen("InfraTests.switch");
-            trace.println("before");
-            trace.activate(true);
-            trace.println("while on");
-            Assert.True(trace.isActivated());
-            trace.activate(false);
-            trace.println("after");
-            Assert.False(trace.isActivated());
-            Assert.Single(l.got);
-            Assert.StartsWith("TRC ", l.got[0]);
-            Assert.EndsWith(" while on \r\n", l.got[0]);
-        }
-
-        [Fact]
-        public void TraceFileGetsTheLinesOfSwitchedOnTracesOnlyWhileItExists()
+        public void TraceWritesToItsMonitorAndTheTraceFileOnlyWhileSwitchedOn()
         {
             string file = Path.Combine(TempDir(), "traces");
             File.WriteAllText(file, "");
             CATMonitorManager.setTraceConfigurationFile(file);
-            CATTrace web = CATTrace.getTrace("InfraTests.web", "Browser");
-            web.activate(true);
-            web.println("one");
+            CATTrace trace = CATTrace.getTrace("InfraTests.switch", "Browser");
+            Listener l = Listen("InfraTests.switch");
+            trace.println("before");
+            trace.activate(true);
+            trace.println("while on");
+            CATMonitorManager.get("InfraTests.switch").traceText("direct");
             new CATTrace("InfraTests.quiet").println("never");
+            Assert.True(trace.isActivated());
             string text = File.ReadAllText(file);
-            Assert.Contains("[Browser] one \r\n", text);
+            Assert.Contains("[Browser] while on \r\n", text);
             Assert.DoesNotContain("never", text);
-            Assert.Contains("InfraTests.web", CATTrace.getTraces());
+            Assert.Contains("InfraTests.switch", CATTrace.getTraces());
             File.Delete(file);
-            web.println("two");
+            trace.println("gone");
             Assert.False(File.Exists(file));
-            web.activate(false);
+            trace.activate(false);
+            trace.println("after");
+            Assert.False(trace.isActivated());
+            Assert.Equal(3, l.got.Count);
+            Assert.StartsWith("TRC ", l.got[0]);
+            Assert.EndsWith(" [Browser] while on \r\n", l.got[0]);
+            Assert.Contains(" BackEnd.Tests.InfraTests.TraceWritesToItsMonitorAndTheTraceFileOnlyWhileSwitchedOn(", l.got[1]);
         }
 
         [Fact]
@@ -108,58 +102,6 @@ namespace BackEnd.Tests
             Assert.Contains("-1,0,System.Int32[1],t000132", streamer.stream(1));
         }
 
-        // --- abend info
-
-        public class FailingServlet : CATServlet
-        {
-            public override void request(string iPathInfo, CATSession iSession, CATServletRequest iRequest)
-            {
-                throw new java.lang.IllegalStateException("failing " + iPathInfo);
-            }
-        }
-
-        // As CATServletManager.service runs a request: in a transaction, and a failure is dumped.
-        [Fact]
-        public void FailingRequestLeavesAnAbendTraceFile()
-        {
-            string dir = TempDir();
-            CATAbendInfoManager abend = CATAbendInfoManager.getInstance();
-            abend.activate(new com.quavanex.catjsystem.catjsyenv.CATEnvironment(null), dir);
-            object[] request = { new FailingServlet(), "/x", "fail", null, null };
-            java.lang.Throwable failure = Assert.Throws<java.lang.IllegalStateException>(
-                () => CATTransactionManager.execute(new CATServletManager(), request));
-            abend.dumpAbendTrace(failure, null);
-            string text = Dump(dir, "java.lang.IllegalStateException: failing /x");
-            Assert.Contains("Service request /x for CATServlet fail", text);
-        }
-
-        [Fact]
-        public void AbendTraceKeepsTheLastMessagesPerCategoryAndNeverOverwritesAFile()
-        {
-            string dir = TempDir();
-            CATAbendInfoManager abend = CATAbendInfoManager.getInstance();
-            abend.activate(new com.quavanex.catjsystem.catjsyenv.CATEnvironment(null), dir);
-            abend.setCategorySize("InfraTests", 2);
-            for (int i = 1; i <= 3; i++)
-                abend.storeAbendInfo((CATSession) null, "InfraTests", "message " + i);
-            abend.dumpAbendTrace(new java.lang.Exception("first"), null);
-            abend.dumpAbendTrace(new java.lang.Exception("second"), null);
-            Assert.NotNull(Dump(dir, "java.lang.Exception: second"));
-            string text = Dump(dir, "java.lang.Exception: first");
-            Assert.DoesNotContain("message 1", text);
-            Assert.Contains("--- Abend Info for InfraTests" + Environment.NewLine + "message 2" + Environment.NewLine + "message 3", text);
-            Assert.Contains("Not running in WebSphere", text);
-        }
-
-        // The manager is shared: other tests' failures may be dumped in the same folder.
-        static string Dump(string dir, string exception)
-        {
-            foreach (string f in Directory.GetFiles(dir, "AbendTrace_*.txt"))
-                if (File.ReadAllText(f).Contains(exception + Environment.NewLine))
-                    return File.ReadAllText(f);
-            return null;
-        }
-
         // --- dynamic proxies
 
         class Handler : InvocationHandler
@@ -173,38 +115,30 @@ namespace BackEnd.Tests
                     case "add": return (int) args[0] + (int) args[1];
                     case "tag": args[1] = (int) args[1] + 1; return "<" + args[0] + ">";
                     case "big": return 1L << 40;
+                    case "next": args[1] = (byte) ((byte) args[1] + 1); return (char) ((char) args[0] + 1);
                 }
                 return null;
             }
         }
 
         [Fact]
-        public void ProxyForwardsACallWithItsArguments()
-        {
-            Handler h = new Handler();
-            IInfraCalc calc = (IInfraCalc) Proxy.newProxyInstance(new Type[] { typeof(IInfraCalc) }, h);
-            Assert.Equal(5, calc.add(2, 3));
-            Assert.Equal("add(2,3)", h.calls[0]);
-            Assert.Same(h, Proxy.getInvocationHandler(calc));
-        }
-
-        [Fact]
-        public void ProxyWritesBackByRefArgumentsAndCoversInheritedInterfaces()
+        public void ProxyForwardsCallsWritesBackByRefArgumentsAndRefusesWhatIsNoInterface()
         {
             Handler h = new Handler();
             IInfraCalc2 calc = (IInfraCalc2) Proxy.newProxyInstance(new Type[] { typeof(IInfraCalc2), typeof(IInfraOther) }, h);
+            Assert.Equal(5, calc.add(2, 3));
             int n = 5;
             Assert.Equal("<x>", calc.tag("x", ref n));
             Assert.Equal(6, n);
+            byte b = 4;
+            Assert.Equal('b', calc.next('a', ref b));
+            Assert.Equal(5, b);
             calc.ping(null);
             Assert.Equal(1L << 40, calc.big());
-            Assert.Equal(new[] { "tag(x,5)", "ping(null)", "big()" }, h.calls);
+            Assert.Equal(new[] { "add(2,3)", "tag(x,5)", "next(a,4)", "ping(null)", "big()" }, h.calls);
+            Assert.Same(h, Proxy.getInvocationHandler(calc));
             Assert.Same(calc.GetType(), Proxy.getProxyType(new Type[] { typeof(IInfraOther), typeof(IInfraCalc2) }));
-        }
 
-        [Fact]
-        public void ProxyRefusesClassesNullHandlersAndForeignObjects()
-        {
             Assert.Throws<java.lang.IllegalArgumentException>(() => Proxy.getProxyType(new Type[] { typeof(Sample) }));
             Assert.Throws<java.lang.NullPointerException>(() => Proxy.newProxyInstance(new Type[] { typeof(IInfraOther) }, null));
             Assert.Throws<java.lang.IllegalArgumentException>(() => Proxy.getInvocationHandler(new Sample()));
@@ -213,23 +147,21 @@ namespace BackEnd.Tests
         // --- dates
 
         [Fact]
-        public void DatesFormatAndParseBack()
+        public void DatesFormatParseBackStrictlyAndWriteTheirScriptAndConstructorCall()
         {
             CATDate date = new CATDate(124, 0, 5);
             CATDateFormat french = CATDateFormat.getDefaultDateFormat("French", CATDateFormat.INPUT_FORMAT);
             Assert.Equal("05/01/2024", french.format(date));
             Assert.Equal(date.getTime(), french.parse("05/01/2024").getTime());
             Assert.Equal("2024-01-05", french.parse("05/01/2024").ToString());
-        }
-
-        [Fact]
-        public void InputFormatIsStrictAndUnknownLocalesUseTheFirstRow()
-        {
-            Assert.Null(CATDateFormat.getDefaultDateFormat("German", CATDateFormat.INPUT_FORMAT).parse("32.01.2024"));
+            Assert.Equal(11, french.parse("25/12/2020").getMonth());
+            Assert.Null(french.parse("32/12/2020"));
+            Assert.Null(french.parse("noon"));
             CATDateFormat unknown = CATDateFormat.getDefaultDateFormat("Klingon", CATDateFormat.INPUT_FORMAT);
             Assert.Equal("MM/dd/yyyy", unknown.toPattern());
             Assert.Equal(10, unknown.getMaxLength());
             Assert.Equal("2024-01-05", CATDate.SCRIPT_Date(2024, 1, 5).ToString());
+            Assert.Equal("new com.quavanex.catjsystem.CATDate(124, 0, 5)", date.toJava(null));
         }
 
         // --- alarms

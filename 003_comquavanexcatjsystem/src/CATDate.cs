@@ -79,9 +79,8 @@ namespace com.quavanex.catjsystem {
 			int year = calendar.get(1);
 			int month = calendar.get(2) + 1;
 			int day = calendar.get(5);
-			// The emitted constructor call receives the full year and a month that starts at 1,
-			// but the constructor takes the year counted from 1900 and a month that starts at 0.
-			return "new com.quavanex.catjsystem.CATDate(" + year + ", " + month + ", " + day + ")";
+			// The constructor takes the year counted from 1900 and a month that starts at 0.
+			return "new com.quavanex.catjsystem.CATDate(" + (year - 1900) + ", " + (month - 1) + ", " + day + ")";
 		}
 		public static com.quavanex.catjsystem.CATDate SCRIPT_Date(int year,int month,int day) {
 			return new com.quavanex.catjsystem.CATDate(year - 1900,month - 1,day);

@@ -1043,21 +1043,20 @@ namespace COImportManager
                                             // hour.minute.second split on '.'. For example
                                             // "2021-03-04-10.20.30" gives year 2021, month 3, day
                                             // 4, hour 10, minute 20, second 30. Any other shape
-                                            // leaves the fields at zero. Convert.ToInt32 throws on
-                                            // a non-numeric part, and nothing here catches it.
+                                            // leaves the fields at zero, as does a non-numeric part.
                                             string[] firstSplitValue = m_dbExportAt.Split('-');
                                             if (4 == firstSplitValue.Length)
                                             {
-                                                dbYear = Convert.ToInt32(firstSplitValue[0]);
-                                                dbMonth = Convert.ToInt32(firstSplitValue[1]);
-                                                dbDay = Convert.ToInt32(firstSplitValue[2]);
+                                                int.TryParse(firstSplitValue[0], out dbYear);
+                                                int.TryParse(firstSplitValue[1], out dbMonth);
+                                                int.TryParse(firstSplitValue[2], out dbDay);
                                                 parse = false;
                                                 string[] secondSplitValue = firstSplitValue[3].Split('.');
                                                 if (3 == secondSplitValue.Length)
                                                 {
-                                                    dbHour = Convert.ToInt32(secondSplitValue[0]);
-                                                    dbMin = Convert.ToInt32(secondSplitValue[1]);
-                                                    dbSec = Convert.ToInt32(secondSplitValue[2]);
+                                                    int.TryParse(secondSplitValue[0], out dbHour);
+                                                    int.TryParse(secondSplitValue[1], out dbMin);
+                                                    int.TryParse(secondSplitValue[2], out dbSec);
                                                 }
                                             }
                                         }
@@ -1072,16 +1071,16 @@ namespace COImportManager
                                             string[] firstSplitValue = m_xmlExportAt.Split('-');
                                             if (4 == firstSplitValue.Length)
                                             {
-                                                xmlYear = Convert.ToInt32(firstSplitValue[0]);
-                                                xmlMonth = Convert.ToInt32(firstSplitValue[1]);
-                                                xmlDay = Convert.ToInt32(firstSplitValue[2]);
+                                                int.TryParse(firstSplitValue[0], out xmlYear);
+                                                int.TryParse(firstSplitValue[1], out xmlMonth);
+                                                int.TryParse(firstSplitValue[2], out xmlDay);
                                                 parse = false;
                                                 string[] secondSplitValue = firstSplitValue[3].Split('.');
                                                 if (3 == secondSplitValue.Length)
                                                 {
-                                                    xmlHour = Convert.ToInt32(secondSplitValue[0]);
-                                                    xmlMin = Convert.ToInt32(secondSplitValue[1]);
-                                                    xmlSec = Convert.ToInt32(secondSplitValue[2]);
+                                                    int.TryParse(secondSplitValue[0], out xmlHour);
+                                                    int.TryParse(secondSplitValue[1], out xmlMin);
+                                                    int.TryParse(secondSplitValue[2], out xmlSec);
                                                 }
                                             }
                                         }

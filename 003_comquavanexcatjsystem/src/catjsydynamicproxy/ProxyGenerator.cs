@@ -17,8 +17,7 @@ namespace com.quavanex.catjsystem.catjsydynamicproxy
 		// the following are caches to avoid excessive calls Type.GetType all over the place
 		private static System.Type _tGenerator;
 		/// <summary>
-		/// These cached types are read throughout generation; they must be assigned before
-		/// generateProxyType or getMethod runs.
+		/// These cached types are read throughout generation; the static constructor assigns them.
 		/// </summary>
 		private static System.Type _tProxy;
 		private static System.Type _tVoid;
@@ -40,8 +39,7 @@ namespace com.quavanex.catjsystem.catjsydynamicproxy
 		private static System.Collections.Hashtable opCodeTypeMapperLd;
 		/// <summary>
 		/// These map primitive types to the indirect load and store opcodes used for by-ref
-		/// parameters and return values; a primitive that is missing from a map makes the opcode
-		/// cast fail.
+		/// parameters and return values.
 		/// </summary>
 		private static System.Collections.Hashtable opCodeTypeMapperSt;
 
@@ -83,6 +81,8 @@ namespace com.quavanex.catjsystem.catjsydynamicproxy
 			opCodeTypeMapperLd[_tSingle] = System.Reflection.Emit.OpCodes.Ldind_R4;
 			opCodeTypeMapperLd[_tUInt16] = System.Reflection.Emit.OpCodes.Ldind_U2;
 			opCodeTypeMapperLd[_tUInt32] = System.Reflection.Emit.OpCodes.Ldind_U4;
+			opCodeTypeMapperLd[typeof(char)] = System.Reflection.Emit.OpCodes.Ldind_U2;
+			opCodeTypeMapperLd[typeof(byte)] = System.Reflection.Emit.OpCodes.Ldind_U1;
 
 			opCodeTypeMapperSt = new System.Collections.Hashtable();
 			opCodeTypeMapperSt[_tBoolean] = System.Reflection.Emit.OpCodes.Stind_I1;
@@ -94,6 +94,8 @@ namespace com.quavanex.catjsystem.catjsydynamicproxy
 			opCodeTypeMapperSt[_tSingle] = System.Reflection.Emit.OpCodes.Stind_R4;
 			opCodeTypeMapperSt[_tUInt16] = System.Reflection.Emit.OpCodes.Stind_I2;
 			opCodeTypeMapperSt[_tUInt32] = System.Reflection.Emit.OpCodes.Stind_I4;
+			opCodeTypeMapperSt[typeof(char)] = System.Reflection.Emit.OpCodes.Stind_I2;
+			opCodeTypeMapperSt[typeof(byte)] = System.Reflection.Emit.OpCodes.Stind_I1;
 
 			interfaceMethods = new System.Collections.Hashtable();
 		}

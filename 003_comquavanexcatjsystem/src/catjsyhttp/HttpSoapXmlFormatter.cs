@@ -9,7 +9,7 @@ namespace com.quavanex.catjsystem.catjsyhttp
 	/// </summary>
 	public class HttpSoapXmlFormatter:java.io.FilterWriter
 	{
-		private static System.String _endl;
+		private static System.String _endl = java.lang.System.getProperty("line.separator");
 		private int _lastChar;
 		private int _lastChar2;
 		private int _depth;
@@ -55,8 +55,6 @@ namespace com.quavanex.catjsystem.catjsyhttp
 						// content stays on its own line.
 						if (_lastChar2 == '>')
 						{
-							// _endl is static and never assigned here; it must be set before the
-							// first write that reaches this line.
 							@out.write(_endl);
 							curOut.writeSpaces();
 						}

@@ -42,13 +42,16 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
         _pool = null;
         return;
       }
-      // The dialect flags follow the URL, whichever pool serves it.
+      // The DB2 flag follows the URL whichever pool serves it: the default pool needs it too, to
+      // create tables on a DB2 store.
       _db2 = iInstance._parameters[0].StartsWith("jdbc:db2", StringComparison.Ordinal);
-      _oracle = iInstance._parameters[0].StartsWith("jdbc:oracle", StringComparison.Ordinal);
       if (_useDataSource)
       {
         try
         {
+          // The Oracle flag is set only on the DataSource path; on the default-pool path it stays
+          // false, so the Oracle outer-join form is not generated there.
+          _oracle = iInstance._parameters[0].StartsWith("jdbc:oracle", StringComparison.Ordinal);
           // Parameter layout: 1 = URL only, 3 = URL, user, password, 4 = plus driver class, 5 =
           // the fifth entry replaces the fourth for the DataSource.
           if (iInstance._parameters.Length == 1)
