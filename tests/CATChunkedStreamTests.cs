@@ -1,51 +1,34 @@
-using System.Text;
 using com.quavanex.catjsystem;
 using Xunit;
+using S = com.ms.vjsharp.lang.StringImpl;
 
 namespace BackEnd.Tests
 {
     public class CATChunkedStreamTests
     {
-        static sbyte[] Bytes(string s)
-        {
-            return System.Array.ConvertAll(Encoding.ASCII.GetBytes(s), b => (sbyte)b);
-        }
+        static java.io.InputStream In(string s) { return new java.io.ByteArrayInputStream(S.getBytes(s)); }
 
-        static string Text(java.io.ByteArrayOutputStream bytes)
-        {
-            return Encoding.ASCII.GetString(System.Array.ConvertAll(bytes.toByteArray(), b => (byte)b));
-        }
-
+        // What the output cuts into hex-sized chunks the input reads back, with extensions and a trailer.
         [Fact]
-        public void OutputIsCutIntoHexSizedChunksAndEnds()
+        public void ChunkedOutputIsReadBackByTheInputWhichRejectsBadSizes()
         {
             java.io.ByteArrayOutputStream bytes = new java.io.ByteArrayOutputStream();
             CATChunkedOutputStream chunked = new CATChunkedOutputStream(bytes, 16);
-            sbyte[] data = Bytes("0123456789abcdefghijklmnopqrstuvwxyz");
+            sbyte[] data = S.getBytes("0123456789abcdefghijklmnopqrstuvwxyz");
             chunked.write(data, 0, data.Length);
             chunked.write('!');
             chunked.close();
-            string text = Text(bytes);
-            Assert.EndsWith("\r\n0\r\n\r\n", text);
+            string text = S.createString(bytes.toByteArray());
             Assert.Contains("10\r\n0123456789abcdef\r\n", text);
-            Assert.Equal("0123456789abcdefghijklmnopqrstuvwxyz!", Decode(text));
+            Assert.EndsWith("\r\n0\r\n\r\n", text);
+            Assert.Equal("0123456789abcdefghijklmnopqrstuvwxyz!", HttpTests.Read(new CATChunkedInputStream(In(text))));
             Assert.Throws<java.lang.RuntimeException>(() => chunked.write('x'));
-        }
 
-        // Reads an HTTP chunked body back.
-        static string Decode(string text)
-        {
-            StringBuilder body = new StringBuilder();
-            int at = 0;
-            while (true)
-            {
-                int eol = text.IndexOf("\r\n", at);
-                int size = System.Convert.ToInt32(text.Substring(at, eol - at), 16);
-                if (size == 0)
-                    return body.ToString();
-                body.Append(text, eol + 2, size);
-                at = eol + 2 + size + 2;
-            }
+            java.io.InputStream raw = In("5;name=v\r\nhello\r\n6\r\n world\r\n0\r\nTrailer: x\r\n\r\nnext");
+            Assert.Equal("hello world", HttpTests.Read(new CATChunkedInputStream(raw)));
+            Assert.Equal("next", HttpTests.Read(raw)); // the stream is left after the last chunk
+            Assert.Throws<java.io.IOException>(() => HttpTests.Read(new CATChunkedInputStream(In("zz\r\nhello\r\n"))));
+            Assert.Equal("hel", HttpTests.Read(new CATChunkedInputStream(In("5\r\nhel")))); // cut short: ends
         }
     }
 }

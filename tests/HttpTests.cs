@@ -91,9 +91,32 @@ namespace BackEnd.Tests
             public CATCommandRequest Command;
             public Msg(string pool = null, string id = null, sbyte[][] answer = null) { reply = new CATCommandRespons(pool, id, answer); }
             public void serialize(java.io.OutputStream stream) { reply.stream(stream); }
+            // Reads the command in CATCommandRequest's wire form: a 4-byte big-endian length (-1 for
+            // null) before each string, byte array and argument count.
             public void deserialize(java.io.InputStream stream)
             {
-                try { Command = CATCommandRequest.readRequest(stream); } catch (java.io.IOException) { Command = null; }
+                try { Command = new CATCommandRequest(Str(stream), Str(stream), Str(stream), null, Args(stream)); } catch (java.io.IOException) { Command = null; }
+            }
+            static int Int(java.io.InputStream s)
+            {
+                int n = 0;
+                for (int i = 0; i < 4; i++) { int b = s.read(); if (b < 0) throw new java.io.EOFException(); n = (n << 8) | b; }
+                return n;
+            }
+            static sbyte[] Bytes(java.io.InputStream s)
+            {
+                int n = Int(s);
+                sbyte[] b = n < 0 ? null : new sbyte[n];
+                for (int i = 0; i < n; i++) b[i] = (sbyte) s.read();
+                return b;
+            }
+            static string Str(java.io.InputStream s) { sbyte[] b = Bytes(s); return b == null ? null : S.createString(b, "UTF-8"); }
+            static sbyte[][] Args(java.io.InputStream s)
+            {
+                int n = Int(s);
+                sbyte[][] a = n < 0 ? null : new sbyte[n][];
+                for (int i = 0; i < n; i++) a[i] = Bytes(s);
+                return a;
             }
         }
 
@@ -243,17 +266,6 @@ namespace BackEnd.Tests
             string closed = "http://" + IPAddress.Loopback + ":" + ClosedPort() + "/file/index.html";
             Assert.Throws<java.io.IOException>(() => new HttpConnection().getURLInputStream(closed));
             Assert.Throws<TransportException>(() => new HttpConnection().transport(closed, null, new Text("x"), new Text()));
-        }
-
-        [Fact]
-        public void ChunkedInputReadsSizesExtensionsAndTrailerAndRejectsBadSizes()
-        {
-            string body = "5;name=v\r\nhello\r\n6\r\n world\r\n0\r\nTrailer: x\r\n\r\nnext";
-            java.io.ByteArrayInputStream raw = new java.io.ByteArrayInputStream(S.getBytes(body));
-            Assert.Equal("hello world", Read(new CATChunkedInputStream(raw)));
-            Assert.Equal("next", Read(raw)); // the stream is left after the last chunk
-            Assert.Throws<java.io.IOException>(() => Read(new CATChunkedInputStream(new java.io.ByteArrayInputStream(S.getBytes("zz\r\nhello\r\n")))));
-            Assert.Equal("hel", Read(new CATChunkedInputStream(new java.io.ByteArrayInputStream(S.getBytes("5\r\nhel"))))); // cut short: ends
         }
 
         [Fact]

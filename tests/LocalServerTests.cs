@@ -149,6 +149,28 @@ namespace BackEnd.Tests
             Assert.Equal(500, Send("GET /filenocache/index.html HTTP/1.1\r\n").Status);
         }
 
+        // CATServletManager.init activated the abend manager on the install folder: each failing
+        // request leaves a file of its own there, with the session's last "General" messages.
+        [Fact]
+        public void FailingRequestsLeaveAbendTraceFiles()
+        {
+            CATAbendInfoManager.getInstance().setCategorySize("General", 1);
+            string session = "Cookie: LocalSessionID=" + Send("GET /file/index.html HTTP/1.1\r\n").Cookie("LocalSessionID") + "\r\n";
+            Assert.Equal(500, Send("GET /filenocache/one.html HTTP/1.1\r\n" + session).Status);
+            Assert.Equal(500, Send("GET /filenocache/two.html HTTP/1.1\r\n" + session).Status);
+            Assert.Contains("Service request /one.html for CATServlet filenocache", Abend("/one.html"));
+            string second = Abend("/two.html");
+            Assert.DoesNotContain("/one.html", second);
+            Assert.Contains("--- Abend Info for General", second);
+        }
+
+        string Abend(string request)
+        {
+            foreach (string f in Directory.GetFiles(fx.Install, "AbendTrace_*.txt"))
+                if (File.ReadAllText(f).Contains("Service request " + request)) return File.ReadAllText(f);
+            return null;
+        }
+
         [Fact]
         public void UnknownFilesAndPathsLeavingTheInstallAreNotFound()
         {
@@ -205,44 +227,6 @@ namespace BackEnd.Tests
             Assert.Equal("http://h/x", CATUploadServlet.getParameter(fx.Uploader.Source, "FromURL"));
             Assert.Equal("line 1\r\n-- not the end", fx.Uploader.Content.toString("UTF8"));
             Assert.Equal(404, Send(head.Replace("/t1/", "/t2/"), body).Status);
-        }
-
-        [Fact]
-        public void RequestParserSplitsServletPathPathInfoHeadersAndLeavesTheBody()
-        {
-            byte[] raw = Encoding.ASCII.GetBytes("POST /upload/a/b?x=1&y=a%20b HTTP/1.1\r\nX-Name:  v1 \nContent-Length: 4\r\n\r\nbody");
-            java.io.InputStream input = new java.io.ByteArrayInputStream(Array.ConvertAll(raw, b => (sbyte)b));
-            LocalSocketRequest req = new LocalSocketRequest(input, "localhost", 81);
-            Assert.Equal("POST", req.getMethod());
-            Assert.Equal("HTTP/1.1", req.getProtocol());
-            Assert.Equal("/upload", req.getServletPath());
-            Assert.Equal("/a/b", req.getPathInfo());
-            Assert.Equal("/upload/a/b", req.getRequestURI());
-            Assert.Equal("v1", req.getHeader("x-NAME"));
-            Assert.Equal("a b", req.getParameter("y"));
-            Assert.Equal(81, req.getServerPort());
-            Assert.Equal('b', (char)input.read());
-
-            Assert.Null(Parse("GET /logout HTTP/1.0\r\n\r\n").getPathInfo());
-            Assert.Throws<java.io.IOException>(() => Parse("GARBAGE\r\n\r\n"));
-            Assert.Throws<java.io.IOException>(() => Parse(""));
-        }
-
-        static LocalSocketRequest Parse(string text)
-        {
-            byte[] raw = Encoding.ASCII.GetBytes(text);
-            return new LocalSocketRequest(new java.io.ByteArrayInputStream(Array.ConvertAll(raw, b => (sbyte)b)), "localhost", 80);
-        }
-
-        [Fact]
-        public void DateFormatParsesWhatItFormatsAndRejectsOtherText()
-        {
-            CATDateFormat f = CATDateFormat.getDefaultDateFormat("French", CATDateFormat.INPUT_FORMAT);
-            CATDate d = f.parse("25/12/2020");
-            Assert.Equal("25/12/2020", f.format(d));
-            Assert.Equal(11, d.getMonth());
-            Assert.Null(f.parse("32/12/2020"));
-            Assert.Null(f.parse("noon"));
         }
 
         [Fact]

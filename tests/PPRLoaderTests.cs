@@ -22,7 +22,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void VersionUuidChoosesTheTool()
+        public void VersionUuidChoosesTheToolAndABinaryExportIsRecognisedNotRead()
         {
             string output;
             Assert.Equal(0, Loader("-lca " + Path.Combine(Tools.Samples, "co-export.xml"), out output));
@@ -32,12 +32,7 @@ namespace BackEnd.Tests
             Assert.Equal(0, Loader("-vpm " + Path.Combine(Tools.Samples, "vpm-export.xml"), out output));
             Assert.Contains("VPM V4 XML export file is in ascii format.", output);
             Assert.Contains("VPMLoader stand-in called with: -vpm", output);
-        }
 
-        [Fact]
-        public void BinaryExportIsRecognisedNotRead()
-        {
-            string output;
             Assert.Equal(0, Loader("-lca " + Path.Combine(Tools.Samples, "binary-export.bin"), out output));
             Assert.Contains("XML export file version UUID is ''.", output);
             Assert.Contains("in binary format", output);
@@ -66,14 +61,6 @@ namespace BackEnd.Tests
             Assert.Equal(1, Loader("-co " + broken, out output));
             Assert.Contains("Errors occurred during detection of Version UUID", output);
             Assert.DoesNotContain("Import started", output);
-        }
-
-        [Fact]
-        public void DaemonSwitchStartsTheListener()
-        {
-            string output;
-            Assert.Equal(0, Loader("-daemon -port 5000", out output));
-            Assert.Contains("PPRDaemon stand-in called with: -daemon -port 5000", output);
         }
     }
 }

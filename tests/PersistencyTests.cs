@@ -161,7 +161,7 @@ namespace BackEnd.Tests
         public void LicenceRequestsOfAGroupAreRefused()
         {
             string[] store = FileStore();
-            Assert.Equal("LIC-A refused, LIC-B refused, no open license context", InDomain(r => r.Licences(store, TempDir(), "G" + Run)));
+            Assert.Equal("CATLMContext[open, licenses=0]", InDomain(r => r.Licences(store, TempDir(), "G" + Run)));
         }
 
         [Fact]
@@ -260,30 +260,33 @@ namespace BackEnd.Tests
             return result + " | " + quiet.GetType().Name + " " + rs.getCount();
         }
 
+        // Through the servers as a session asks for its licence context: the licences of the
+        // user's groups are requested, and none is held.
         public string Licences(string[] store, string install, string group)
         {
             Open(store);
+            Directory.CreateDirectory(Path.Combine(install, "resources", "server"));
+            File.WriteAllText(Path.Combine(install, "resources", "server", "CATJsyLM.XMLServer"),
+                "<?xml version=\"1.0\"?>\n<CATServer Class=\"com.quavanex.catjsystem.CATLicenseServer\" Description=\"Licences\"/>\n");
+            Directory.CreateDirectory(Path.Combine(install, "resources", "podriver"));
+            foreach (string f in new[] { "server/CATJsyPO.XMLServer", "podriver/File.XMLPODriver" })
+                File.Copy(Path.Combine(Tools.Root, "003_comquavanexcatjsystem", "install", "resources", f), Path.Combine(install, "resources", f));
+            File.WriteAllText(Path.Combine(install, "users.xml"), "<po><group id=\"" + group + "\"/><user id=\"u\"><groupref ref=\"" + group + "\"/></user></po>");
+            CATEnvironment env = new CATEnvironment("Licences");
+            env.setValue("CATInstallPath", install);
+            CATSetting settings = new CATSetting(env, true);
+            com.quavanex.catjsystem.catjsypo.CATPO.setDriver(settings, "Users", "File");
+            settings.setString("PO_File_Users", "Path", Path.Combine(install, "users.xml"));
+            settings.saveRepo("CATPOManager");
+            settings.saveRepo("PO_File_Users");
+            CATServerManager servers = new CATServerManager();
+            servers.init(env);
+            com.quavanex.catjsystem.catjsypo.CATPO po = (com.quavanex.catjsystem.catjsypo.CATPO)servers.getServer("CATJsyPO");
+            com.quavanex.catjsystem.catjsypo.CATIUser user = po.getUserFromLogin("u");
             CATTable table = new CATTable("LICENSE", "com.quavanex.catjsystem.LicenseTable", new[] { "GRP", "LICENSE", "DATA" });
             CATPersistencyManager.getConnection("JSystem").insert(table, new[] { "GRP", "LICENSE", "DATA" },
-                new[] { new object[] { group, "LIC-A", "" }, new object[] { group, "LIC-B", "" }, new object[] { "other", "LIC-C", "" } });
-            java.util.ArrayList licences = GroupLicensing.getLicenses(group);
-            CATEnvironment env = new CATEnvironment(null);
-            env.setValue("CATInstallPath", install);
-            CATLicenseServer server = new CATLicenseServer();
-            server.init(env);
-            CATLM lm = server.getLM();
-            CATLMContext context = lm.openContext();
-            string result = "";
-            for (int i = 0; i < licences.size(); i++)
-            {
-                try { lm.request(context, (string)licences.get(i), false, null); result += "granted "; }
-                catch (CATLMException) { result += licences.get(i) + " refused, "; }
-            }
-            lm.release(context);
-            lm.closeContext(context);
-            try { lm.request(context, "LIC-A", true, null); }
-            catch (CATLMException e) { result += e.getMessage().Substring(e.getMessage().IndexOf(':') + 2); }
-            return result;
+                new[] { new object[] { po.getGroupIDsFromUser(user).get(0), "LIC-A", "" }, new object[] { "other", "LIC-B", "" } });
+            return CATLicenseServer.getContext(new CATSession(user, "en", "Licences", po)).ToString();
         }
 
         public string LicencesWithoutStore()

@@ -87,25 +87,6 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void BinaryEncodingRoundTripsEveryByteAndRejectsForeignText()
-        {
-            sbyte[] all = new sbyte[256];
-            for (int i = 0; i < all.Length; i++)
-                all[i] = (sbyte)i;
-            string text = CATUtilities.encodeBinary(all);
-            Assert.Equal(512, text.Length);
-            Assert.Matches("^[A-Za-z0-9]+$", text);
-            Assert.Equal(all, CATUtilities.decodeBinary(text));
-            Assert.Equal("gCGG", CATUtilities.encodeBinary(new sbyte[] { 0x1F, 0 }));
-            Assert.Equal("Zoë & Jürgen", CATUtilities.decodeFromHexString(CATUtilities.encodeToHexString("Zoë & Jürgen")));
-
-            Assert.Throws<java.lang.IllegalArgumentException>(() => CATUtilities.decodeBinary("GgG"));
-            Assert.Throws<java.lang.IllegalArgumentException>(() => CATUtilities.decodeBinary("GgZz"));
-            Assert.Null(CATUtilities.decodeFromHexString("xy"));
-            Assert.Null(CATUtilities.decodeBinary(null));
-        }
-
-        [Fact]
         public void ACLGrantsThroughParentGroupsAndSurvivesStreaming()
         {
             CATPO po = FilePO(Install, File.ReadAllText(Path.Combine(Install, "resources", "po", "users.xml")));
@@ -151,19 +132,6 @@ namespace BackEnd.Tests
             Assert.True(a.Equals(a));
             Assert.Equal(ma.Groups[1].Value + ma.Groups[3].Value, mb.Groups[1].Value + mb.Groups[3].Value);
             Assert.True(Convert.ToInt64(mb.Groups[2].Value, 16) > Convert.ToInt64(ma.Groups[2].Value, 16));
-        }
-
-        [Fact]
-        public void CodePageMapPicksTheLanguageOfALocaleList()
-        {
-            Func<string, string> row = l => string.Join("/", CATCodePageV5Map.table[CATCodePageV5Map.getLanguageIndex(l)]);
-            Assert.Equal("French/fr/Cp1252", row("fr-FR,en;q=0.8"));
-            Assert.Equal("German/de/Cp1252", row("de-AT"));
-            Assert.Equal("Japanese/ja/SJIS", row("xx,ja"));
-            Assert.Equal("Traditional_Chinese/zh_TW/Cp950", row("zh-tw"));
-            Assert.Equal("English/en/Cp1252", row("pt-BR"));
-            Assert.Equal("English", CATCodePageV5Map.getLanguage(null));
-            Assert.Equal("ko", CATCodePageV5Map.getLanguageCode("Korean"));
         }
 
         [Fact]

@@ -6,7 +6,7 @@ namespace com.quavanex.catjsystem.start
 	/// <summary>
 	/// Starts the local servlet server: CATJSystemServer &lt;install folder&gt; &lt;port&gt;
 	/// The install folder holds resources/ (servlet definitions, message catalogs); port 0 takes a
-	/// free port. The server listens on the loopback address and serves until the process is stopped.
+	/// free port. The server serves until the process is stopped.
 	/// </summary>
 	public static class CATJSystemServer
 	{

@@ -182,11 +182,6 @@ namespace java.net
             try { l = new TcpListener(IPAddress.Any, port); l.Start(); }
             catch (SocketException e) { throw new IOException(e.Message); }
         }
-        public ServerSocket(int port, int backlog, InetAddress bindAddr)
-        {
-            try { l = new TcpListener(bindAddr == null ? IPAddress.Any : bindAddr.Address, port); l.Start(backlog > 0 ? backlog : 50); }
-            catch (SocketException e) { throw new IOException(e.Message); }
-        }
         public int getLocalPort() { return ((IPEndPoint)l.LocalEndpoint).Port; }
         public Socket accept()
         {

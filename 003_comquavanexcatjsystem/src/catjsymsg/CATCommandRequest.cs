@@ -36,18 +36,6 @@ namespace com.quavanex.catjsystem.catjsymsg
 			writeBytesArray(iStream, _args);
 		}
 
-		/// <summary>
-		/// Reads a command written by stream, as the agent does with the reply of its poll.
-		/// </summary>
-		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
-		public static CATCommandRequest readRequest(java.io.InputStream iStream)
-		{
-			string id = readString(iStream);
-			string command = readString(iStream);
-			string pool = readString(iStream);
-			return new CATCommandRequest(id, command, pool, null, readBytesArray(iStream));
-		}
-
 		internal static void writeInt(java.io.OutputStream iStream, int iValue)
 		{
 			iStream.write((iValue >> 24) & 0xff);

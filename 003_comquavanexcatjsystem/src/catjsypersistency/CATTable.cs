@@ -37,7 +37,6 @@ namespace com.quavanex.catjsystem.catjsypersistency
 		/// </summary>
 		public CATTable(string iName, string iDefinition, string[] iColumnNames) : this(iName, stringColumns(iColumnNames))
 		{
-			_definition = iDefinition;
 		}
 		#endregion
 		#region Methods
@@ -133,7 +132,6 @@ namespace com.quavanex.catjsystem.catjsypersistency
 		public string _name;
 		[com.ms.vjsharp.cor.JavaFlags(4)]
 		public CATColumn[] _columns;
-		private string _definition;
 		#endregion
 	}
 	#endregion

@@ -5,8 +5,8 @@ using System.Runtime.CompilerServices;
 using java.util;
 using com.ms.vjsharp.lang;
 using InnerAttribute = com.ms.vjsharp.cor.InnerAttribute;
-using JavaFlags = com.ms.vjsharp.cor.JavaFlagsAttribute;
-using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfacesAttribute;
+using JavaFlags = com.ms.vjsharp.cor.JavaFlags;
+using JavaInterfaces = com.ms.vjsharp.cor.JavaInterfaces;
 using CATEnvironment = com.quavanex.catjsystem.catjsyenv.CATEnvironment;
 #endregion
 

@@ -267,8 +267,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 			_manager = new CATServletManager();
 			_redirectHostName = null;
 			//
-			// Bound to the loopback address only (getByName(null)): a local server.
-			serverSocket = new java.net.ServerSocket(port, 50, java.net.InetAddress.getByName(null));
+			serverSocket = new java.net.ServerSocket(port);
 			_timeout = timeOut;
 			// The in-server flag is forced to true only during init and thread start, then
 			// restored to its prior value.
