@@ -167,7 +167,10 @@ namespace BackEnd.Tests
         string Abend(string request)
         {
             foreach (string f in Directory.GetFiles(fx.Install, "AbendTrace_*.txt"))
-                if (File.ReadAllText(f).Contains("Service request " + request)) return File.ReadAllText(f);
+            {
+                string text = File.ReadAllText(f);
+                if (text.Contains("Service request " + request)) return text;
+            }
             return null;
         }
 

@@ -274,14 +274,7 @@ namespace BackEnd.Tests
             File.WriteAllText(Path.Combine(install, "users.xml"), "<po><group id=\"" + group + "\"/><user id=\"u\"><groupref ref=\"" + group + "\"/></user></po>");
             CATEnvironment env = new CATEnvironment("Licences");
             env.setValue("CATInstallPath", install);
-            CATSetting settings = new CATSetting(env, true);
-            com.quavanex.catjsystem.catjsypo.CATPO.setDriver(settings, "Users", "File");
-            settings.setString("PO_File_Users", "Path", Path.Combine(install, "users.xml"));
-            settings.saveRepo("CATPOManager");
-            settings.saveRepo("PO_File_Users");
-            CATServerManager servers = new CATServerManager();
-            servers.init(env);
-            com.quavanex.catjsystem.catjsypo.CATPO po = (com.quavanex.catjsystem.catjsypo.CATPO)servers.getServer("CATJsyPO");
+            com.quavanex.catjsystem.catjsypo.CATPO po = UsersRunner.FileDriverPO(env, Path.Combine(install, "users.xml"));
             com.quavanex.catjsystem.catjsypo.CATIUser user = po.getUserFromLogin("u");
             CATTable table = new CATTable("LICENSE", "com.quavanex.catjsystem.LicenseTable", new[] { "GRP", "LICENSE", "DATA" });
             CATPersistencyManager.getConnection("JSystem").insert(table, new[] { "GRP", "LICENSE", "DATA" },

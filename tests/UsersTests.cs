@@ -152,18 +152,23 @@ namespace BackEnd.Tests
             return env;
         }
 
-        public string Login(string install)
+        // The PO server of env's servers, with the File driver "Users" on usersFile as its only driver.
+        internal static CATPO FileDriverPO(CATEnvironment env, string usersFile)
         {
-            CATEnvironment env = Open(install);
             CATSetting settings = new CATSetting(env, true);
             CATPO.setDriver(settings, "Users", "File");
             CATPO.setDriversOrder(settings, new[] { "Users" });
-            settings.setString("PO_File_Users", "Path", Path.Combine(install, "resources", "po", "users.xml"));
+            settings.setString("PO_File_Users", "Path", usersFile);
             settings.saveRepo("CATPOManager");
             settings.saveRepo("PO_File_Users");
             CATServerManager servers = new CATServerManager();
             servers.init(env);
-            CATPO po = (CATPO)servers.getServer("CATJsyPO");
+            return (CATPO)servers.getServer("CATJsyPO");
+        }
+
+        public string Login(string install)
+        {
+            CATPO po = FileDriverPO(Open(install), Path.Combine(install, "resources", "po", "users.xml"));
 
             CATIUser user = po.getUserFromLogin("jdoe");
             string designersParent = "";

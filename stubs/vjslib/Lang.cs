@@ -31,7 +31,6 @@ namespace java.lang
         }
         internal IEnumerable<string> Lines()
         {
-            yield return ToString();
             var st = wrapped != null ? new SD.StackTrace(wrapped, true).GetFrames() : captured;
             foreach (var f in st ?? new SD.StackFrame[0])
             {
@@ -43,8 +42,8 @@ namespace java.lang
             }
         }
         public virtual void printStackTrace() { printStackTrace(System.err); }
-        public virtual void printStackTrace(java.io.PrintStream s) { foreach (var l in Lines()) s.println(l); }
-        public virtual void printStackTrace(java.io.PrintWriter s) { s.println((object)this); foreach (var l in global::System.Linq.Enumerable.Skip(Lines(), 1)) s.println(l); }
+        public virtual void printStackTrace(java.io.PrintStream s) { s.println(ToString()); foreach (var l in Lines()) s.println(l); }
+        public virtual void printStackTrace(java.io.PrintWriter s) { s.println((object)this); foreach (var l in Lines()) s.println(l); }
         public virtual new object MemberwiseClone() { return base.MemberwiseClone(); }
         public override string ToString()
         {
