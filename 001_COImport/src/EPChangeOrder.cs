@@ -88,6 +88,7 @@ namespace COImport
                 Uuid = enoviaId;
 
             setParentChangeOrder(parentCO);
+            m_status = st;
         }
 
         public EPChangeOrder(IEP_BaseDataObject ipdObj, bool expand)
@@ -711,7 +712,10 @@ namespace COImport
 
         public List<EPPartInstanceLink> getPartInstances(EPPartInstanceLink.OperationType op)
         {
-            return m_partInstances;
+            if (m_partInstances == null)
+                return null;
+
+            return m_partInstances.FindAll(pil => pil.Operation == op);
         }
 
         /// <summary>
