@@ -84,7 +84,8 @@ namespace BackEnd.Tests
             string home = Path.GetDirectoryName(Tools.TempFile("home"));
             string key = Path.Combine(home, ".mono/registry/CurrentUser/software/delmia/ergoplan/pprloader");
             Directory.CreateDirectory(key);
-            File.WriteAllText(Path.Combine(key, "values.xml"), "<values><value name=\"improvecoperfo\" type=\"string\">1</value></values>");
+            File.WriteAllText(Path.Combine(key, "values.xml"), "<values><value name=\"improvecoperfo\" type=\"string\">1</value>"
+                + "<value name=\"CreateCOUnderActionsFolder\" type=\"int\">0</value></values>");
             string hubDb = Tools.TempFile("hubdb.xml");
             string older = Export(Sample.Replace("2026-12-01-10.00.00", "2026-11-30-23.59.59"));
             string output;

@@ -209,7 +209,7 @@ namespace COImport
             // Per-user registry key. The choice of relation name used to remove, load and link
             // child change orders depends on it.
             String keyName = @"HKEY_CURRENT_USER\SOFTWARE\DELMIA\ergoplan\PPRLoader\";
-            String val = (string)Registry.GetValue(keyName, "CreateCOUnderActionsFolder", "");
+            String val = Convert.ToString(Registry.GetValue(keyName, "CreateCOUnderActionsFolder", ""));
             if (val == "1" || val == "true" || val == "yes")
             {
                 m_CreateCOInOldWay = true;

@@ -62,12 +62,12 @@ namespace COSettings
 
 
             String RegPathCreateCOUnderAFOld = "HKEY_CURRENT_USER\\SOFTWARE\\DELMIA\\ergoplan\\PPRLoader\\";
-            String MyUserKeyOld = (String)Registry.GetValue(
+            String MyUserKeyOld = Convert.ToString(Registry.GetValue(
                 RegPathCreateCOUnderAFOld,
                 "CreateCOUnderActionsFolder",
-                "");
-            // Only the exact lowercase strings "1", "true" or "yes" turn old mode on. "True",
-            // "YES" or a DWORD value leave it false, because a boxed int cast to String throws.
+                ""));
+            // Only the exact lowercase strings "1", "true" or "yes" turn old mode on. "True" or
+            // "YES" leave it false. A DWORD value is converted to its text, so 1 reads as "1".
             if (MyUserKeyOld == "1" ||
                 MyUserKeyOld == "true" ||
                 MyUserKeyOld == "yes")
@@ -95,10 +95,10 @@ namespace COSettings
 
             // The same exact-match rule as old mode applies here, and the ignore lists below are
             // read only when this switch is on.
-            String improvePerfoRead = (String)Registry.GetValue(
+            String improvePerfoRead = Convert.ToString(Registry.GetValue(
                 RegPath,
                 "improvecoperfo",
-                "");
+                ""));
             if (improvePerfoRead == "1" ||
                 improvePerfoRead == "true" ||
                 improvePerfoRead == "yes")
