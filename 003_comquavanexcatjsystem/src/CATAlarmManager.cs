@@ -163,9 +163,9 @@ namespace com.quavanex.catjsystem {
 						object o = null;
 						lock (_manager.waitingQueue)
 						{
-							// A wait here can also end on a notify or an interrupt; the code below
-							// handles that case.
-							if (_manager.waitingQueue.isEmpty())
+							// A wait here can also end on a notify or an interrupt; the loop then
+							// waits again while the queue is still empty.
+							while (!stopping && _manager.waitingQueue.isEmpty())
 							{
 								try
 								{
