@@ -18,12 +18,12 @@ namespace com.quavanex.catjsystem {
         private string _userAgent;
         private float _version;
 
-        private static java.util.Hashtable _instances;
+        private static java.util.WeakHashMap _instances;
 
         private static CATTrace _trace;
 
         static CATBrowserProperties () {
-            _instances = new java.util.Hashtable();
+            _instances = new java.util.WeakHashMap();
             _trace = CATTrace.getTrace("CATWeb", "CATJSystem.CATBrowserProperties");
         }
         
@@ -37,12 +37,13 @@ namespace com.quavanex.catjsystem {
                 // A null header is stored and parsed under the fixed key "UnknownAgent", which
                 // becomes BROWSERTYPE_UNKNOWN with version 0.
                 if (iUserAgent == null) iUserAgent = "UnknownAgent";
-                CATBrowserProperties browser = (CATBrowserProperties)_instances.get(iUserAgent);
-                // One instance is cached per distinct user-agent string for the life of the
-                // process, and the cache never shrinks.
+                java.lang.@ref.SoftReference cached = (java.lang.@ref.SoftReference)_instances.get(iUserAgent);
+                CATBrowserProperties browser = cached == null ? null : (CATBrowserProperties)cached.get();
+                // One instance is cached per distinct user-agent string; entries may be dropped
+                // when memory runs low, and are then rebuilt on the next request.
                 if (browser == null) {
                     browser = new CATBrowserProperties(iUserAgent);
-                    _instances.put(iUserAgent, browser);
+                    _instances.put(iUserAgent, new java.lang.@ref.SoftReference(browser));
                 }
                 return browser;
             }

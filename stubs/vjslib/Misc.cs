@@ -218,3 +218,14 @@ namespace java.security
         public InvalidParameterException(string msg) : base(msg) { }
     }
 }
+
+namespace java.lang.@ref
+{
+    // .NET has no soft references: the referent is held weakly, so it may go at any collection.
+    public class SoftReference
+    {
+        readonly global::System.WeakReference r;
+        public SoftReference(object referent) { r = new global::System.WeakReference(referent); }
+        public virtual object get() { return r.Target; }
+    }
+}
