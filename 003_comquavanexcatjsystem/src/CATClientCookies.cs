@@ -256,7 +256,7 @@ namespace com.quavanex.catjsystem {
                     continue;
                 }
 
-                if (!host.EndsWith(c.getDomain()) || !path.StartsWith(c.getPath())) continue;
+                if (!domainMatches(host, c.getDomain()) || !path.StartsWith(c.getPath())) continue;
                 if (!aux.getProtocol().Equals("https") && c.isSecure()) continue;
                 if (c.getPortlist() != null) {
                     for (int j = 0; j < c.getPortlist().Length; j++) {
