@@ -204,6 +204,7 @@ public class CATError : java.lang.Exception
     if (_alreadyLogged) return;
 
     CATSession s = CATSession.getCurrentSession();
+    if (s == null) return;
     com.quavanex.catjsystem.catjsyeventlog.CATIEventThematics error=
       com.quavanex.catjsystem.catjsyeventlog.CATEventManager.getThematics(s.getEnv(), "System");
     // An inactive thematics returns early and leaves _alreadyLogged false, so a later call can
