@@ -99,6 +99,8 @@ namespace com.quavanex.catjsystem
 							{
 								com.ms.vjsharp.lang.ObjectImpl.wait(_queue, 0L);
 								_trace.println("CATMessageQueue.waitMessage " + _name + " (End)");
+								if (_queue == null)
+									return null;
 							}
 							message = getMessage(_queue, iPath);
 						}
@@ -122,6 +124,8 @@ namespace com.quavanex.catjsystem
 								{
 									com.ms.vjsharp.lang.ObjectImpl.wait(_queue, end - now);
 									_trace.println("CATMessageQueue.waitMessage " + _name + " (End) " + (end - now));
+									if (_queue == null)
+										return null;
 								}
 								else
 									waiting = false;
