@@ -42,6 +42,11 @@ public class CATSetting
     /// cache only.
     /// </summary>
     private CATSettingModel _write;
+
+    /// <summary>
+    /// Repository and name pairs deleted at the last level; they hide the shared cache there.
+    /// </summary>
+    private Hashtable _deleted = new Hashtable();
     #endregion
 
     //=============================================================================
@@ -254,6 +259,7 @@ public class CATSetting
                 value = _write.getAttribute(iRepo,(String)_path[i],iName);
                 if (value != null) return value;
             }
+            if (i == _path.Count-1 && _deleted.ContainsKey(iRepo+"\0"+iName)) continue;
             value = CATSettingModel.getCache().getAttribute(iRepo,(String)_path[i],iName);
             if (value != null) return value;
         }
@@ -380,6 +386,8 @@ public class CATSetting
         // Created lazily so objects that only read never allocate a write model.
         if (_write == null) _write = new CATSettingModel();
         _write.setAttribute(iRepo,user,iName,iValue);
+        if (iValue == null) _deleted[iRepo+"\0"+iName] = true;
+        else _deleted.Remove(iRepo+"\0"+iName);
     }
 
     //=============================================================================
