@@ -53,9 +53,9 @@ public class NamespaceRegistry {
 		lEntry._refCount--;
 		if(lEntry._refCount == 0 ) {
 			this._uriToEntryMap.remove(uri);
-			// Decrementing the shared counter can give a later URI a prefix still held by another
-			// live entry, for example after ns1 is released while ns2 remains.
-			if (!_stdUriToPrefixMap.containsKey(uri))
+			// Only the most recently issued prefix is returned to the shared counter, so a later URI
+			// never receives a prefix still held by another live entry.
+			if (!_stdUriToPrefixMap.containsKey(uri) && ("ns" + _nsCount).Equals(lEntry._prefix))
 			   _nsCount--;
 		}
 
