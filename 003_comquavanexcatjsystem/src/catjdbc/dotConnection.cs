@@ -78,6 +78,8 @@ namespace com.quavanex.catjsystem.catjdbc
 		public virtual void setAutoCommit(bool iAutoCommit)
 		{
 			DriverManager._trace.traceText(new System.Text.StringBuilder().Append("called Connection.setAutoCommit(").Append(iAutoCommit).Append(") on ").Append(this).ToString());
+			if (iAutoCommit && this._isAutoCommit == false && this._transaction != null)
+				this.commit();
 			this._isAutoCommit = iAutoCommit;
 		}
 		[JavaThrownExceptions("1;java/sql/SQLException;")]
