@@ -350,8 +350,9 @@ namespace com.quavanex.catjsystem.catjdbc {
 
 					throw new java.sql.SQLException(new java.lang.StringBuffer().append("Unsupported type passed to setObject(): ").append(ObjectImpl.getClass(iValue)).ToString());
 				}
-				// Only Value is assigned here. DbType is not set from the chosen type, so the
-				// provider infers it from the value.
+				// DbType is set from the chosen type, so the provider does not have to infer it
+				// from the value.
+				p.DbType = type;
 				p.Value = val;
 			}
 			catch (System.SystemException se)
