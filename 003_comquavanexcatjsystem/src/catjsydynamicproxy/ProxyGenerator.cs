@@ -47,6 +47,10 @@ namespace com.quavanex.catjsystem.catjsydynamicproxy
 		// to the interface name so the proxied method can find it as necessary
 		private static System.Collections.Hashtable interfaceMethods;
 
+		// interfaces whose methods have already been generated for the proxy type being built
+		[System.ThreadStatic]
+		private static System.Collections.Hashtable generatedInterfaces;
+
 		/// <summary>
 		/// Should the proxy be dynamically generated in memory, or as a dll?
 		/// </summary>
@@ -183,6 +187,7 @@ namespace com.quavanex.catjsystem.catjsydynamicproxy
 				ctorIlg.Emit(System.Reflection.Emit.OpCodes.Ret);
 
 				// Go through all specified interfaces, generating code for the methods, create and return the proxy class.
+				generatedInterfaces = new System.Collections.Hashtable();
 				for (int i=0; i<interfaces.Length; i++)
 					generateMethod(interfaces[i], invocationField, typeBuilder);
 
@@ -206,6 +211,11 @@ namespace com.quavanex.catjsystem.catjsydynamicproxy
 		/// <param name="typeBuilder">A TypeBuilder to use to construct the type methods' code context</param>
 		private static void generateMethod(Type interfaceType, System.Reflection.FieldInfo handlerField, System.Reflection.Emit.TypeBuilder typeBuilder)
 		{
+			// Each interface's methods are defined only once on the type
+			if (generatedInterfaces.Contains(interfaceType))
+				return;
+			generatedInterfaces[interfaceType] = interfaceType;
+
 			// Cache the interface/method relationship
 			addInterface(interfaceType);
 
@@ -428,8 +438,8 @@ namespace com.quavanex.catjsystem.catjsydynamicproxy
 			foreach (Type subInterface in inheritanceList) 
 			{
 				// Methods of inherited interfaces also need bodies, otherwise CreateType fails;
-				// GetInterfaces already returns all ancestors, so shared ones are visited more
-				// than once.
+				// GetInterfaces already returns all ancestors, so shared ones are reached more
+				// than once but generated only once.
 				generateMethod(subInterface, handlerField, typeBuilder);
 			}
 		}
