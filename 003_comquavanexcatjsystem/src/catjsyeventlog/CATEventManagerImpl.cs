@@ -110,15 +110,13 @@ namespace com.quavanex.catjsystem.catjsyeventlog
 		
 		public virtual void  setDefaultThematicsActivity(int iType, bool iActivity)
 		{
-			// Setting a type that is already on, or clearing one already off, returns early, so
-			// the subtraction below only removes bits known to be set. With a multi-bit mask that
-			// only partly overlaps the filter, the subtraction can change other bits.
+			// Setting a type that is already on, or clearing one already off, returns early.
 			if (iActivity == getDefaultThematicsActivity(iType))
 			    return ;
 			if (iActivity)
 			    _defaultThematicsFilter |= iType;
 			else
-			    _defaultThematicsFilter -= iType;
+			    _defaultThematicsFilter &= ~iType;
 		}
 		
 		public virtual bool getDefaultThematicsActivity(int iType)

@@ -56,14 +56,14 @@ namespace com.quavanex.catjsystem.catjsyeventlog
 		
 		public virtual void  setActive(int iType, bool iActivity)
 		{
-			// As in the manager, the early return keeps the subtraction from removing a bit that
-			// was never set.
+			// As in the manager, return early when the type already reports the requested
+			// state.
 			if (iActivity == isActive(iType))
 			    return ;
 			if (iActivity)
 			    _filter |= iType;
 			else
-			    _filter -= iType;
+			    _filter &= ~iType;
 		}
 		
 		public virtual bool isActive(int iType)
