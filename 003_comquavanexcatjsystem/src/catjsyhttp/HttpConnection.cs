@@ -189,6 +189,9 @@ namespace com.quavanex.catjsystem.catjsyhttp
     private OutputStream _out;
     private InputStream  _in;
 
+    // URLs already requested in the current redirect chain
+    private Hashtable _redirectVisited;
+
 	/// <summary>
 	/// @ignore
 	/// </summary>
@@ -335,8 +338,18 @@ namespace com.quavanex.catjsystem.catjsyhttp
                 iUrl2 = sb.ToString();
               }
               // A 302 is followed by a fresh connection, which gets its own cookies, proxy and
-              // retry state; nothing caps how many redirects chain this way.
+              // retry state; a chain that comes back to a URL it already requested is refused.
+              Hashtable visited = _redirectVisited!=null ? _redirectVisited : new Hashtable();
+              visited.put(_requestUri.AbsoluteUri, _requestUri.AbsoluteUri);
+              if( visited.containsKey(new Uri(iUrl2).AbsoluteUri) )
+                throw new IOException("cannot redirect");
+              if( _httpWebResponse!=null )
+              {
+                _httpWebResponse.Close();
+                _httpWebResponse = null;
+              }
               HttpConnection conn = new HttpConnection();
+              conn._redirectVisited = visited;
               iStream = conn.getURLInputStream(iUrl2);
 
               break;
