@@ -673,7 +673,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 				long lastModif = _manager.getLastModified(catjsession, req.getServletPath(), req.getPathInfo(), catjreq);
 				// HTTP dates have one-second precision, so lastModified is truncated to whole
 				// seconds before comparing, e.g. 12345678 ms becomes 12345000.
-				if (ifModSince >= (lastModif / 1000) * 1000)
+				if (lastModif >= 0 && ifModSince >= (lastModif / 1000) * 1000)
 				{
 					resp.setStatus(HTTPStatus.SC_NOT_MODIFIED);
 					// The 304 path ends the session request here because the handler service below
