@@ -244,6 +244,12 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 						headerValue = (string) al.headers.get(headerName);
 						header.Append(headerName).Append(": ").Append(headerValue).Append("\r\n");
 					} //while (enumeration.hasMoreElements())
+					enumeration = al.cookies.elements();
+					while (enumeration.hasMoreElements())
+					{
+						com.quavanex.catjsystem.CATCookie cookie = (com.quavanex.catjsystem.CATCookie) enumeration.nextElement();
+						header.Append(cookie.generateServerHeader()).Append("\r\n");
+					}
 					header.Append("\r\n");
 					al.outputStream.write(vjcommon.StringImpl.getBytes(header.ToString()));
 					this.secondarydest = this.primarydest;
