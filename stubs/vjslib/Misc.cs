@@ -217,6 +217,12 @@ namespace java.security
     {
         public InvalidParameterException(string msg) : base(msg) { }
     }
+
+    public class SecureRandom : java.util.Random
+    {
+        readonly System.Security.Cryptography.RandomNumberGenerator rng = System.Security.Cryptography.RandomNumberGenerator.Create();
+        public override long nextLong() { var b = new byte[8]; lock (rng) rng.GetBytes(b); return System.BitConverter.ToInt64(b, 0); }
+    }
 }
 
 namespace java.lang.@ref

@@ -411,6 +411,6 @@ namespace java.util
     {
         long seed = (DateTime.UtcNow.Ticks ^ 0x5DEECE66DL) & ((1L << 48) - 1);
         int Next(int bits) { lock (this) { seed = (seed * 0x5DEECE66DL + 0xBL) & ((1L << 48) - 1); return (int)(seed >> (48 - bits)); } }
-        public long nextLong() { return ((long)Next(32) << 32) + Next(32); }
+        public virtual long nextLong() { return ((long)Next(32) << 32) + Next(32); }
     }
 }

@@ -17,11 +17,12 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 			return base.MemberwiseClone();
 		}
 		private static java.util.Map users = new java.util.Hashtable();
-		private static java.util.Random random = new java.util.Random();
+		private static java.util.Random random = new java.security.SecureRandom();
 		private string user;
 		private string password;
 		private string fullName;
 		private string ltpaToken;
+		private long ltpaExpiry;
 		private static long idgen;
 		public LocalUser(string user, string password, string fullName)
 		{
@@ -54,7 +55,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 		
 		public virtual string getLtpaToken()
 		{
-			if (this.ltpaToken == null)
+			if (this.ltpaToken == null || java.lang.System.currentTimeMillis() > this.ltpaExpiry)
 			{
 				try
 				{
@@ -63,9 +64,13 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 					int i;
 					for (i = 0; i < 7; i++)
 						bdata.writeLong(random.nextLong());
-					bdata.writeLong(java.lang.System.currentTimeMillis() + 600000L);
+					long expiry = java.lang.System.currentTimeMillis() + 600000L;
+					bdata.writeLong(expiry);
+					this.ltpaExpiry = expiry;
 					sbyte[] btoken = barray.toByteArray();
 					sbyte[] buser = vjcommon.StringImpl.getBytes(user);
+					if (buser.Length + buser.Length + 2 > btoken.Length)
+						System.Array.Resize(ref btoken, buser.Length + buser.Length + 2);
 					btoken[0] = (sbyte) buser.Length;
 					for (i = 0; i < buser.Length; i++)
 					{
@@ -101,6 +106,8 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 			string user = vjcommon.StringImpl.createString(btoken, 0, nbytes);
 			LocalUser localUser = (LocalUser) users.get(user);
 			if (localUser == null || localUser.ltpaToken == null)
+				return null;
+			if (java.lang.System.currentTimeMillis() > localUser.ltpaExpiry)
 				return null;
 			if (! vjcommon.StringImpl.equals(localUser.ltpaToken, ltpaToken))
 				return null;
