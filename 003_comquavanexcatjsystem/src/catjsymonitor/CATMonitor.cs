@@ -293,7 +293,8 @@ namespace com.quavanex.catjsystem.catjsymonitor
 				}
 				if ((traceFormat & 1) != 0)
 				{
-					msg.append(traceDateFormatter.format(new java.util.Date()));
+					lock (traceDateFormatter)
+						msg.append(traceDateFormatter.format(new java.util.Date()));
 					msg.append(' ');
 				}
 				if ((traceFormat & 2) != 0)
@@ -308,6 +309,7 @@ namespace com.quavanex.catjsystem.catjsymonitor
 				}
 				if ((traceFormat & 8) != 0)
 				{
+					lock (callerExtract)
 					lock (stackProvider)
 					{
 						stackProvider.fillInStackTrace();
