@@ -68,7 +68,7 @@ namespace com.quavanex.catjsystem.catjsymonitor
 		
 		public virtual int getAverageValue()
 		{
-			return (System.Int32) (this.cumulValue / nbSamples);
+			return nbSamples == 0 ? 0 : (System.Int32) (this.cumulValue / nbSamples);
 		}
 	}
 }
