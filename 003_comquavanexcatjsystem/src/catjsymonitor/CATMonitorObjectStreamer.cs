@@ -396,7 +396,7 @@ namespace com.quavanex.catjsystem.catjsymonitor
 			// Loops over parameterValues, yet it indexes types, so both arrays must be the same
 			// length.
 			for (int i = 0; i < values.Length; i++)
-				if (types[i].FullName.Equals("java.lang.String"))
+				if (types[i] == typeof(String))
 					values[i] = parameterValues[i];
 				else if (types[i].IsPrimitive)
 					values[i] = Convert.ChangeType(parameterValues[i], types[i]);
