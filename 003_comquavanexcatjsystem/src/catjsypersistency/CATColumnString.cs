@@ -24,10 +24,11 @@ namespace com.quavanex.catjsystem.catjsypersistency
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
 		public override bool compareToFile(java.io.RandomAccessFile iFile, object iValue)
 		{
-			// "%" matches every row and returns before reading, so the file position is not moved
+			// "%" matches every row; the stored value is still read so the file position is moved
 			// past this column.
 			if (iValue.Equals("%"))
 			{
+				readFromFile(iFile);
 				return true;
 			}
 			return iValue.Equals(readFromFile(iFile));
