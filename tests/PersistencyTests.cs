@@ -97,12 +97,18 @@ namespace BackEnd.Tests
             CATPersistencyManager.createInstance("PT.file2", new[] { "file:" + dir });
             CATConnection again = CATPersistencyManager.getConnection("PT.file2");
             Assert.Equal("nut=25 pin=30", Rows(again, parts));
-            // 2 of 4 rows deleted is not past half: the index keeps them; 3 of 4 is, and it is compacted.
+            // a column left out at insert reads as null, and the row survives compaction
+            again.insert(parts, new[] { "Run", "Part" }, new[] { new object[] { Run, "cap" } });
+            CATResultSet cap = again.select(parts, new[] { "Run", "Part" }, new object[] { Run, "cap" }, new[] { "Part", "Qty" });
+            Assert.Equal(1, cap.getCount());
+            cap.close();
+            // 2 of 5 rows deleted is not past half: the index keeps them; 3 of 5 is, and it is compacted.
             string index = Path.Combine(dir, "PARTS.index");
             long before = new FileInfo(index).Length;
             again.delete(parts, new[] { "Run", "Part" }, new object[] { Run, "nut" });
             Assert.Equal(before - 12, new FileInfo(index).Length);
-            Assert.Equal("pin=30", Rows(again, parts));
+            Assert.Equal("cap=cap pin=pin", Rows(again.select(parts, new[] { "Run" }, new object[] { Run }, new[] { "Part" }), "Part"));
+            Assert.Equal("pin=30", Rows(again.select(parts, new[] { "Run", "Part" }, new object[] { Run, "pin" }, new[] { "Part", "Qty" }), "Qty"));
         }
 
         [Fact]

@@ -115,6 +115,11 @@ namespace com.quavanex.catjsystem.catjsypersistency.file
                             CATColumn resultColumn = columns[resultIndexes[r]];
                             data.seek(rowOffset + 4 * resultIndexes[r]);
                             long resultOffset = data.readInt();
+                            // A column not supplied at insert has no value and reads as null.
+                            if (resultOffset < 0)
+                            {
+                                continue;
+                            }
                             data.seek(resultOffset);
                             row[r] = resultColumn.readFromFile(data);
                         }
@@ -364,6 +369,11 @@ namespace com.quavanex.catjsystem.catjsypersistency.file
                     {
                         data.seek(rowOffset + k * 4);
                         long valueOffset = data.readInt();
+                        // A column without a value keeps its -1 slot in the copy.
+                        if (valueOffset < 0)
+                        {
+                            continue;
+                        }
                         data.seek(valueOffset);
                         tmpData.seek(newOffset + k * 4);
                         tmpData.writeInt((int)tmpData.length());
