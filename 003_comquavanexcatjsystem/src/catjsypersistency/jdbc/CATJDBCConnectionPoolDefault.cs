@@ -10,12 +10,11 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
   {
     private static CATTrace _trace = CATTrace.getTrace("com.quavanex.catjsystem.catjsypersistency.jdbc.CATJDBCConnectionPoolDefault");
     /// <summary>
-    /// These fields are static, so constructing a second pool changes the URL and credentials of
-    /// every existing instance.
+    /// These fields are per instance, so each pool keeps its own URL and credentials.
     /// </summary>
-    private static string _dbURL;
-    private static string _user;
-    private static string _pwd;
+    private string _dbURL;
+    private string _user;
+    private string _pwd;
 
     public CATJDBCConnectionPoolDefault(string idbURL, string iuser, string ipwd, string idriverClassName)
     {
