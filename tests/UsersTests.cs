@@ -62,10 +62,13 @@ namespace BackEnd.Tests
         {
             CATPO po = FilePO(Install, "<?xml version=\"1.0\"?>\n<po>\n <user id=\"early\" name=\"Early\"><groupref ref=\"late\"/></user>\n"
                 + " <group id=\"late\"/>\n <group/>\n <user id=\"lost\" name=\"Lost\"><groupref ref=\"nosuch\"/><groupref/></user>\n"
-                + " <user id=\"twice\" name=\"First\"/>\n <user id=\"twice\" name=\"Second\"/>\n</po>\n");
+                + " <user id=\"twice\" name=\"First\"/>\n <user id=\"twice\" name=\"Second\"/>\n"
+                + " <user id=\"all\" name=\"All\"><groupref ref=\"everybody\"/></user>\n</po>\n");
             // a group declared after the user still resolves; an unknown or empty ref is dropped
             Assert.Equal("Everybody late", Ids(po.getUserFromLogin("early").getParents()));
             Assert.Equal("Everybody", Ids(po.getUserFromLogin("lost").getParents()));
+            // the built-in everybody group may be named too
+            Assert.Equal("Everybody Everybody", Ids(po.getUserFromLogin("all").getParents()));
             Assert.Equal("Second", po.getUserFromLogin("twice").getName());
             Assert.Null(po.getUserFromLogin("nobody"));
             Assert.Null(po.getUserFromID("early"));

@@ -106,7 +106,7 @@ namespace com.quavanex.catjsystem.catjsypo
                                 {
                                     // An unknown group reference only prints an error; the user is
                                     // still kept without that group.
-                                    com.quavanex.catjsystem.catjsypo.CATPODriverFile.Group group = (com.quavanex.catjsystem.catjsypo.CATPODriverFile.Group) _groups.get(gp);
+                                    com.quavanex.catjsystem.CATSecurityID group = (com.quavanex.catjsystem.CATSecurityID) _groups.get(gp);
                                     if (group != null)
                                         user._groups.addElement(group);
                                     else
