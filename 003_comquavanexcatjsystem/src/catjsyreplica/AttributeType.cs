@@ -318,7 +318,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
                 if (obj is sbyte[][])
                     return true;
                 java.lang.Class c = com.ms.vjsharp.lang.ObjectImpl.getClass(obj);
-                if (!c.isArray())
+                if (!c.isArray() || !(obj is object[]))
                     return false;
                 // isArray alone does not make this cast succeed; an array of a primitive type such
                 // as int[] is also an array but is not an object[].
