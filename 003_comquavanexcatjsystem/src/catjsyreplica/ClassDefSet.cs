@@ -79,6 +79,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
 				
 				// insert at index i
 				_classDefs.insertElementAt(iClassDef, i);
+				_replica.clearRuntimeViewReference();
 				return ;
 			}
 			_classDefs.addElement(iClassDef);
