@@ -550,11 +550,12 @@ namespace com.quavanex.catjsystem.catjsyreplica {
                 int restoreIndex = 0;
                 while (restoreIndex < count) {
                     // The original slots are put back afterwards; composed relationships are
-                    // copied deeply, referenced ones are shared, and cleared slots stay null in
+                    // copied deeply, referenced ones are shared, and cleared slots stay cleared in
                     // the copy.
                     if (saved[restoreIndex] != null) {
                         _items[restoreIndex] = saved[restoreIndex];
-                        if (_items[restoreIndex] != nullinstance) {
+                        if (_items[restoreIndex] == nullinstance) instance._items[restoreIndex] = nullinstance;
+                        else {
                             AttributeDef attributedef = attributedeflist.getItem(restoreIndex);
                             if (attributedef.isCompositionMode()) {
                                 Instance[] instances;
