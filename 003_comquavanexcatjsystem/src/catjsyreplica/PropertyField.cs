@@ -169,7 +169,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
 				if (_multiValuated)
 				{
 					sb.append("[");
-					string[] strs = (string[]) _value;
+					string[] strs = _value == null ? new string[0] : (string[]) _value;
 					for (int i = 0; i < strs.Length; i++)
 					{
 						sb.append(strs[i]);
