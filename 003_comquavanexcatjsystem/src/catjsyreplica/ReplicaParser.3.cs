@@ -36,6 +36,8 @@ namespace com.quavanex.catjsystem.catjsyreplica
 
 		private partial class PropertyFieldObject : GenericObject
 		{
+			private bool _inValueText;
+
 			public override void startElement(int iSchemaToken, ParserAttributes iAttributes, Xml xml)
 			{
 				_depth++;
@@ -55,6 +57,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
 				else
 				{
 					if (iSchemaToken != SC_FIELDVALUE) throw new ParserException("expecting \"value\" tag");
+					_inValueText = false;
 				}
 			}
 
@@ -97,12 +100,17 @@ namespace com.quavanex.catjsystem.catjsyreplica
 				// Text is taken only inside a "value" tag (depth 2). Text directly under "field"
 				// is ignored.
 				if (_depth == 2)
+				{
 				if (!_multiValuated)
-				_value = new string(ch, start, length);
+				_value = _inValueText ? (string)_value + new string(ch, start, length) : new string(ch, start, length);
 				else
 				{
 					if (_value == null) _value = new Vector();
-					((Vector) _value).addElement(new string(ch, start, length));
+					Vector v = (Vector) _value;
+					if (_inValueText) v.setElementAt((string)v.lastElement() + new string(ch, start, length), v.size() - 1);
+					else v.addElement(new string(ch, start, length));
+				}
+				_inValueText = true;
 				}
 			}
 		}
