@@ -217,7 +217,7 @@ namespace com.quavanex.catjsystem.catjsyreplica {
 
             /// <summary>
             /// Three layouts are accepted. A 19-character value with no zone is read as GMT. A
-            /// value ending in 'Z' must have exactly three fraction digits. Any other value must
+            /// value ending in 'Z' may have a fraction, of which up to three digits are read. Any other value must
             /// end in a +hh:mm or -hh:mm offset. Each digit is its character code minus 48, so '7'
             /// gives 55 - 48 = 7.
             /// </summary>
@@ -231,12 +231,14 @@ namespace com.quavanex.catjsystem.catjsyreplica {
                     int minute = ((sdate[14] - 48) * 10) + (sdate[15] - 48);
                     int second = ((sdate[17] - 48) * 10) + (sdate[18] - 48);
                     // Calendar months start at 0, so May written as "05" is stored as 4.
-                    calendar.set(year, month - 1, day, hour, minute, second);
-                    calendar.set(java.util.Calendar.MILLISECOND, 0);
-                    return calendar.getTime();
+                    lock (calendar) {
+                        calendar.set(year, month - 1, day, hour, minute, second);
+                        calendar.set(java.util.Calendar.MILLISECOND, 0);
+                        return calendar.getTime();
+                    }
                 }
-                // This branch reads sdate[20] to sdate[22] without checking them, so it assumes a
-                // '.' followed by three digits before the 'Z'.
+                // This branch reads up to three fraction digits after the '.' that may follow the
+                // seconds, stopping at the 'Z'.
                 if (sdate[sdate.Length - 1] == 'Z') {
                     //for instance 2003-06-30T01:10:10.540Z
                     int year2 = ((sdate[0] - 48) * 1000) + ((sdate[1] - 48) * 100) + ((sdate[2] - 48) * 10) + (sdate[3] - 48);
@@ -245,10 +247,15 @@ namespace com.quavanex.catjsystem.catjsyreplica {
                     int hour2 = ((sdate[11] - 48) * 10) + (sdate[12] - 48);
                     int minute2 = ((sdate[14] - 48) * 10) + (sdate[15] - 48);
                     int second2 = ((sdate[17] - 48) * 10) + (sdate[18] - 48);
-                    int millisec = ((sdate[20] - 48) * 100) + ((sdate[21] - 48) * 10) + (sdate[22] - 48);
-                    calendar.set(year2, month2 - 1, day2, hour2, minute2, second2);
-                    calendar.set(java.util.Calendar.MILLISECOND, millisec);
-                    return calendar.getTime();
+                    int millisec = 0;
+                    for (int i = 20, m = 100; i < sdate.Length - 1 && m > 0; i++, m /= 10) {
+                        millisec += (sdate[i] - 48) * m;
+                    }
+                    lock (calendar) {
+                        calendar.set(year2, month2 - 1, day2, hour2, minute2, second2);
+                        calendar.set(java.util.Calendar.MILLISECOND, millisec);
+                        return calendar.getTime();
+                    }
                 }
                 // A date always contains '-', so the last '-' is taken as the start of the offset
                 // only when no '+' is present. For "2004-05-30T14:12:56-05:00", the offset text is
@@ -298,14 +305,17 @@ namespace com.quavanex.catjsystem.catjsyreplica {
             /// valid character.
             /// </summary>
             public override String getStringFromObject(Object obj) {
-                calendar.setTime((java.util.Date)obj);
-                int year = calendar.get(java.util.Calendar.YEAR);
-                int month = calendar.get(java.util.Calendar.MONTH) + 1;
-                int day = calendar.get(java.util.Calendar.DATE);
-                int hour = calendar.get(java.util.Calendar.HOUR_OF_DAY);
-                int minute = calendar.get(java.util.Calendar.MINUTE);
-                int second = calendar.get(java.util.Calendar.SECOND);
-                int millisec = calendar.get(java.util.Calendar.MILLISECOND);
+                int year, month, day, hour, minute, second, millisec;
+                lock (calendar) {
+                    calendar.setTime((java.util.Date)obj);
+                    year = calendar.get(java.util.Calendar.YEAR);
+                    month = calendar.get(java.util.Calendar.MONTH) + 1;
+                    day = calendar.get(java.util.Calendar.DATE);
+                    hour = calendar.get(java.util.Calendar.HOUR_OF_DAY);
+                    minute = calendar.get(java.util.Calendar.MINUTE);
+                    second = calendar.get(java.util.Calendar.SECOND);
+                    millisec = calendar.get(java.util.Calendar.MILLISECOND);
+                }
                 // The buffer is created with room for 23 characters but grows as needed.
                 java.lang.StringBuffer buffer = new java.lang.StringBuffer(23); //2000-01-01T00:00:00.000Z
 
@@ -789,8 +799,8 @@ namespace com.quavanex.catjsystem.catjsyreplica {
             Short = new ValueTypeShort();
             Long = new ValueTypeLong();
             Float = new ValueTypeFloat();
-            // This single GMT calendar is shared by all Date conversions and by every thread. It
-            // is not locked, so calls that overlap can mix each other's fields.
+            // This single GMT calendar is shared by all Date conversions and by every thread. Each
+            // use locks it, so calls that overlap do not mix each other's fields.
             calendar = new java.util.GregorianCalendar(java.util.TimeZone.getTimeZone("GMT"));
             // With leniency off, an out-of-range field such as month 13 or second 61 throws when
             // getTime is called instead of rolling over into the next unit.
