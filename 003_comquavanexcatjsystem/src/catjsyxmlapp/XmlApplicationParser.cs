@@ -141,7 +141,7 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
                         // A named element whose name is JavaMapping, met while an XsdNode is on
                         // top, binds that node to the element given by its fixed value.
                         string attributeName = parser.getXmlAttributeValue("name", attributes);
-                        if (elt is XsdNode && attributeName.Equals("JavaMapping")) {
+                        if (elt is XsdNode && "JavaMapping".Equals(attributeName)) {
                             string fixedValue = parser.getXmlAttributeValue("fixed", attributes);
                             XsdNode mappedNode = (XsdNode)elt;
                             mappedNode._xmlElement = new CATXmlElement(mappedNode._name, fixedValue);
@@ -287,13 +287,12 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
                     string xmlName = parser.getXmlAttributeValue("id",
                                                                  attributes);
                     xml.setId(xmlName);
-                    // The parser itself is pushed as the root marker only when the document stack
-                    // is empty, and then the id may be null. Where the stack is not empty, the id
+                    // The parser itself is pushed as the schema marker; when the document stack
+                    // is empty the id may be null. Where the stack is not empty, the id
                     // is required.
-                    if (stack.isEmpty())
-                        stack.push(this);
-                    else if (xmlName == null)
+                    if (!stack.isEmpty() && xmlName == null)
                         throw new ParserException("invalid schema id " + xmlName);
+                    stack.push(this);
                 } else
                     throw new ParserException("unknown tag " + localName);
             } else if (stack.isEmpty()) {
@@ -425,9 +424,9 @@ namespace com.quavanex.catjsystem.catjsyxmlapp
                                 solo._xmlElement.addChildElement((CATXmlElement)elements.get(solo._contents.elementAt(i)));
                         }
                     }
-                    // _xsdNodes is set to null here, so a second inline schema in this parser
-                    // fails when it adds a node.
-                    _xsdNodes = null;
+                    // _xsdNodes is emptied here, so a second inline schema in this parser
+                    // starts with no nodes.
+                    _xsdNodes = new java.util.Vector();
                     stack.pop();
                 }
             } else {
