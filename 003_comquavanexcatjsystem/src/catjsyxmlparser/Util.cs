@@ -72,7 +72,7 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 				else
 				{
 					char ch = chars[i];
-					if (i == 0 && (Util.isLetter(ch) || ch == '_') || Util.isLetterOrDigit(ch) || ch == '_' || ch == '.' || ch == '-' || ch == ':')
+					if (i == 0 ? (Util.isLetter(ch) || ch == '_' || ch == ':') : (Util.isLetterOrDigit(ch) || ch == '_' || ch == '.' || ch == '-' || ch == ':'))
 					{
 						if (encoded != null)
 							encoded.Append(ch);
