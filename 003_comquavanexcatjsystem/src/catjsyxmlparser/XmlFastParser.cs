@@ -95,7 +95,7 @@ namespace com.quavanex.catjsystem.catjsyxmlparser {
 							}
 							else {
 								if(c == '>') break;
-								if(c == '"' || c == '\'') {
+								if((c == '"' || c == '\'') && buffer[start] != '!') {
 									inQuote = true;
 									quote = c;
 								}
@@ -240,7 +240,7 @@ namespace com.quavanex.catjsystem.catjsyxmlparser {
 			int colon = ((_isNamespaceAware) ? name.IndexOf(':') : -1);
 			if(colon == -1) attrs.addAttribute("",name,name,"CDATA",value);
 			else {
-				if(prefix != null) for(int i = 0;i < prefix.Length;i++) {
+				if(prefix != null) for(int i = prefix.Length - 1;i >= 0;i--) {
 					string name_ = prefix[i];
 					int prefixLength = name_.Length;
 					// The prefix must match exactly the text before the colon. An unknown prefix
@@ -265,11 +265,18 @@ namespace com.quavanex.catjsystem.catjsyxmlparser {
 				for(int i = prefix.Length - 1;i >= 0;i--) if(depth[i] == curdepth) {
 					if(com.quavanex.catjsystem.catjsyxmlparser.XmlFastParser.mon.isTracing(14)) com.quavanex.catjsystem.catjsyxmlparser.XmlFastParser.mon.traceText("XmlParser endPrefixMapping prefix=" + prefix[i]);
 					client.endPrefixMapping(prefix[i]);
-					if(prefix[i].Length == 0) defaultUri = null;
+					if(prefix[i].Length == 0) {
+						defaultUri = null;
+						for(int j = i - 1;j >= 0;j--) if(prefix[j] != null && prefix[j].Length == 0) {
+							defaultUri = uri[j];
+							break;
+						}
+					}
 					prefix[i] = null;
 					remaining--;
 				}
 				if(remaining != prefix.Length) {
+					System.Array.Clear(cQName,curdepth,cQName.Length - curdepth);
 					string[] prx_ = prefix;
 					string[] uri_ = uri;
 					int[] depth_ = depth;
@@ -318,6 +325,7 @@ namespace com.quavanex.catjsystem.catjsyxmlparser {
 			uri[idx] = value;
 			if(prefix[idx].Length == 0) defaultUri = value;
 			depth[idx] = curdepth;
+			System.Array.Clear(cQName,curdepth,cQName.Length - curdepth);
 			if(com.quavanex.catjsystem.catjsyxmlparser.XmlFastParser.mon.isTracing(14)) com.quavanex.catjsystem.catjsyxmlparser.XmlFastParser.mon.traceText("XmlParser startPrefixMapping prefix=" + prefix[idx] + " uri=" + uri[idx]);
 			client.startPrefixMapping(prefix[idx],uri[idx]);
 		}
@@ -343,7 +351,7 @@ namespace com.quavanex.catjsystem.catjsyxmlparser {
 			}
 			string qName_ = cQName[curdepth];
 			// Cache hit: the same qName as the last element at this depth gives back its earlier
-			// resolution. A mapping that changed since then is not taken into account.
+			// resolution. Declaring or ending a mapping clears the cache from that depth down.
 			if(qName_ != null && qName_.Length == end - deb) {
 				bool same = true;
 				int pos = 0;
@@ -371,9 +379,9 @@ namespace com.quavanex.catjsystem.catjsyxmlparser {
 					if(defaultUri != null) sUri = defaultUri;
 				}
 				else {
-					// The first matching prefix in the array wins. When a prefix is declared again
-					// at a deeper level, the outer URI is returned.
-					for(int i = 0;i < prefix.Length;i++) {
+					// The last matching prefix in the array wins. When a prefix is declared again
+					// at a deeper level, the inner URI is returned.
+					for(int i = prefix.Length - 1;i >= 0;i--) {
 						string prefix_ = prefix[i];
 						int plen = prefix_.Length;
 						if(plen == prefixLength && sQName.StartsWith(prefix_,System.StringComparison.Ordinal)) {
