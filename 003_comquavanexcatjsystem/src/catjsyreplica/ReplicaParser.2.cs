@@ -78,6 +78,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
 			public ValueType _type;
 			public System.Object _value;
 			public bool _multiValuated;
+			private bool _inValueText;
 			/// <exception type="com.quavanex.catjsystem.catjsyxmlparser.ParserException"></exception>
 			public override void startElement(int iSchemaToken, com.quavanex.catjsystem.catjsyxmlparser.ParserAttributes iAttributes, com.quavanex.catjsystem.catjsyreplica.ReplicaParser.Xml xml)
 			{
@@ -108,6 +109,8 @@ namespace com.quavanex.catjsystem.catjsyreplica
 				}
 				else if (iSchemaToken != SC_FIELDVALUE)
 					throw new com.quavanex.catjsystem.catjsyxmlparser.ParserException("expecting \"value\" tag");
+				else
+					_inValueText = false;
 			}
 			public override void endElement(com.quavanex.catjsystem.catjsyreplica.ReplicaParser.Xml xml)
 			{
@@ -155,14 +158,22 @@ namespace com.quavanex.catjsystem.catjsyreplica
 				// is ignored.
 				if (_depth == 2)
 				{
+					// A value whose text comes in several chunks, e.g. around a CDATA section, is
+					// joined into one string.
+					System.String text = StringImpl.createString(ch, start, length);
 					if (_multiValuated)
 					{
 						if (_value == null)
 							_value = new java.util.Vector();
-						((java.util.Vector) _value).addElement(StringImpl.createString(ch, start, length));
+						java.util.Vector values = (java.util.Vector) _value;
+						if (_inValueText)
+							values.setElementAt((System.String) values.elementAt(values.size() - 1) + text, values.size() - 1);
+						else
+							values.addElement(text);
 					}
 					else
-						_value = StringImpl.createString(ch, start, length);
+						_value = _inValueText ? (System.String) _value + text : text;
+					_inValueText = true;
 				}
 			}
 			[JavaFlags(2)]
