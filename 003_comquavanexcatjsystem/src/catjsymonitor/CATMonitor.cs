@@ -285,29 +285,29 @@ namespace com.quavanex.catjsystem.catjsymonitor
 			if (subscriber.size() > 0)
 			{
 				java.lang.StringBuffer msg = new java.lang.StringBuffer(256);
-				msg.append("TRC ");
-				if ((traceFormat & 16) != 0)
+				msg.append(TRACEMARKER);
+				if ((traceFormat & TRACEHOST) != 0)
 				{
 					msg.append(hostName);
 					msg.append(' ');
 				}
-				if ((traceFormat & 1) != 0)
+				if ((traceFormat & TRACEDATE) != 0)
 				{
 					lock (traceDateFormatter)
 						msg.append(traceDateFormatter.format(new java.util.Date()));
 					msg.append(' ');
 				}
-				if ((traceFormat & 2) != 0)
+				if ((traceFormat & TRACETHREAD) != 0)
 				{
 					msg.append(java.lang.Thread.currentThread().getName());
 					msg.append(' ');
 				}
-				if ((traceFormat & 4) != 0)
+				if ((traceFormat & TRACENAME) != 0)
 				{
 					msg.append(traceName);
 					msg.append(' ');
 				}
-				if ((traceFormat & 8) != 0)
+				if ((traceFormat & TRACECALLER) != 0)
 				{
 					lock (callerExtract)
 					lock (stackProvider)
@@ -320,7 +320,7 @@ namespace com.quavanex.catjsystem.catjsymonitor
 					msg.append(' ');
 				}
 				// Indent is capped at 40 spaces however deep m goes; a negative m gives none.
-				int l = java.lang.Math.min(m, 40);
+				int l = java.lang.Math.min(m, MAXINDENT);
 				for (int i=0; i<l; i++)
 					msg.append(' ');
 				if (prefix != null)
