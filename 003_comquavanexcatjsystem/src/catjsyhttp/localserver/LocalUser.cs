@@ -116,11 +116,7 @@ namespace com.quavanex.catjsystem.catjsyhttp.localserver
 		
 		public static bool isActive()
 		{
-			bool tempAuxVar1;
-			bool tempAuxVar2;
-			tempAuxVar1 = true;
-			tempAuxVar2 = users.isEmpty() ^ tempAuxVar1;
-			return tempAuxVar2;
+			return !users.isEmpty();
 		}
 		
 		public virtual string getAttribute(string iName)
