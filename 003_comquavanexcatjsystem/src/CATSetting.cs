@@ -42,11 +42,6 @@ public class CATSetting
     /// cache only.
     /// </summary>
     private CATSettingModel _write;
-
-    /// <summary>
-    /// Repository and name pairs deleted at the last level; they hide the shared cache there.
-    /// </summary>
-    private Hashtable _deleted = new Hashtable();
     #endregion
 
     //=============================================================================
@@ -258,8 +253,9 @@ public class CATSetting
             {
                 value = _write.getAttribute(iRepo,(String)_path[i],iName);
                 if (value != null) return value;
+                // A pending deletion (a known attribute with a null value) hides the cache there.
+                if (_write.getAttributeType(iRepo,(String)_path[i],iName) != 0) continue;
             }
-            if (i == _path.Count-1 && _deleted.ContainsKey(iRepo+"\0"+iName)) continue;
             value = CATSettingModel.getCache().getAttribute(iRepo,(String)_path[i],iName);
             if (value != null) return value;
         }
@@ -386,8 +382,6 @@ public class CATSetting
         // Created lazily so objects that only read never allocate a write model.
         if (_write == null) _write = new CATSettingModel();
         _write.setAttribute(iRepo,user,iName,iValue);
-        if (iValue == null) _deleted[iRepo+"\0"+iName] = true;
-        else _deleted.Remove(iRepo+"\0"+iName);
     }
 
     //=============================================================================
