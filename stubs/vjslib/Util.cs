@@ -63,21 +63,31 @@ namespace java.util
         public virtual void clear() { lock (this) d.Clear(); }
     }
 
-    // Keys are held weakly and compared by equality; an entry goes once its key is collected.
+    // Keys are held weakly and compared by equality; put drops the entries whose key was collected.
     public class WeakHashMap
     {
         readonly Dictionary<int, List<KeyValuePair<WeakReference, object>>> d = new Dictionary<int, List<KeyValuePair<WeakReference, object>>>();
-        List<KeyValuePair<WeakReference, object>> Bucket(object key)
+        public virtual object get(object key)
         {
-            foreach (var b in d.Values) b.RemoveAll(e => !e.Key.IsAlive);
-            List<KeyValuePair<WeakReference, object>> l;
-            if (!d.TryGetValue(key.GetHashCode(), out l)) d[key.GetHashCode()] = l = new List<KeyValuePair<WeakReference, object>>();
-            return l;
+            lock (this)
+            {
+                List<KeyValuePair<WeakReference, object>> l;
+                if (d.TryGetValue(key.GetHashCode(), out l)) foreach (var e in l) if (key.Equals(e.Key.Target)) return e.Value;
+                return null;
+            }
         }
-        public virtual object get(object key) { lock (this) foreach (var e in Bucket(key)) if (key.Equals(e.Key.Target)) return e.Value; return null; }
         public virtual object put(object key, object value)
         {
-            lock (this) { object old = get(key); var l = Bucket(key); l.RemoveAll(e => key.Equals(e.Key.Target)); l.Add(new KeyValuePair<WeakReference, object>(new WeakReference(key), value)); return old; }
+            lock (this)
+            {
+                object old = get(key);
+                foreach (int h in new List<int>(d.Keys))
+                    if (d[h].RemoveAll(e => !e.Key.IsAlive || key.Equals(e.Key.Target)) > 0 && d[h].Count == 0) d.Remove(h);
+                List<KeyValuePair<WeakReference, object>> l;
+                if (!d.TryGetValue(key.GetHashCode(), out l)) d[key.GetHashCode()] = l = new List<KeyValuePair<WeakReference, object>>();
+                l.Add(new KeyValuePair<WeakReference, object>(new WeakReference(key), value));
+                return old;
+            }
         }
     }
 
