@@ -201,6 +201,9 @@ namespace BackEnd.Tests
             Assert.Contains("<BODY class=JdgDefBody>", a.Body);
             Assert.Contains("href='/css/LCANav'", a.Body);
             Assert.Contains("<H1>Your session has expired.</H1>", Send("GET /logout?msg=1 HTTP/1.1\r\n").Body);
+            // a redirect is followed to a path on this server only
+            Assert.Equal(302, Send("GET /logout?redir=/file/index.html HTTP/1.1\r\n").Status);
+            Assert.Equal(200, Send("GET /logout?redir=http://example.org/ HTTP/1.1\r\n").Status);
         }
 
         [Fact]

@@ -32,7 +32,8 @@ namespace com.quavanex.catjsystem
 		{
 			iRequest.setContentType("text/html; charset=utf-8");
 			string parameter = iRequest.getParameter("redir");
-			if (parameter != null)
+			// Only a path on this server is followed; any other address gets the logout page.
+			if (parameter != null && parameter.StartsWith("/") && !parameter.StartsWith("//") && !parameter.StartsWith("/\\"))
 			{
 				iRequest.sendFullRedirect(parameter);
 				iSession.invalidate();
