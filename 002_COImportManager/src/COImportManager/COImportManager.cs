@@ -388,7 +388,7 @@ namespace COImportManager
 				string attr = searchCriteria.GetValue(i * 2).ToString();
 				object value = searchCriteria.GetValue(i * 2 + 1);
 
-				m_query.SetSearchAttribute( attr, (ushort) 0, value, (ushort) SearchConcatenation.SC_NoCatenation );
+				m_query.SetSearchAttribute( attr, (ushort) 0, value, (ushort) SearchConcatenation.SC_And );
 			}
 			
 			m_query.SetSearchAttribute( ProjectClassName, (ushort) 0, m_currentProject, (ushort) SearchConcatenation.SC_NoCatenation );
@@ -995,6 +995,7 @@ namespace COImportManager
                             }
                             else
                             {
+                                iep_ChangeObj = changeOrder.getObject();
                                 changeOrder.loadAttributes();
                                 m_dbExportAt = changeOrder.dbExportedAt;
                             }
