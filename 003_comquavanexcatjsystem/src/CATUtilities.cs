@@ -506,9 +506,9 @@ public partial class CATUtilities {
     java.lang.StringBuffer lStringBuffer = new java.lang.StringBuffer(lBuffer.Length);
     for (int pos = 0; pos < lBuffer.Length; pos++)
     {
-      if (lBuffer[pos] == iSpecialChar)
+      // A special character as the last input character has nothing to escape and is copied as is.
+      if (lBuffer[pos] == iSpecialChar && pos + 1 < lBuffer.Length)
       {
-        // A special character as the last input character makes this index run past the buffer.
         pos++;
         if (lBuffer[pos] == iSpecialChar)
         {
