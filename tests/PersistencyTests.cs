@@ -133,6 +133,9 @@ namespace BackEnd.Tests
             CATResultSet rs = store.select(join, new[] { "Run" }, new object[] { Run }, new[] { "Part", "Shelf" });
             Assert.Equal(3, rs.getCount());
             Assert.Equal("nut= pin=A1 pin=B2", Rows(rs, "Shelf"));
+            // an inner join keeps only the rows that match
+            CATJoinTable inner = new CATJoinTable("PT_PARTSTOCK", join.getColumns(), new string[] { null, null, "Shelf" }, join.getJoin());
+            Assert.Equal("pin=A1 pin=B2", Rows(store.select(inner, new[] { "Run" }, new object[] { Run }, new[] { "Part", "Shelf" }), "Shelf"));
         }
 
         [Theory]

@@ -600,8 +600,8 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
 
         if (joinTable != null)
         {
-          // Oracle gets a plain table list here, with its outer-join conditions added to the WHERE
-          // clause further below.
+          // Oracle and inner joins get a plain table list here, with their join conditions added to
+          // the WHERE clause further below.
           if (isJoin && joinTable.isOuter() && !_oracle)
           {
             if (joinTable.getLeadingTable() != null)
@@ -655,10 +655,12 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
           appendToBoth(iTable.getName());
         }
 
-        if (iSelectCols != null && iSelectCols.Length > 0)
+        bool filter = iSelectCols != null && iSelectCols.Length > 0;
+        bool joinWhere = isJoin && joins.Count > 0 && (_oracle || !joinTable.isOuter());
+        if (filter || joinWhere)
         {
           appendToBoth(" where ");
-          for (int i = 0; i < iSelectCols.Length; i++)
+          for (int i = 0; filter && i < iSelectCols.Length; i++)
           {
             if (i > 0) appendToBoth(" and ");
             appendToBoth(qualifiedName(iSelectCols[i]));
@@ -668,21 +670,20 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
             appendToBoth(iComparators == null ? SQL_COMPARATORS[0] : SQL_COMPARATORS[iComparators[i]]);
             appendToBoth(" ?");
           }
-          // Join conditions are added only when there are filter columns; without any, the tables
-          // in an Oracle join are left unconstrained.
-          if (isJoin && _oracle)
+          // Oracle marks the side of an outer join that may be missing with (+); the leading
+          // table's side is kept.
+          if (joinWhere)
           {
             foreach (CATColumn[] pair in joins)
             {
-              appendToBoth(" and ");
+              if (filter || pair != joins[0]) appendToBoth(" and ");
               appendToBoth(qualifiedName(pair[0]));
-              if (pair[0].getTable() == joinTable.getLeadingTable())
-                appendToBoth(" =* ");
-              else if (pair[1].getTable() == joinTable.getLeadingTable())
-                appendToBoth(" *= ");
-              else
-                appendToBoth(" = ");
+              if (pair[1].getTable() == joinTable.getLeadingTable())
+                appendToBoth("(+)");
+              appendToBoth(" = ");
               appendToBoth(qualifiedName(pair[1]));
+              if (pair[0].getTable() == joinTable.getLeadingTable())
+                appendToBoth("(+)");
             }
           }
         }
