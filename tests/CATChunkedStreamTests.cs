@@ -29,6 +29,9 @@ namespace BackEnd.Tests
             Assert.Equal("next", HttpTests.Read(raw)); // the stream is left after the last chunk
             Assert.Throws<java.io.IOException>(() => HttpTests.Read(new CATChunkedInputStream(In("zz\r\nhello\r\n"))));
             Assert.Equal("hel", HttpTests.Read(new CATChunkedInputStream(In("5\r\nhel")))); // cut short: ends
+            CATChunkedInputStream skipped = new CATChunkedInputStream(In("5\r\nhello\r\n6\r\n world\r\n0\r\n\r\n"));
+            Assert.Equal(2L, skipped.skip(2));
+            Assert.Equal("llo world", HttpTests.Read(skipped));
         }
     }
 }

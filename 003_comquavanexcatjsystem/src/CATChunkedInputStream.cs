@@ -64,7 +64,7 @@ namespace com.quavanex.catjsystem {
             aux = -1;
             do 
             {
-                aux = read(b, 0, b.Length);
+                aux = read(b, 0, (int) System.Math.Min(b.Length, n - skipped));
                 if (aux > 0) skipped += aux;
             } while (aux != -1 && skipped < n);
             return skipped;
