@@ -232,13 +232,16 @@ namespace BackEnd.Tests
         public void FastAndFullParserGiveSameEvents()
         {
             string doc = "<?xml version=\"1.0\"?>\n<a:r xmlns:a=\"urn:a\" x=\"1 &lt; 2\" y='say \"hi\"'>\n"
-                + " <a:i k=\"&amp;&#65;&#x42;\">T &amp; J &#169;</a:i><e/><!-- c --> t</a:r>";
+                + " <a:i k=\"&amp;&#65;&#x42;\">T &amp; J &#169;</a:i><e/><!-- c --> t<f xmlns=\"urn:f\" xmlns:a=\"urn:b\" d=\"1\"><a:j/></f></a:r>";
             Recorder fast = new Recorder(), full = new Recorder();
             XmlFastParser.extract(fast, doc);
             XmlParser.extract(full, doc, false);
             Assert.Equal(fast.events, full.events);
             Assert.Contains("<{urn:a}i a:i Attributes=([uri=, localName=k, qName=k, type=CDATA, value=&AB])", fast.events);
             Assert.Contains("[T & J \u00a9]", fast.events);
+            // the innermost declaration of a prefix wins, and an unprefixed attribute has no namespace
+            Assert.Contains("<{urn:f}f f Attributes=([uri=, localName=d, qName=d, type=CDATA, value=1])", fast.events);
+            Assert.Contains("<{urn:b}j a:j Attributes=()", fast.events);
             Assert.Equal("/ns a", fast.events[fast.events.Count - 2]);
         }
 
@@ -252,6 +255,10 @@ namespace BackEnd.Tests
             ParserException e = Assert.Throws<ParserException>(() => Replica.readFromXmlString(
                 "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:sequence/></xs:schema>"));
             Assert.Equal("sequence cannot be child of schema", e.getMessage());
+            // a data element naming a class the replica does not define
+            string xml = BuildReplica().getXml(true);
+            e = Assert.Throws<ParserException>(() => Replica.readFromXmlString(xml.Replace("<Person ", "<Nobody ").Replace("</Person>", "</Nobody>")));
+            Assert.Equal("ClassDef not defined: Nobody", e.getMessage());
         }
     }
 }

@@ -912,9 +912,10 @@ namespace com.quavanex.catjsystem.catjsyreplica
 			}
 			public override void startElement(System.String iLocalName, com.quavanex.catjsystem.catjsyxmlparser.ParserAttributes iAttributes, com.quavanex.catjsystem.catjsyreplica.ReplicaParser.GenericDataStack iStack)
 			{
-				// The tag name must be a known encoded class name. If it is not, hashClassDef is
-				// null.
+				// The tag name must be a known encoded class name.
 				ReplicaParser.HashClassDef hashClassDef = (ReplicaParser.HashClassDef) _classTable.get((System.Object) iLocalName);
+				if (hashClassDef == null)
+					throw new com.quavanex.catjsystem.catjsyxmlparser.ParserException("ClassDef not defined: " + iLocalName);
 				_instanceData.setInstance(hashClassDef.classdef.createInstance(), hashClassDef.attributes);
 				iStack.push(_instanceData);
 				_instanceData.startElement(iLocalName, iAttributes, iStack);
@@ -1012,6 +1013,8 @@ namespace com.quavanex.catjsystem.catjsyreplica
 					_currentValue = null;
 					_tagOpened = false;
 					ReplicaParser.HashClassDef hashClassDef = (ReplicaParser.HashClassDef) _classTable.get((System.Object) iLocalName);
+					if (hashClassDef == null)
+						throw new com.quavanex.catjsystem.catjsyxmlparser.ParserException("ClassDef not defined: " + iLocalName);
 					_instanceData = new ReplicaParser.InstanceData(_instancesWithRef, _instancesWithId, _classTable, _temporaryInstances);
 					_instanceData.setInstance(hashClassDef.classdef.createInstance(), hashClassDef.attributes);
 					iStack.push(_instanceData);

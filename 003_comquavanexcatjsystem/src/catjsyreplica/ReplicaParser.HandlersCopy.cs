@@ -633,8 +633,8 @@ namespace com.quavanex.catjsystem.catjsyreplica
 		
 			public override void startElement(string iLocalName, ParserAttributes iAttributes, GenericDataStack iStack)
 			{
-				// An unknown element name gives a null entry, and dereferencing it fails.
 				HashClassDef hcd = (HashClassDef) _classTable.get(iLocalName);
+				if (hcd == null) throw new ParserException("ClassDef not defined: " + iLocalName);
 				// One InstanceData object is reused for every top-level instance. setInstance
 				// resets its per-instance state.
 				_instanceData.setInstance(hcd.classdef.createInstance(), hcd.attributes);
@@ -706,6 +706,7 @@ namespace com.quavanex.catjsystem.catjsyreplica
 					_currentValue = null;
 					_tagOpened = false;
 					HashClassDef hcd = (HashClassDef) _classTable.get(iLocalName);
+					if (hcd == null) throw new ParserException("ClassDef not defined: " + iLocalName);
 					// Nested instances get their own reader. It shares the id, ref and class
 					// tables and the temporary-instance list with this one.
 					_instanceData = new InstanceData(_instancesWithRef, _instancesWithId, _classTable, _temporaryInstances);

@@ -73,7 +73,8 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 		
 		private void processAttribute() {
 		    processQName();
-		    att.addAttribute(sUri, sLocalName, sQName, "CDATA", reader.Value);
+		    // An unprefixed attribute is in no namespace, whatever the default namespace.
+		    att.addAttribute(sQName.IndexOf(':') == -1 ? "" : sUri, sLocalName, sQName, "CDATA", reader.Value);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;com/quavanex/catjsystem/catjsyxmlparser/ParserException;")]
@@ -114,9 +115,9 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 		    sQName = value;
 		    int i = com.ms.vjsharp.lang.StringImpl.indexOf(value, ':');
 		    if (i != -1) {
-		        // Scans from the oldest mapping, so when a prefix is redeclared in a nested
-		        // element the outer declaration is used.
-		        for (int j = 0; j < prefix.size(); j++) {
+		        // Scans from the newest mapping, so when a prefix is redeclared in a nested
+		        // element the inner declaration is used.
+		        for (int j = prefix.size() - 1; j >= 0; j--) {
 		            string s = (System.String)(prefix.elementAt(j));
 		            // The check for ':' right after the prefix keeps "ab" from matching the name
 		            // "abc:x".
@@ -128,9 +129,8 @@ namespace com.quavanex.catjsystem.catjsyxmlparser
 		        }
 		    }
 		    else {
-		        // An unprefixed name takes the default namespace, if one is declared; attributes
-		        // resolve through here as well.
-		        for (int k = 0; k < prefix.size(); k++) {
+		        // An unprefixed name takes the innermost default namespace, if one is declared.
+		        for (int k = prefix.size() - 1; k >= 0; k--) {
 		            string s1 = (System.String)(prefix.elementAt(k));
 		            if (com.ms.vjsharp.lang.StringImpl.length(s1) == 0) {
 		                sUri = (System.String)(uri.elementAt(k));
