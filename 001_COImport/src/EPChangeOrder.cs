@@ -1003,24 +1003,30 @@ namespace COImport
 
         /// <summary>
         /// Links the calculation model, then every part instance, then every child order. Each list
-        /// is cleared after linking, so a second call links nothing. Both lists must already exist,
-        /// because foreach over a null list throws.
+        /// is cleared after linking, so a second call links nothing. A list not created yet holds
+        /// nothing to link.
         /// </summary>
         public void link()
         {
             link(m_calcModel);
 
-            foreach (EPPartInstanceLink pil in m_partInstances)
+            if (m_partInstances != null)
             {
-                link(pil.getPartInstance(), pil.Operation);
+                foreach (EPPartInstanceLink pil in m_partInstances)
+                {
+                    link(pil.getPartInstance(), pil.Operation);
+                }
+                m_partInstances.Clear();
             }
-            m_partInstances.Clear();
 
-            foreach (EPChangeOrderLink ccol in m_childChangeOrders)
+            if (m_childChangeOrders != null)
             {
-                link(ccol.getChangeOrder());
+                foreach (EPChangeOrderLink ccol in m_childChangeOrders)
+                {
+                    link(ccol.getChangeOrder());
+                }
+                m_childChangeOrders.Clear();
             }
-            m_childChangeOrders.Clear();
         }
 
         /// <summary>
