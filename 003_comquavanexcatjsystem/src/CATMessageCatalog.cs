@@ -171,8 +171,8 @@ public partial class CATMessageCatalog
         java.lang.System.@out.println("Error while loading catalog ["+catalogFile.getPath()+"]:");
         e.printStackTrace();
         // A catalog that fails to load is treated as empty. It is still filled from English below
-        // and cached.
-        ppty = EMPTY_PPTY;
+        // and cached, so it gets its own instance, never the shared EMPTY_PPTY.
+        ppty = new Properties();
       }
 
       if (iDefaultEnglish)
