@@ -161,9 +161,9 @@ public class CATEnvironment
             System.String var           = (System.String)e.Current;
             System.String val           = (System.String)_listVarVal[var];
             int index;
-            // Replaces all occurrences, searching again from the start of each replacement; a new
-            // substring that contains the old one loops forever, as does an empty old substring.
-            for (index=0 ;(index = val.IndexOf(ioldSubstring,index))>=0;val = val.Substring(0,index)+inewSubstring+val.Substring(index+ioldSubstring.Length));
+            // Replaces all occurrences, searching again after each replacement; an empty old
+            // substring replaces nothing.
+            for (index=0 ;ioldSubstring.Length > 0 && (index = val.IndexOf(ioldSubstring,index))>=0;val = val.Substring(0,index)+inewSubstring+val.Substring(index+ioldSubstring.Length), index += inewSubstring.Length);
             newList[var]=val;
         }
         _listVarVal = newList;
