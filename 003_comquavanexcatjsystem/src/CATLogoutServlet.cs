@@ -33,7 +33,8 @@ namespace com.quavanex.catjsystem
 			iRequest.setContentType("text/html; charset=utf-8");
 			string parameter = iRequest.getParameter("redir");
 			// Only a path on this server is followed; any other address gets the logout page.
-			if (parameter != null && parameter.StartsWith("/") && !parameter.StartsWith("//") && !parameter.StartsWith("/\\"))
+			if (parameter != null && parameter.StartsWith("/", System.StringComparison.Ordinal)
+				&& !parameter.StartsWith("//", System.StringComparison.Ordinal) && !parameter.StartsWith("/\\", System.StringComparison.Ordinal))
 			{
 				iRequest.sendFullRedirect(parameter);
 				iSession.invalidate();

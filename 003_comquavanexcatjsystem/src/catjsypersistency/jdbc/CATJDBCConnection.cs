@@ -674,9 +674,10 @@ namespace com.quavanex.catjsystem.catjsypersistency.jdbc
           // table's side is kept.
           if (joinWhere)
           {
-            foreach (CATColumn[] pair in joins)
+            for (int i = 0; i < joins.Count; i++)
             {
-              if (filter || pair != joins[0]) appendToBoth(" and ");
+              if (filter || i > 0) appendToBoth(" and ");
+              CATColumn[] pair = joins[i];
               appendToBoth(qualifiedName(pair[0]));
               if (pair[1].getTable() == joinTable.getLeadingTable())
                 appendToBoth("(+)");
